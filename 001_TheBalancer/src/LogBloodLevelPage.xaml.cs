@@ -1,0 +1,46 @@
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using TheBalancer.Controller;
+using TheBalancer.Model;
+
+namespace TheBalancer
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LogBloodLevelPage : ContentPage
+    {
+        private BloodLogController bloodLogController = new BloodLogController();
+        
+        public LogBloodLevelPage()
+        {
+            InitializeComponent();
+            // Empty title keeps the next page's back button free of this page's title text.
+            NavigationPage.SetBackButtonTitle(this, "");
+        }
+        
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            bindGrid();
+        }
+
+        async void bindGrid()
+        {
+            // Loads from the controller only while Temp_BloodLogList is null; once set, later
+            // appearances rebind the same list, so readings added or edited elsewhere show only if
+            // that field is cleared.
+            if (Temp_BloodLogList == null)
+                Temp_BloodLogList = await bloodLogController.GetAllBloodLogAsync();
+            BloodLogList.ItemsSource = Temp_BloodLogList;
+        }
+        
+        void BloodLogList_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            // Null if the tapped item is not a Blood_Log; AddBloodLogPage then receives null.
+            Blood_Log _blood_log = e.Item as Blood_Log;
+            Navigation.PushAsync(new AddBloodLogPage(_blood_log));
+        }
+
+    }
+}

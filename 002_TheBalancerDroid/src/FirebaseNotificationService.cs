@@ -1,0 +1,181 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Media;
+using Firebase.Messaging;
+using TheBalancer.Classes;
+using Android.Util;
+using Android.Graphics;
+using Android.OS;
+using Android.Support.V4.App;
+
+namespace TheBalancer.Droid
+{
+    /// <summary>
+    /// Registered for the messaging event, so the Firebase library hands incoming messages to
+    /// OnMessageReceived.
+    /// </summary>
+    [Service]
+    [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
+    class FirebaseNotificationService : FirebaseMessagingService {
+
+        const string TAG = "FirebaseNotificationService";
+
+        public override void OnMessageReceived(RemoteMessage message)
+
+        {
+            string Title = string.Empty;
+            string Body = string.Empty;
+            string Sound = string.Empty;
+            string Badge = string.Empty;
+            string CampaignUrl = string.Empty;
+            try
+            {
+                // If any of the keys title, body, sound, badge or url is missing, the indexer
+                // throws. The catch then posts a notification built from whatever fields were read
+                // before the failure.
+                if (message.Data.Count > 0)
+                {
+                    Log.Debug(TAG, "Message data payload: " + message.Data);
+                    Title = message.Data["title"].ToString();
+                    Body = message.Data["body"].ToString();
+                    Sound = message.Data["sound"].ToString();
+                    Badge = message.Data["badge"].ToString();
+                    CampaignUrl = message.Data["url"].ToString();
+                }
+
+                // Read on the receiving thread before posting to the main thread, so the choice
+                // between a dialog and a notification reflects the state when the message arrived.
+                bool AppIsActive = !isApplicationInTheBackground();
+
+              
+
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                {
+                    SendNotification(Title, Body, Sound, ParseBadge(Badge), CampaignUrl, AppIsActive, false);
+                });
+
+
+            }catch(Exception)
+            {
+                // This path always passes AppIsActive false and AppWasClosed true. The message is
+                // therefore tagged "notificationClosed" and its data is stored in
+                // AppLogic.NotificationDataClosed.
+                SendNotification(Title, Body, Sound, ParseBadge(Badge), CampaignUrl, false, true);
+            }
+        }
+
+        // Empty, non-numeric or overflowing text yields 0, because TryParse sets count to 0 on
+        // failure.
+        private static int ParseBadge(string badge)
+        {
+            int.TryParse(badge, out int count);
+            return count;
+        }
+
+		// Any failure while reading process state counts as background, so the message falls back
+		// to a system notification instead of a dialog.
+		private bool isApplicationInTheBackground() 
+		{
+			try
+			{
+
+				Android.App.ActivityManager.RunningAppProcessInfo myProcess = new Android.App.ActivityManager.RunningAppProcessInfo();
+				Android.App.ActivityManager.GetMyMemoryState(myProcess) ;
+				return myProcess.Importance != Android.App.Importance.Foreground;
+			}
+			catch(Exception) {
+				return true;
+			}
+        }
+
+        // In the foreground this shows a dialog on MainActivity.ActivityContext. Otherwise it
+        // posts a notification whose tap reopens MainActivity with the message carried in extras.
+        // All errors are swallowed.
+        void SendNotification(string title, string body, string sound, int badge, string campaignurl, bool AppIsActive, bool AppWasClosed)
+        {
+            try
+            {
+                bool IsEmpty = campaignurl.IsNullOrEmpty();
+
+                if (AppIsActive)
+                {
+                    var alertDialog = new AlertDialog.Builder(MainActivity.ActivityContext);
+
+                    alertDialog.SetTitle(title);
+
+                    alertDialog.SetMessage(body);
+                    // The "More" button appears only when the message carries a url.
+                    if (!IsEmpty)
+                        alertDialog.SetPositiveButton("More", (senderAlert, args) =>
+                    {
+                        Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new NotificationPage(title, body, campaignurl));
+                    });
+                    alertDialog.SetNegativeButton("Dismiss", (senderAlert, args) =>
+                    {
+
+                    });
+
+                    alertDialog.Create().Show();
+
+                }
+                else       //external intent, open when app isn't in focus
+                {
+                    Intent intent1 = new Intent();
+                    intent1 = new Intent(this, typeof(MainActivity));
+                    // These extra keys must match the ones read in MainActivity.OnNewIntent,
+                    // including the "campignurl" spelling.
+                    intent1.PutExtra("calledfrom", AppWasClosed ? "notificationClosed" : "notificationBackground");
+                    intent1.PutExtra("title", title);
+                    intent1.PutExtra("body", body);
+                    intent1.PutExtra("campignurl", campaignurl);
+                    // SingleTop lets a running MainActivity receive the intent through OnNewIntent
+                    // instead of starting a new instance.
+                    intent1.AddFlags(ActivityFlags.SingleTop);
+
+
+                    AppLogic.ApplicationCalledFrom = AppWasClosed ? "Closed" : "Background";
+                    if (AppWasClosed)
+                    {
+                        AppLogic.NotificationDataClosed = new string[] { title, body, campaignurl };
+                    }
+
+
+                    // Below API 26 there are no channels, so the compat builder is used. From API
+                    // 26 on, the builder must name the channel created in
+                    // MainActivity.CreateNotificationChannel.
+                    if ((int)Android.OS.Build.VERSION.SdkInt < 26)
+                    {
+                        var pendingIntent1 = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot);
+                        var notificationBuilder1 = new NotificationCompat.Builder(this)
+                                .SetSmallIcon(Resource.Drawable.ic_stat_FennolinLogo)
+                                .SetLargeIcon(BitmapFactory.DecodeResource(this.ApplicationContext.Resources, Resource.Drawable.ic_stat_FennolinLogo))
+                                .SetContentTitle(title)
+                                .SetContentText(body)
+                                .SetContentIntent(pendingIntent1)
+                                .SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification))
+                                .SetAutoCancel(true);
+                        // Notification id 0 is fixed, so each new message replaces the previous
+                        // notification.
+                        Android.App.NotificationManager.FromContext(this).Notify(0, notificationBuilder1.Build());
+                    }
+                    else
+                    {
+                        var pendingIntent = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot);
+                        var notificationBuilder = new Notification.Builder(this, MainActivity.CHANNEL_ID)
+                                .SetSmallIcon(Resource.Drawable.ic_stat_FennolinLogo)
+                                .SetLargeIcon(BitmapFactory.DecodeResource(this.ApplicationContext.Resources, Resource.Drawable.ic_stat_FennolinLogo))
+                                .SetContentTitle(title)
+                                .SetContentText(body)
+                                .SetContentIntent(pendingIntent)
+                                .SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification))
+                                .SetAutoCancel(true).SetChannelId(MainActivity.CHANNEL_ID);
+                        Android.App.NotificationManager.FromContext(this).Notify(0, notificationBuilder.Build());
+                    }
+                }
+            }
+            catch (Exception)
+            { }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Xamarin.Forms;
+using Android.App;
+using Android.Content;
+using Android.Widget;
+using Xamarin.Forms.Platform.Android;
+using AndroidAlertDialog = Android.App.AlertDialog;
+using Android.Graphics.Drawables;
+using Android.Views;
+using Android.Runtime;
+using Android.Graphics;
+using TheBalancer.Droid.Renderers;
+
+[assembly: ExportRenderer(typeof(Picker), typeof(CustomPickerRenderer))]
+
+namespace TheBalancer.Droid.Renderers
+{
+    /// <summary>
+    /// Registered for Picker itself, so every picker in the app loses its native background,
+    /// margins and padding.
+    /// </summary>
+    public class CustomPickerRenderer : PickerRenderer
+    {
+        public static void Init()
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Picker> e)
+        {
+            base.OnElementChanged(e);
+
+            // Remove padding of this picker control (really from View.cs)
+            if (e.OldElement == null)
+            {
+                // Dropping the native background also drops the underline and the padding it
+                // brings.
+                Control.Background = null;
+
+                // The control's layout params are copied, their margins zeroed, and the same
+                // object set on both this view and the control.
+                var layout = new MarginLayoutParams(Control.LayoutParameters);
+                layout.SetMargins(0, 0, 0, 0);
+                this.LayoutParameters = layout;
+                Control.LayoutParameters = layout;
+                Control.SetPadding(0, 0, 0, 0);
+                this.SetPadding(0, 0, 0, 0);
+
+
+            }
+        }
+    }
+}
