@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 
-using TheBalancer.Helpers;
-using TheBalancer.Views.SlideMenuView;
 using TheBalancer.Interfaces;
 
 namespace TheBalancer

@@ -150,7 +150,7 @@ namespace TheBalancer
             }
         }
 
-        private void LogDateTime_OkButtonClicked(object sender, SelectionChangedEventArgs e)
+        private void LogDateTime_OkButtonClicked(object sender, Syncfusion.SfPicker.XForms.SelectionChangedEventArgs e)
         {
             try
             {

@@ -8,8 +8,6 @@ using Syncfusion.SfPicker.XForms;
 
 using TheBalancer.Controller;
 using System.Collections.ObjectModel;
-using TheBalancer.Classes.Log_Entries;
-using TheBalancer.Model.Log_Entries;
 
 namespace TheBalancer
 {
@@ -118,7 +116,7 @@ namespace TheBalancer
 			LogDateTime.IsOpen = !LogDateTime.IsOpen;
 		}
 
-		void LogDateTime_OkButtonClicked(Object sender, SelectionChangedEventArgs e)
+		void LogDateTime_OkButtonClicked(Object sender, Syncfusion.SfPicker.XForms.SelectionChangedEventArgs e)
 		{
 			try
 			{

@@ -19,6 +19,7 @@ namespace TheBalancer
         Item_Categories ItemCategory;
         Item_SubCategories ItemSubCategorty;
         Items Item;
+        List<Item_Categories> Temp_ItemCateogries;
 
         public AddUserItem(Item_Categories item_Categories = null, Item_SubCategories Item_Sub_Categories = null, Items EditItem = null)
         {
@@ -232,12 +233,12 @@ namespace TheBalancer
                 }
                 else if (measurementUnit == MeasurementUnit.ounce)
                 {
-                    // Ounce entries are scaled by Calculations.ounceToGram and rounded to
-                    // Calculations.roundTo places, so values are stored in the same per-gram form
-                    // as the gram branch.
-                    phe = Math.Round((txtpheAmount.Text.ToDecimal() * Calculations.ounceToGram), Calculations.roundTo);
-                    protein = Math.Round((txtProteinAmount.Text.ToDecimal() * Calculations.ounceToGram), Calculations.roundTo);
-                    cal = Math.Round((txtCaloriesAmount.Text.ToDecimal() * Calculations.ounceToGram), Calculations.roundTo);
+                    // Per-ounce entries are divided by Calculations.ounceToGram, unrounded, so values
+                    // are stored in the same per-gram form as the gram branch; the serving amount,
+                    // ounces into grams, is multiplied and rounded to Calculations.roundTo places.
+                    phe = txtpheAmount.Text.ToDecimal() / Calculations.ounceToGram;
+                    protein = txtProteinAmount.Text.ToDecimal() / Calculations.ounceToGram;
+                    cal = txtCaloriesAmount.Text.ToDecimal() / Calculations.ounceToGram;
                     servingAmount = Math.Round((txtServingAmount.Text.ToDecimal() * Calculations.ounceToGram), Calculations.roundTo);
                 }
                 else if (measurementUnit == MeasurementUnit.serving)

@@ -24,6 +24,7 @@ namespace TheBalancer
 		Model.Meals Meal;
 		string Meal_Category;
 		bool MealImageChanged;
+		List<string> Temp_MealCategoryList;
 
         public AddUserMeal()
         {
@@ -36,6 +37,7 @@ namespace TheBalancer
 
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
+            BindMealCategoryPickerList();
 
             MessagingCenter.Subscribe<byte[]>(this, "ImageSelected", (args) =>
             {

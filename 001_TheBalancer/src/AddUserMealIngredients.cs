@@ -31,7 +31,7 @@ namespace TheBalancer
             SegControl.SelectedValue = "Gram or mL";
         }
 
-        public AddUserMealIngredients(Items itemobj, Meals MealsObj, bool addingredientasrecipe,bool fromfavoritescreen)
+        public AddUserMealIngredients(Items itemobj, Meals MealsObj, bool addingredientasrecipe = false,bool fromfavoritescreen = false)
         {
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");
@@ -56,7 +56,7 @@ namespace TheBalancer
             }
         }
 
-        public AddUserMealIngredients(Recipes recipeobj, Meals MealsObj, bool addingredientasrecipe, bool fromfavoritescreen)
+        public AddUserMealIngredients(Recipes recipeobj, Meals MealsObj, bool addingredientasrecipe, bool fromfavoritescreen = false)
         {
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, "");

@@ -26,6 +26,7 @@ namespace TheBalancer
 		Recipe_Categories RecipeCategory;
 		bool RecipeImageChanged = false;
 		bool FromRecipeCategoryWithoutCategory;
+		System.Threading.Tasks.Task<List<Recipe_Categories>> Temp_RecipeCategoryList;
 
 		/// <summary>
 		/// Opened without a recipe or category. When the flag is set, saving opens the listing of
@@ -391,26 +392,26 @@ namespace TheBalancer
 							pro_per_recipe += (rs_item.Protein_Amount * item.Amount_Gram);
 						}
 						if (rs_item.Item_CatId == 14) {
-							// Protein equivalents are kept as whole numbers. The decimal product
-							// goes through its string form and ToInt, not a numeric cast.
-							pro_equ_per_serving += (rs_item.Protein_Amount * item.Amount_Gram).ToString ().ToInt ();
+							// Protein equivalents are kept as whole numbers: the decimal product is
+							// cut to an int by a numeric cast.
+							pro_equ_per_recipe += (int)(rs_item.Protein_Amount * item.Amount_Gram);
 						}
 						cal_per_recipe += (rs_item.Cal_Amount * item.Amount_Gram);
 					} else
 					if (re_item != null) {
-						phe_per_recipe += re_item.Phe_Per_Recipe * item.Amount_Gram;
-						pro_per_recipe += re_item.Pro_Per_Recipe * item.Amount_Gram;
-						pro_equ_per_serving += (re_item.Pro_Equivalents_Per_Serving * item.Amount_Gram).ToString ().ToInt ();
-						cal_per_recipe += (re_item.Calories_Per_Recipe * item.Amount_Gram);
+						phe_per_recipe += re_item.Phe_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram;
+						pro_per_recipe += re_item.Pro_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram;
+						pro_equ_per_recipe += (int)(re_item.Pro_Equivalents_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram);
+						cal_per_recipe += (re_item.Calories_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram);
 					}
 				}
 
-				// The per-serving and per-recipe figures here are both worked out from the totals
-				// built in the loop above, multiplied by number_of_servings.
-				phe_per_serving = phe_per_recipe * number_of_servings;
-				pro_per_serving = pro_per_recipe * number_of_servings;
-				pro_equ_per_recipe = pro_equ_per_serving * number_of_servings;
-				cal_per_serving = cal_per_recipe * number_of_servings;
+				// The per-serving figures are the whole-recipe totals built in the loop above,
+				// divided by number_of_servings.
+				phe_per_serving = phe_per_recipe / number_of_servings;
+				pro_per_serving = pro_per_recipe / number_of_servings;
+				pro_equ_per_serving = pro_equ_per_recipe / number_of_servings;
+				cal_per_serving = cal_per_recipe / number_of_servings;
 
 				var serving_desc = txtServingSizeDesc.Text.IsNullOrEmpty () ? string.Empty : txtServingSizeDesc.Text.Trim ();
 				var recipe = new Recipes () {

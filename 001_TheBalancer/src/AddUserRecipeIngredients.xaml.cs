@@ -28,7 +28,7 @@ namespace TheBalancer
 		/// Either item or RecipeToAdd is set, never both; the save handler picks the serving size
 		/// from whichever is non-null.
 		/// </summary>
-		public AddUserRecipeIngredients (Items itemobj, Recipes RecipeObj, bool addingredientasrecipe, bool fromfavoritescreen)
+		public AddUserRecipeIngredients (Items itemobj, Recipes RecipeObj, bool addingredientasrecipe = false, bool fromfavoritescreen = false)
 		{
 			InitializeComponent ();
 			item = itemobj;
@@ -51,7 +51,7 @@ namespace TheBalancer
 				SegControl.Children [2].IsEnabled = false;
 			}
 		}
-		public AddUserRecipeIngredients (Recipes recipeobjtoadd, Recipes RecipeObj, bool addingredientasrecipe, bool fromfavoritescreen)
+		public AddUserRecipeIngredients (Recipes recipeobjtoadd, Recipes RecipeObj, bool addingredientasrecipe, bool fromfavoritescreen = false)
 		{
 			InitializeComponent ();
 

@@ -53,10 +53,10 @@ namespace TheBalancer
         {
             InitializeComponent();
 
+            dbPath = _dbPath;
+            sqlitePlatform = _sqlitePlatform;
             Task.Run(async () =>
             {
-                dbPath = _dbPath;
-                sqlitePlatform = _sqlitePlatform;
                 AppLogic.Current_RecipesIngredientsList = new List<Recipes_Ingredients>();
                 AppLogic.Current_MealsIngredientsList = new List<Meals_Ingredients>();
             });

@@ -4,7 +4,6 @@ namespace TheBalancer
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using System;
-    using Cells;
     using Controller;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

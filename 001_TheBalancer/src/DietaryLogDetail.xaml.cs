@@ -12,6 +12,7 @@ namespace TheBalancer
         DietaryLogController dietaryLogController = new DietaryLogController();
         Dietary_Log SelectedDietaryLog;
         String selectedLogDate;
+        System.Collections.Generic.List<Dietary_Log> Temp_DietaryLogList;
 
         public DietaryLogDetail(String _logDate)
         {

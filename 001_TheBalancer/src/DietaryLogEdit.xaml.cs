@@ -300,7 +300,7 @@ namespace TheBalancer
                     {
                         log.Cal =  Math.Round(logRecipe.Calories_Per_Serving);
                         log.Protein = Math.Round(logRecipe.Pro_Per_Serving, Calculations.roundTo);
-                        log.FormulaPE = Math.Round((decimal)logRecipe.Pro_Equivalents_Per_Recipe, Calculations.roundTo); 
+                        log.FormulaPE = Math.Round((decimal)logRecipe.Pro_Equivalents_Per_Serving, Calculations.roundTo); 
                         log.Phe = Math.Round(logRecipe.Phe_Per_Serving, Calculations.roundTo);
                         log.AmountConsumed = Math.Round(logRecipe.Serving_Size_Grams, Calculations.roundTo);
                         log.AmountConsumed_inGram = Math.Round(logRecipe.Serving_Size_Grams, Calculations.roundTo);
@@ -316,7 +316,7 @@ namespace TheBalancer
                         // Convert.ToInt32 rounds to the nearest integer, so fractional protein
                         // equivalents are lost before the unit calculation runs. For example, 3 ×
                         // 1.5 = 4.5 becomes 4, because it rounds to even.
-                        logRecipe.Pro_Equivalents_Per_Recipe = Convert.ToInt32(logRecipe.Pro_Equivalents_Per_Recipe * consumed);
+                        logRecipe.Pro_Equivalents_Per_Serving = Convert.ToInt32(logRecipe.Pro_Equivalents_Per_Serving * consumed);
                         logRecipe.Phe_Per_Serving = logRecipe.Phe_Per_Serving * consumed;
 
                         log.Cal = Calculations.Get_RecipeCalories(logRecipe, selectedMeasurement);

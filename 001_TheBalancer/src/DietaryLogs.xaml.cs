@@ -9,6 +9,7 @@ namespace TheBalancer
 	public partial class DietaryLogs : ContentPage
 	{
 		DietaryLogController dietaryLogController = new DietaryLogController();
+		System.Collections.Generic.List<Model.Dietary_Log> Temp_DietaryLogList;
 		public DietaryLogs()
 		{
 			InitializeComponent();

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TheBalancer.Services;
 using TheBalancer.Model;
-using TheBalancer.ExtensionMethods;
 using TheBalancer.Controller;
 
 namespace TheBalancer

@@ -8,7 +8,6 @@ using TheBalancer.Model;
 using TheBalancer.Classes;
 using Button = Xamarin.Forms.Button;
 using Label = Xamarin.Forms.Label;
-using TheBalancer.Custom_Renderer;
 using System.Collections.ObjectModel;
 
 namespace TheBalancer
@@ -23,6 +22,7 @@ namespace TheBalancer
         private Recipes Recipe;
         private bool FromAddMeals;
         private bool FromAddRecipes;
+        private List<Favorites> FavoritesList;
 
         public FavoritesPage()
         {

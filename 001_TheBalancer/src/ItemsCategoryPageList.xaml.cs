@@ -4,8 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TheBalancer.Model;
 using TheBalancer.Controller;
-using TheBalancer.Helper;
-using TheBalancer.View;
 
 namespace TheBalancer
 {

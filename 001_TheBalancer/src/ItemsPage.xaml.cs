@@ -17,6 +17,7 @@ namespace TheBalancer
         Item_SubCategories ItemSubCategory;
         private ItemsController itemsController = new ItemsController();
         bool FromLogFoodIntake;
+        System.Collections.Generic.List<Items> Temp_ItemsList;
 
         public ItemsPage(Item_Categories item_Categories, Item_SubCategories item_SubCategories, bool fromlogfoodintake = false)
         {

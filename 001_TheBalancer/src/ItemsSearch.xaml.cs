@@ -17,6 +17,7 @@ namespace TheBalancer
         Item_Categories ItemCategory;
         Item_SubCategories ItemSubCategory;
         ItemsController itemsController = new ItemsController();
+        System.Collections.Generic.List<Items> Temp_ItemList;
        
         Recipes Recipe = new Recipes();
         Meals Meal = new Meals();

@@ -20,6 +20,7 @@ namespace TheBalancer
         bool FromAddMeals;
         bool FromAddRecipes;
         bool FromFoodIntakeLog;
+        List<Item_SubCategories> Temp_ItemSubCategoryList;
 
         public ItemsSubCategoryPage(Item_Categories item_Categories, bool fromfoodintakelog = false)
         {

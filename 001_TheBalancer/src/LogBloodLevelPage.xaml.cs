@@ -11,6 +11,7 @@ namespace TheBalancer
     public partial class LogBloodLevelPage : ContentPage
     {
         private BloodLogController bloodLogController = new BloodLogController();
+        private System.Collections.Generic.List<Blood_Log> Temp_BloodLogList;
         
         public LogBloodLevelPage()
         {

@@ -14,6 +14,7 @@ namespace TheBalancer
     {
         MealsController mealsController;
         string MEAL_CATEGORY;
+        System.Collections.Generic.List<Meals> Temp_MealCategoryList;
         public MealCategoryPage(string mealCategory)
         {
             mealsController = new MealsController();

@@ -18,6 +18,7 @@ namespace TheBalancer
 
         String MealCategory;
         bool FromFoodIntakeLog;
+        List<Meals> Temp_MealsList;
         #endregion
 
         #region Constructor

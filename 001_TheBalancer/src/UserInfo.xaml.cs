@@ -63,7 +63,7 @@ namespace TheBalancer
             Navigation.PopAsync();
         }
 
-        private async Task btnDelete_Pressed(object sender, EventArgs e)
+        private async void btnDelete_Pressed(object sender, EventArgs e)
         {
             try
             {

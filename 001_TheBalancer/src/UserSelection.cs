@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TheBalancer.Controller;
 using System.Collections.ObjectModel;
-using TheBalancer.TempModel;
 using TheBalancer.Model;
 
 namespace TheBalancer

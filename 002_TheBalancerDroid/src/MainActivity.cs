@@ -177,7 +177,7 @@ namespace TheBalancer.Droid
 
         /// <summary>
         /// Code 0 expects the photo to already be saved in the pictures folder as the ImageIdToSave
-        /// value plus ".jpg". Code 1 expects a content Uri in data.Data.
+        /// value plus ".JPEG". Code 1 expects a content Uri in data.Data.
         /// </summary>
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
@@ -196,16 +196,16 @@ namespace TheBalancer.Droid
                         {
 
                             Java.IO.File mediaStorageDir1 = ActivityContext.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
-                            var filePath = Path.Combine(mediaStorageDir1.AbsolutePath, App.ImageIdToSave + "." + FileFormatEnum.jpg.ToString());
+                            var filePath = Path.Combine(mediaStorageDir1.AbsolutePath, App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString());
                             if (File.Exists(filePath))
                             {
 
 
 
-                                Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(mediaStorageDir1, App.ImageIdToSave + "." + FileFormatEnum.jpg.ToString()));
+                                Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(mediaStorageDir1, App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString()));
                                 Android.Media.ExifInterface ei = new Android.Media.ExifInterface(filePath);
                                 int test = GetRotation(ei);
-                                var ImageNameStr = App.ImageIdToSave + "." + FileFormatEnum.jpg.ToString();
+                                var ImageNameStr = App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString();
                                 HandleBitmap(contentUri, test, ImageNameStr);
 
                             }
@@ -224,7 +224,7 @@ namespace TheBalancer.Droid
                     var fullFileName = "";
                     if (App.ImageIdToSave != null)
                     {
-                        fullFileName = App.ImageIdToSave + "." + FileFormatEnum.jpg.ToString();
+                        fullFileName = App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString();
 
                         // ExifInterface takes a file path, so the content Uri is first resolved to
                         // one.

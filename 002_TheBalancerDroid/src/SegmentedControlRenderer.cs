@@ -8,7 +8,7 @@ using Android.Widget;
 using TheBalancer.Controls;
 using Xamarin.Forms.Platform.Android;
 
-
+[assembly: Xamarin.Forms.ExportRenderer(typeof(SegmentedControl), typeof(TheBalancer.Droid.SegmentedControlRenderer))]
 namespace TheBalancer.Droid
 {
     /// <summary>
@@ -98,5 +98,10 @@ namespace TheBalancer.Droid
             SetNativeControl(view);
         }
         
+    }
+
+    public class SegmentedControlButton : RadioButton
+    {
+        public SegmentedControlButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 }

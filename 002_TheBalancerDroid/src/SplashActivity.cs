@@ -12,10 +12,8 @@ using BottomNavigationBar.Listeners;
 using Android.Graphics;
 using Android.Net;
 
-using Messier16.Forms.Controls;
 using Android.Graphics.Drawables;
 using Plugin.Permissions;
-using Android.Webkit;
 using TheBalancer.Services;
 using TheBalancer.Droid.Services;
 using Android.Content;
@@ -30,14 +28,10 @@ using Android.Graphics;
 using Xamarin.Forms;
 using TheBalancer.Model;
 using TheBalancer.Controller;
-using TheBalancer.Utils;
-using Android.Support.Design.BottomNavigation;
 using TheBalancer.Droid.Renderers;
-using Plugin.CurrentActivity;
 using ImageCircle.Forms.Plugin.Droid;
 using Android;
 using Android.Support.V4.Content;
-using Xamarin.Forms.Platform.Android.AppLinks;
 
 namespace TheBalancer.Droid
 {

@@ -13,6 +13,8 @@ namespace TheBalancer.Classes
 
         public static string Current_RecipeName { get; set; }
         public static string Current_MealName { get; set; }
+        public static List<Model.Recipes_Ingredients> Current_RecipesIngredientsList { get; set; }
+        public static List<Model.Meals_Ingredients> Current_MealsIngredientsList { get; set; }
 
         public static string GetFolderPath { get; set; }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using TheBalancer.Model;
 namespace TheBalancer.Classes
 {
-    public class Calculations
+    public static class Calculations
     {
         /// <summary>
         /// Decimal places kept by every result in this class.
@@ -17,7 +17,7 @@ namespace TheBalancer.Classes
         /// Scales a per-serving value to one ounce: per gram times 28.3495. For 10 per a 50 g
         /// serving, 10 / 50 * 28.3495 = 5.6699.
         /// </summary>
-        protected static decimal ConvertToOunce(decimal val, Recipes recipe)
+        private static decimal ConvertToOunce(decimal val, Recipes recipe)
         {
             return ((val / recipe.Serving_Size_Grams) * ounceToGram);
         }
@@ -52,19 +52,17 @@ namespace TheBalancer.Classes
             decimal val = 0;
             if (MeasurementUnit.serving == unit)
             {
-                // Pro_Equivalents_Per_Recipe is used as the per-serving figure here and divided by
-                // serving size for gram and ounce.
-                val = Math.Round((decimal)recipe.Pro_Equivalents_Per_Recipe, roundTo);
+                val = Math.Round((decimal)recipe.Pro_Equivalents_Per_Serving, roundTo);
             }
             if (recipe.Serving_Size_Grams > 0)
             {
                 if (MeasurementUnit.gram == unit)
                 {
-                    val = Math.Round((decimal)recipe.Pro_Equivalents_Per_Recipe / recipe.Serving_Size_Grams, roundTo);
+                    val = Math.Round((decimal)recipe.Pro_Equivalents_Per_Serving / recipe.Serving_Size_Grams, roundTo);
                 }
                 if (MeasurementUnit.ounce == unit)
                 {
-                    val = Math.Round(ConvertToOunce((decimal)recipe.Pro_Equivalents_Per_Recipe, recipe), roundTo);
+                    val = Math.Round(ConvertToOunce((decimal)recipe.Pro_Equivalents_Per_Serving, recipe), roundTo);
                 }
 
             }
@@ -205,7 +203,7 @@ namespace TheBalancer.Classes
         /// <summary>
         /// Sorts in place and returns the same list, so the caller's list is changed too.
         /// </summary>
-        public static List<Graph> SortAscending(List<Graph> list)
+        public static List<Graph> SortAscending(this List<Graph> list)
         {
             list.Sort((a, b) => DateTime.Compare(a.LogDate, b.LogDate));
             return list;

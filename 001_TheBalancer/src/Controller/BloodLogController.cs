@@ -82,10 +82,10 @@ namespace TheBalancer.Controller
                 DateTime DateFrom = DateFromString.ConvertToDate();
                 DateTime DateTo = DateToString.ConvertToDate();
                 string UserCondition = string.Empty;
-                // Groups by user and the first eight characters of the date. For "03/14/2024
-                // 08:00", that is "03/14/20", so rows only collapse within one user and the same
-                // month and day.
-                string OrderBy = " group by userid, substr(logfordate,1,8) order by DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2)) desc ";
+                // Groups by user and the first ten characters of the date. For "03/14/2024
+                // 08:00", that is "03/14/2024", so rows only collapse within one user and the same
+                // day.
+                string OrderBy = " group by userid, substr(logfordate,1,10) order by DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2)) desc ";
 
                 if (OnlyCurrentUser)
                 {

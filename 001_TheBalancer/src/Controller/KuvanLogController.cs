@@ -74,10 +74,10 @@ namespace TheBalancer.Controller
                 DateTime dateFrom = DateFromString.ConvertToDate();
                 DateTime dateTo = DateToString.ConvertToDate();
                 string userCondition = string.Empty;
-                // This uses the same eight-character grouping as the blood export. Rows of one
-                // user falling on the same month and day within a century collapse into one summed
+                // This uses the same ten-character grouping as the blood export. Rows of one
+                // user falling on the same day collapse into one summed
                 // row.
-                string orderBy = " group by userid, substr(logfordate,1,8) order by DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2)) desc ";
+                string orderBy = " group by userid, substr(logfordate,1,10) order by DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2)) desc ";
 
                 if (OnlyCurrentUser)
                 {

@@ -8,6 +8,7 @@ namespace TheBalancer.Controls
     /// Options live in Children. SelectedValue is a plain field rather than a bindable property, so
     /// only ValueChanged reports changes.
     /// </summary>
+    [ContentProperty("Children")]
     public class SegmentedControl : View, IViewContainer<SegmentedControlOption>
     {
         /// <summary>

@@ -20,6 +20,7 @@ using Uri = Android.Net.Uri;
 
 
 
+[assembly: Dependency(typeof(TheBalancer.Droid.Classes.CameraAndroid))]
     namespace TheBalancer.Droid.Classes
 {
     /// <summary>

@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Content.PM;
 using TheBalancer.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TheBalancer.Droid.Classes.VersionAndBuild_Android))]
 namespace TheBalancer.Droid.Classes
 {
     class VersionAndBuild_Android : IAppVersionAndBuild

@@ -11,6 +11,7 @@ using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 using Object = Java.Lang.Object;
 
+[assembly: ExportRenderer(typeof(masterPage), typeof(TheBalancer.Droid.Renderers.TabbedPageRenderer))]
 namespace TheBalancer.Droid.Renderers
 {
     /// <summary>

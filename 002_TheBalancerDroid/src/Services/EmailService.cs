@@ -11,7 +11,6 @@ using Android.Graphics;
 using System.IO;
 using Android.OS;
 using TheBalancer.Controller;
-using TheBalancer.Utils;
 using Path = System.IO.Path;
 
 [assembly: Dependency(typeof(TheBalancer.Droid.Services.EmailService))]

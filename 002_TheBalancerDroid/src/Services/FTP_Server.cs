@@ -13,9 +13,9 @@ namespace TheBalancer.Droid.Services
 {
     public partial class FTP_Server
     {
-        private string FTP_ADDRESS = "ftp://ftp.fennolin.example/updates/";
-        private string FTP_USER_NAME = "<FTP_USER_NAME>";
-        private string FTP_PASSWORD = "<FTP_PASSWORD>";
+        private string FTP_ADDRESS = Environment.GetEnvironmentVariable("FTP_ADDRESS") ?? "ftp://ftp.fennolin.example/updates/";
+        private string FTP_USER_NAME = Environment.GetEnvironmentVariable("FTP_USER_NAME") ?? "<FTP_USER_NAME>";
+        private string FTP_PASSWORD = Environment.GetEnvironmentVariable("FTP_PASSWORD") ?? "<FTP_PASSWORD>";
 
         private TheBalancer.Controller.FtpLogController ftpLogController = new TheBalancer.Controller.FtpLogController();
         private TheBalancer.Controller.ItemsController ItemsController = new TheBalancer.Controller.ItemsController();
@@ -219,6 +219,12 @@ namespace TheBalancer.Droid.Services
                     str = str.Replace(chars[ix], "");
             }
             return str;
+        }
+
+        // A field keeps its quotes (RemoveSpecialChars strips them); commas inside quotes do not split.
+        private string[] SplitCSV(string line)
+        {
+            return System.Text.RegularExpressions.Regex.Split(line.TrimEnd('\r'), ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
         }
     }
 }

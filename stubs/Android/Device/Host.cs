@@ -23,6 +23,7 @@ namespace AndroidDevice
         public int RequestCode;
         public object Intent;            // the Android.Content.Intent it started
         public Action<int, object> Deliver; // (resultCode, data Intent or null): calls the activity's OnActivityResult
+        public Action<string> Return;       // the user gives back this image file (the photo taken, the picture picked)
     }
 
     public static class Host
@@ -54,5 +55,8 @@ namespace AndroidDevice
         public static Action<Action> Post = a => a();
 
         public static PendingResult Pending;
+
+        /// <summary>The system notifications posted, oldest first; Answer(any text) is a tap on one.</summary>
+        public static readonly List<IShown> Notifications = new List<IShown>();
     }
 }

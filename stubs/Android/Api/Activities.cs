@@ -1,0 +1,87 @@
+// Stand-in for Android's activity manager and the apps an intent reaches (camera, gallery, mail app,
+// browser): which activities run, and what happens to an intent an activity starts.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Provider;
+
+namespace AndroidDevice
+{
+    public static class Activities
+    {
+        static readonly List<Activity> stack = new List<Activity>();
+
+        /// <summary>The activity in front, or null when none runs.</summary>
+        public static Activity Top { get { lock (stack) return stack.LastOrDefault(); } }
+
+        /// <summary>Starts an activity as the launcher icon does.</summary>
+        public static Activity Launch(Type activity) => Start(new Intent(Application.Context, activity), null, 0);
+
+        internal static Activity Start(Intent intent, Activity caller, int requestCode)
+        {
+            if (intent.Component != null)
+                return Open(intent);
+            if (intent.Action == Intent.ActionChooser)
+                intent = (Intent)intent.Extras["android.intent.extra.INTENT"];
+            switch (intent.Action)
+            {
+                case MediaStore.ActionImageCapture:
+                    var output = ContentResolver.FileOf((Android.Net.Uri)intent.Extras[MediaStore.ExtraOutput]);
+                    Wait(caller, requestCode, intent, file => { File.Copy(file, output, true); return null; });
+                    break;
+                case Intent.ActionGetContent:
+                    Wait(caller, requestCode, intent, file => new Intent { Data = MediaStore.Images.Media.Add(Path.GetFullPath(file)) });
+                    break;
+                case Intent.ActionSendMultiple:
+                    MailApp.Send(intent);
+                    break;
+                case Intent.ActionView:
+                    Host.Report("opened: " + intent.Data);
+                    break;
+                default:
+                    throw new InvalidOperationException("No Activity found to handle " + intent.Action);
+            }
+            return null;
+        }
+
+        /// <summary>The camera or the gallery waits for the user; the answer goes back to the caller's OnActivityResult.</summary>
+        static void Wait(Activity caller, int requestCode, Intent intent, Func<string, Intent> take)
+        {
+            var pending = new PendingResult { Activity = caller, RequestCode = requestCode, Intent = intent };
+            pending.Deliver = (code, data) =>
+            {
+                Host.Pending = null;
+                Host.Post(() => caller.OnActivityResult(requestCode, (Result)code, (Intent)data));
+            };
+            pending.Return = file => pending.Deliver((int)Result.Ok, take(file));
+            Host.Pending = pending;
+        }
+
+        static Activity Open(Intent intent)
+        {
+            var top = Top;
+            if (top != null && top.GetType() == intent.Component && intent.Flags.HasFlag(ActivityFlags.SingleTop))
+            {
+                top.OnNewIntent(intent);
+                return top;
+            }
+            var activity = (Activity)Activator.CreateInstance(intent.Component);
+            lock (stack) stack.Add(activity);
+            activity.OnCreate(null);
+            if (top != null && top.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
+                Finish(top);
+            return activity;
+        }
+
+        internal static void Finish(Activity activity)
+        {
+            lock (stack) stack.Remove(activity);
+            activity.OnDestroy();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for the device's mail app: a mail the app hands over (ACTION_SEND_MULTIPLE with recipients,
+// subject, text and attached files) is written to the device's outbox as a folder with message.txt and
+// the attachments, and reported.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Android.Content;
+using Android.OS;
+
+namespace AndroidDevice
+{
+    internal static class MailApp
+    {
+        public static void Send(Intent mail)
+        {
+            string Extra(string name) => mail.Extras.TryGetValue(name, out var v) ? v is string[] a ? string.Join(", ", a) : v?.ToString() : "";
+            var streams = mail.Extras.TryGetValue(Intent.ExtraStream, out var s) ? ((IList<IParcelable>)s).Cast<Android.Net.Uri>().ToList() : new List<Android.Net.Uri>();
+            var folder = Path.Combine(Host.Outbox, "mail-" + (Directory.GetDirectories(Host.Outbox).Length + 1).ToString("000"));
+            Directory.CreateDirectory(folder);
+            foreach (var uri in streams)
+            {
+                var file = ContentResolver.FileOf(uri);
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
+            }
+            var names = streams.Select(u => Path.GetFileName(ContentResolver.FileOf(u))).ToList();
+            File.WriteAllText(Path.Combine(folder, "message.txt"),
+                "To: " + Extra(Intent.ExtraEmail) + "\nCc: " + Extra(Intent.ExtraCc) + "\nSubject: " + Extra(Intent.ExtraSubject) +
+                "\nAttachments: " + string.Join(", ", names) + "\n\n" + Extra(Intent.ExtraText) + "\n");
+            Host.Report("mail: " + Extra(Intent.ExtraSubject) + " (" + names.Count + " attachments: " + string.Join(", ", names) + ") -> " + folder);
+        }
+    }
+}

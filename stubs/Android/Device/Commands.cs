@@ -1,0 +1,232 @@
+// Part of the Android device stand-in (see README): touch as typed commands. The loop reads a command,
+// does what a finger would do on the UI thread, waits for the app to settle and prints the screen.
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Provider;
+using Xamarin.Forms;
+
+namespace AndroidDevice
+{
+    public static partial class Screen
+    {
+        /// <summary>Starts the app on the UI thread, then reads commands until quit or the end of input.</summary>
+        public static void Run(Action start)
+        {
+            UiThread.Main.Post(_ => start(), null);
+            Show();
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+                string answer = null;
+                UiThread.Main.Send(() => answer = Do(line.Trim()));
+                if (answer != null) Console.WriteLine(answer);
+                Show();
+            }
+        }
+
+        static void Show()
+        {
+            bool appeared;
+            do
+            {
+                UiThread.Main.WaitIdle();
+                appeared = false;
+                UiThread.Main.Send(() => appeared = Sync());
+            } while (appeared);
+            string screen = null;
+            UiThread.Main.Send(() => screen = Render());
+            Console.Write(screen + "> ");
+            Console.Out.Flush();
+        }
+
+        /// <summary>Does one command; returns what to tell the user when it can't be done.</summary>
+        static string Do(string line)
+        {
+            var words = line.Split(new[] { ' ' }, 2);
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "": case "screen": return null;
+                case "tap": return Tap(Find<object>(arg, o => true));
+                case "type": return Two(arg, (f, s) => Input(Find<InputView>(f, o => o is InputView), v => v.Text = s));
+                case "search":
+                    var bar = numbered.OfType<SearchBar>().FirstOrDefault();
+                    return bar == null ? "no search bar" : Input(bar, v => { v.Text = arg; bar.OnSearchButtonPressed(); });
+                case "pick":
+                    return Two(arg, (f, s) => Input(Find<Picker>(f, o => o is Picker), p =>
+                    {
+                        int i = p.Items.IndexOf(p.Items.FirstOrDefault(x => string.Equals(x, s, StringComparison.OrdinalIgnoreCase)));
+                        if (i < 0) throw new ArgumentException("no item " + s);
+                        p.SelectedIndex = i;
+                    }));
+                case "date":
+                    return Two(arg, (f, s) => Input(Find<DatePicker>(f, o => o is DatePicker), d => d.Date = DateTime.ParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture)));
+                case "switch": return Two(arg, (f, s) => Input(Find<Switch>(f, o => o is Switch), w => w.IsToggled = s == "on"));
+                case "rate":
+                    return Two(arg, (f, s) => Input(Find<View>(f, o => Is(o, "CustomRatingBar")), r => Set(r, "Rating", float.Parse(s, CultureInfo.InvariantCulture))));
+                case "segment":
+                    // The renderer sets SelectedValue to the text of the segment the user checks.
+                    var named = Find<View>(arg.Split(' ')[0], o => Is(o, "SegmentedControl"));
+                    string option = named == null ? arg : arg.Substring(arg.IndexOf(' ') + 1);
+                    var control = named ?? numbered.OfType<View>().FirstOrDefault(o => Is(o, "SegmentedControl") && Option(o, option) != null);
+                    var chosen = control == null ? null : Option(control, option);
+                    if (chosen == null || !(bool)Get(chosen, "IsEnabled")) return "no segment " + option;
+                    Set(control, "SelectedValue", Get(chosen, "Text"));
+                    return null;
+                case "datetime":
+                    var picker = Application.Current?.MainPage == null ? null : OpenPickers(Chain().Last()).FirstOrDefault();
+                    if (picker == null) return "no date-time picker is open";
+                    if (arg == "cancel") { picker.GetType().GetMethod("PressCancel").Invoke(picker, null); return null; }
+                    var values = arg.Split(' ');
+                    if (values.Length < 4) return "datetime <date> <hour> <minute> <AM|PM>";
+                    var selected = new ObservableCollection<object> { string.Join(" ", values.Take(values.Length - 3)) };
+                    foreach (var v in values.Skip(values.Length - 3)) selected.Add(v);
+                    var columns = ((IEnumerable)Get(picker, "ItemsSource")).Cast<IEnumerable>().ToList();
+                    for (int c = 0; c < columns.Count; c++)
+                        if (!columns[c].Cast<object>().Any(x => x.ToString() == selected[c].ToString())) return "no " + selected[c] + " in column " + (c + 1);
+                    Set(picker, "SelectedItem", selected);
+                    picker.GetType().GetMethod("PressOk").Invoke(picker, null);
+                    return null;
+                case "row":
+                    if (!int.TryParse(arg.TrimStart('#'), out int n) || n < 1 || n > rows.Count) return "no row " + arg;
+                    return TapRow(rows[n - 1].cell);
+                case "back": return Back();
+                case "answer":
+                    IShown top;
+                    lock (Host.Overlays) top = Host.Overlays.LastOrDefault();
+                    return top == null ? "no dialog" : top.Answer(arg) ? null : "no button " + arg;
+                case "push":
+                    var parts = (arg + "||").Split('|');
+                    var service = typeof(Firebase.Messaging.FirebaseMessagingService);
+                    var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.IsSubclassOf(service));
+                    var message = new Firebase.Messaging.RemoteMessage(new System.Collections.Generic.Dictionary<string, string>
+                        { ["title"] = parts[0], ["body"] = parts[1], ["sound"] = "default", ["badge"] = "1", ["url"] = parts[2] });
+                    // Firebase hands a message to the app's service on a thread of its own.
+                    Task.Run(() => ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnMessageReceived(message));
+                    return null;
+                case "notification":
+                    return int.TryParse(arg, out int k) && NotificationManager.Tap(k) ? null : "no notification " + arg;
+                case "camera": case "gallery":
+                    if (Host.Pending == null || IsCamera(Host.Pending) != (words[0] == "camera")) return "the " + words[0] + " is not open";
+                    if (!File.Exists(arg)) return "no file " + arg;
+                    Host.Pending.Return(Path.GetFullPath(arg));
+                    return null;
+                case "outbox":
+                    foreach (var file in Directory.GetFiles(Host.Outbox, "*", SearchOption.AllDirectories).OrderBy(f => f))
+                        Console.WriteLine("-- " + Path.GetRelativePath(Host.Outbox, file) + (file.EndsWith(".txt") ? "\n" + File.ReadAllText(file) : ""));
+                    return null;
+            }
+            return "commands: tap, type, search, pick, date, switch, segment, rate, datetime, row, back, answer, push, notification, camera, gallery, outbox, screen, quit";
+        }
+
+        /// <summary>Splits "field text" into the field (a number or a word) and the rest.</summary>
+        static string Two(string arg, Func<string, string, string> act)
+        {
+            int space = arg.IndexOf(' ');
+            return space < 0 ? "which field, and what?" : act(arg.Substring(0, space), arg.Substring(space + 1).Trim());
+        }
+
+        /// <summary>
+        /// Finds what the user means: [n] on the screen, else the printed text (placeholder, title,
+        /// label), else the element's x:Name on the page.
+        /// </summary>
+        static T Find<T>(string what, Func<object, bool> fits) where T : class
+        {
+            if (int.TryParse(what.Trim('[', ']'), out int n))
+                return n >= 1 && n <= numbered.Count && fits(numbered[n - 1]) ? numbered[n - 1] as T : null;
+            var found = texts.Where(t => fits(t.target) && t.target is T).ToList();
+            return (found.FirstOrDefault(t => string.Equals(t.text, what, StringComparison.OrdinalIgnoreCase)).target
+                ?? found.FirstOrDefault(t => t.text != null && t.text.IndexOf("\"" + what + "\"", StringComparison.OrdinalIgnoreCase) >= 0).target
+                ?? found.FirstOrDefault(t => t.text != null && t.text.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0).target
+                ?? (Application.Current?.MainPage == null ? null : Chain().Last().FindByName(what) as T)) as T;
+        }
+
+        /// <summary>A field is focused, changed and left, as when the user opens and closes its keyboard or dialog.</summary>
+        static string Input<T>(T view, Action<T> change) where T : VisualElement
+        {
+            if (view == null) return "no such field";
+            if (!view.IsEnabled) return "the field is disabled";
+            try
+            {
+                ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                change(view);
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            {
+                return e.Message;
+            }
+            finally
+            {
+                ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            }
+            return null;
+        }
+
+        static object Option(View control, string text) =>
+            ((IEnumerable)Get(control, "Children")).Cast<object>().FirstOrDefault(o => string.Equals((string)Get(o, "Text"), text, StringComparison.OrdinalIgnoreCase));
+
+        static string Tap(object target)
+        {
+            switch (target)
+            {
+                case null: return "nothing there to tap";
+                case MenuItem item: ((IMenuItemController)item).Activate(); return null;
+                case Page tab:
+                    var tabs = (TabbedPage)tab.Parent;
+                    // The tab bar shows a tapped tab, or takes a tab tapped again back to its first page.
+                    if (tabs.CurrentPage == tab) tab.Navigation.PopToRootAsync(); else tabs.CurrentPage = tab;
+                    return null;
+                case Button b:
+                    if (!b.IsEnabled) return "the button is disabled";
+                    ((IButtonController)b).SendClicked();
+                    return null;
+                case Cell cell: return TapRow(cell);
+            }
+            // The touch goes to the nearest view that takes taps, or to the list row it lies in.
+            for (var e = target as Element; e != null; e = e.Parent)
+            {
+                if (e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+                {
+                    tap.SendTapped(v);
+                    return null;
+                }
+                if (e is Cell c) return TapRow(c);
+            }
+            return "that does nothing when tapped";
+        }
+
+        static string TapRow(Cell cell)
+        {
+            var row = rows.FirstOrDefault(r => r.cell == cell);
+            if (row.list == null) return "no such row";
+            if (row.group < 0) row.list.NotifyRowTapped(row.index, cell);
+            else row.list.NotifyRowTapped(row.group, row.index, cell);
+            return null;
+        }
+
+        /// <summary>The back key: closes what is open on top, else goes back a page, else leaves the app.</summary>
+        static string Back()
+        {
+            IShown top;
+            lock (Host.Overlays) top = Host.Overlays.LastOrDefault();
+            if (top is FormsDialog dialog) { dialog.Cancel(); return null; }
+            if (top != null) return "the dialog can't be closed with back";
+            if (Host.Pending != null) { Host.Pending.Deliver((int)Result.Canceled, null); return null; }
+            var picker = Application.Current?.MainPage == null ? null : OpenPickers(Chain().Last()).FirstOrDefault();
+            if (picker != null) { picker.GetType().GetMethod("PressCancel").Invoke(picker, null); return null; }
+            var activity = Activities.Top;
+            if (activity == null) return "the app is closed";
+            activity.OnBackPressed();
+            return Activities.Top == null ? "the app is closed" : null;
+        }
+
+        static bool IsCamera(PendingResult pending) => ((Intent)pending.Intent).Action == MediaStore.ActionImageCapture;
+    }
+}

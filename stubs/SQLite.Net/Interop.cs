@@ -1,0 +1,5 @@
+// Stands in for SQLite.Net-PCL (SQLite.Net.Interop): the platform handle App is given.
+namespace SQLite.Net.Interop
+{
+    public interface ISQLitePlatform { }
+}
