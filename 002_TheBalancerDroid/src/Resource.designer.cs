@@ -1,8 +1,30 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("TheBalancer.Droid.Resource", IsApplication=true)]
+
 namespace TheBalancer.Droid {
 	public partial class Resource {
-
+		public partial class Drawable {
+			public const int ic_stat_FennolinLogo = 2130837504;
+			public const int meals_top_blur = 2130837506;
+			public const int recipes_top_blur = 2130837507;
+			public const int segment_earlier_radio = 2130837508;
+			public const int segment_later_radio = 2130837509;
+		}
+		
+		public partial class Id {
+			public const int lvActionSheet = 2131034113;
+			public const int txtActionSheet = 2131034112;
+		}
+		
+		public partial class Layout {
+			public const int actionsheet_listview = 2130903040;
+			public const int actionsheet_text = 2130903041;
+			public const int SegmentedControlButtonLayout = 2130903042;
+			public const int Tabbar = 2130903043;
+			public const int Toolbar = 2130903044;
+		}
+		
 		public partial class Styleable {
 			
 			static Styleable() {
@@ -542,6 +564,65 @@ namespace TheBalancer.Droid {
 			
 			private Styleable() {
 			}
+			
+			public static int[] ActionBar;
+			public static int[] ActionBarLayout;
+			public static int[] ActionMenuItemView;
+			public static int[] ActionMode;
+			public static int[] ActivityChooserView;
+			public static int[] AlertDialog;
+			public static int[] AppBarLayout;
+			public static int[] AppBarLayoutStates;
+			public static int[] AppBarLayout_Layout;
+			public static int[] AppCompatImageView;
+			public static int[] AppCompatSeekBar;
+			public static int[] AppCompatTextHelper;
+			public static int[] AppCompatTextView;
+			public static int[] AppCompatTheme;
+			public static int[] BottomNavigationView;
+			public static int[] BottomSheetBehavior_Layout;
+			public static int[] ButtonBarLayout;
+			public static int[] CardView;
+			public static int[] CollapsingToolbarLayout;
+			public static int[] CollapsingToolbarLayout_Layout;
+			public static int[] ColorStateListItem;
+			public static int[] CompoundButton;
+			public static int[] CoordinatorLayout;
+			public static int[] CoordinatorLayout_Layout;
+			public static int[] DesignTheme;
+			public static int[] DrawerArrowToggle;
+			public static int[] FloatingActionButton;
+			public static int[] FloatingActionButton_Behavior_Layout;
+			public static int[] ForegroundLinearLayout;
+			public static int[] LinearLayoutCompat;
+			public static int[] LinearLayoutCompat_Layout;
+			public static int[] ListPopupWindow;
+			public static int[] LoadingImageView;
+			public static int[] MediaRouteButton;
+			public static int[] MenuGroup;
+			public static int[] MenuItem;
+			public static int[] MenuView;
+			public static int[] NavigationView;
+			public static int[] PopupWindow;
+			public static int[] PopupWindowBackgroundState;
+			public static int[] RecycleListView;
+			public static int[] RecyclerView;
+			public static int[] ScrimInsetsFrameLayout;
+			public static int[] ScrollingViewBehavior_Layout;
+			public static int[] SearchView;
+			public static int[] SegmentedControlOption;
+			public static int[] SignInButton;
+			public static int[] SnackbarLayout;
+			public static int[] Spinner;
+			public static int[] SwitchCompat;
+			public static int[] TabItem;
+			public static int[] TabLayout;
+			public static int[] TextAppearance;
+			public static int[] TextInputLayout;
+			public static int[] Toolbar;
+			public static int[] View;
+			public static int[] ViewBackgroundHelper;
+			public static int[] ViewStubCompat;
 		}
 	}
 }

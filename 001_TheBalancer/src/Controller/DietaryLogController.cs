@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using TheBalancer.Classes;
 using TheBalancer.Model;
@@ -13,8 +12,6 @@ namespace TheBalancer.Controller
     /// </summary>
     public class DietaryLogController : BaseController<Dietary_Log>
     {
-        public string StatusMessage { get; set; }
-
         const string LogDay = "DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))";
 
         // A detail row with the name of the item, recipe or meal logged.

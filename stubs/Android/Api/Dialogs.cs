@@ -33,10 +33,10 @@ namespace Android.App
             public string Render()
             {
                 var lines = new List<string>();
-                if (d.title != null) lines.Add(d.title);
+                if (d.title != null) lines.Add("=== " + d.title + " ===");
                 if (d.message != null) lines.Add(d.message);
                 if (d.view != null) Lines(d.view, lines);
-                lines.Add(string.Join("  ", d.buttons.Select(b => "[" + b.text + "]")));
+                lines.Add(string.Join("  ", d.buttons.Select(b => "( " + b.text + " )")));
                 return string.Join(System.Environment.NewLine, lines);
             }
 
@@ -53,18 +53,20 @@ namespace Android.App
             /// <summary>A button dismisses the dialog before its handler runs; a list item goes to the list's ItemClick.</summary>
             public bool Answer(string text)
             {
-                var button = d.buttons.FirstOrDefault(b => b.text == text);
+                var button = d.buttons.FirstOrDefault(b => Same(b.text, text));
                 if (button.text != null)
                 {
                     d.Dismiss();
                     button.handler?.Invoke(d, new DialogClickEventArgs());
                     return true;
                 }
-                var list = d.view == null ? null : Lists(d.view).FirstOrDefault(l => l.Items != null && l.Items.Items.Cast<object>().Any(i => i.ToString() == text));
+                var list = d.view == null ? null : Lists(d.view).FirstOrDefault(l => l.Items != null && l.Items.Items.Cast<object>().Any(i => Same(i.ToString(), text)));
                 if (list == null) return false;
-                list.Tap(list.Items.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(text));
+                list.Tap(list.Items.Items.Cast<object>().ToList().FindIndex(i => Same(i.ToString(), text)));
                 return true;
             }
+
+            static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
             static IEnumerable<ListView> Lists(View v)
                 => v is ListView l ? new[] { l } : v is ViewGroup g ? g.Children.SelectMany(Lists) : Enumerable.Empty<ListView>();

@@ -6,11 +6,10 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
-using Android.App;
 using Android.Content;
 using Android.Provider;
 using Xamarin.Forms;
+using Result = Android.App.Result;
 
 namespace AndroidDevice
 {
@@ -60,21 +59,24 @@ namespace AndroidDevice
                     var bar = numbered.OfType<SearchBar>().FirstOrDefault();
                     return bar == null ? "no search bar" : Input(bar, v => { v.Text = arg; bar.OnSearchButtonPressed(); });
                 case "pick":
-                    return Two(arg, (f, s) => Input(Find<Picker>(f, o => o is Picker), p =>
+                    return Two(arg, (f, s) =>
                     {
-                        int i = p.Items.IndexOf(p.Items.FirstOrDefault(x => string.Equals(x, s, StringComparison.OrdinalIgnoreCase)));
-                        if (i < 0) throw new ArgumentException("no item " + s);
-                        p.SelectedIndex = i;
-                    }));
+                        var p = Find<Picker>(f, o => o is Picker);
+                        int i = p == null ? -1 : p.Items.IndexOf(p.Items.FirstOrDefault(x => string.Equals(x, s, StringComparison.OrdinalIgnoreCase)));
+                        return p != null && i < 0 ? "no item " + s : Input(p, _ => p.SelectedIndex = i);
+                    });
                 case "date":
-                    return Two(arg, (f, s) => Input(Find<DatePicker>(f, o => o is DatePicker), d => d.Date = DateTime.ParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture)));
+                    return Two(arg, (f, s) => DateTime.TryParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day)
+                        ? Input(Find<DatePicker>(f, o => o is DatePicker), d => d.Date = day) : "date <picker> MM/dd/yyyy");
                 case "switch": return Two(arg, (f, s) => Input(Find<Switch>(f, o => o is Switch), w => w.IsToggled = s == "on"));
                 case "rate":
-                    return Two(arg, (f, s) => Input(Find<View>(f, o => Is(o, "CustomRatingBar")), r => Set(r, "Rating", float.Parse(s, CultureInfo.InvariantCulture))));
+                    return Two(arg, (f, s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var stars)
+                        ? Input(Find<View>(f, o => Is(o, "CustomRatingBar")), r => Set(r, "Rating", stars)) : "rate <bar> <stars>");
                 case "segment":
                     // The renderer sets SelectedValue to the text of the segment the user checks.
-                    var named = Find<View>(arg.Split(' ')[0], o => Is(o, "SegmentedControl"));
-                    string option = named == null ? arg : arg.Substring(arg.IndexOf(' ') + 1);
+                    var first = arg.Split(' ')[0];
+                    var named = int.TryParse(first, out _) ? Find<View>(first, o => Is(o, "SegmentedControl")) : null;
+                    string option = named == null ? arg : arg.Substring(first.Length).Trim();
                     var control = named ?? numbered.OfType<View>().FirstOrDefault(o => Is(o, "SegmentedControl") && Option(o, option) != null);
                     var chosen = control == null ? null : Option(control, option);
                     if (chosen == null || !(bool)Get(chosen, "IsEnabled")) return "no segment " + option;
@@ -104,15 +106,13 @@ namespace AndroidDevice
                     return top == null ? "no dialog" : top.Answer(arg) ? null : "no button " + arg;
                 case "push":
                     var parts = (arg + "||").Split('|');
-                    var service = typeof(Firebase.Messaging.FirebaseMessagingService);
-                    var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.IsSubclassOf(service));
-                    var message = new Firebase.Messaging.RemoteMessage(new System.Collections.Generic.Dictionary<string, string>
+                    Push.Arrive(new System.Collections.Generic.Dictionary<string, string>
                         { ["title"] = parts[0], ["body"] = parts[1], ["sound"] = "default", ["badge"] = "1", ["url"] = parts[2] });
-                    // Firebase hands a message to the app's service on a thread of its own.
-                    Task.Run(() => ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnMessageReceived(message));
                     return null;
                 case "notification":
-                    return int.TryParse(arg, out int k) && NotificationManager.Tap(k) ? null : "no notification " + arg;
+                    IShown posted;
+                    lock (Host.Notifications) posted = int.TryParse(arg, out int k) && k >= 1 && k <= Host.Notifications.Count ? Host.Notifications[k - 1] : null;
+                    return posted == null ? "no notification " + arg : posted.Answer("") ? null : "no notification " + arg;
                 case "camera": case "gallery":
                     if (Host.Pending == null || IsCamera(Host.Pending) != (words[0] == "camera")) return "the " + words[0] + " is not open";
                     if (!File.Exists(arg)) return "no file " + arg;
@@ -153,19 +153,9 @@ namespace AndroidDevice
         {
             if (view == null) return "no such field";
             if (!view.IsEnabled) return "the field is disabled";
-            try
-            {
-                ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
-                change(view);
-            }
-            catch (Exception e) when (e is ArgumentException || e is FormatException)
-            {
-                return e.Message;
-            }
-            finally
-            {
-                ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
-            }
+            ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            change(view);
+            ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             return null;
         }
 
@@ -224,7 +214,7 @@ namespace AndroidDevice
             var activity = Activities.Top;
             if (activity == null) return "the app is closed";
             activity.OnBackPressed();
-            return Activities.Top == null ? "the app is closed" : null;
+            return null;
         }
 
         static bool IsCamera(PendingResult pending) => ((Intent)pending.Intent).Action == MediaStore.ActionImageCapture;

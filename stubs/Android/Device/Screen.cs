@@ -59,10 +59,11 @@ namespace AndroidDevice
             numbered.Clear(); texts.Clear(); rows.Clear();
             text = new StringBuilder();
             var chain = Chain();
-            if (chain.Count > 0)
+            if (Activities.Top == null) text.AppendLine("(the app is closed)");
+            else if (chain.Count > 0)
             {
                 var top = chain.Last();
-                text.AppendLine("== " + top.Title + " ==");
+                text.AppendLine("== " + (top.Title + " ").TrimStart() + "==");
                 var tools = chain.SelectMany(p => p.ToolbarItems).ToList();
                 if (tools.Count > 0)
                     text.AppendLine("toolbar: " + string.Join("  ", tools.Select(t => Number(t) + " " + Texted(t.Text ?? Name(t.IconImageSource), t))));
@@ -77,6 +78,8 @@ namespace AndroidDevice
                 }
             }
             if (Host.Pending != null) text.AppendLine("=== " + (IsCamera(Host.Pending) ? "camera" : "gallery") + " open: camera|gallery <image file>, or back ===");
+            lock (Host.Notifications)
+                for (int i = 0; i < Host.Notifications.Count; i++) text.AppendLine("notification " + (i + 1) + ": " + Host.Notifications[i].Render());
             lock (Host.Overlays)
                 foreach (var shown in Host.Overlays) text.AppendLine(shown.Render());
             return text.ToString();
@@ -189,10 +192,6 @@ namespace AndroidDevice
 
         static object Get(object o, string property) => o.GetType().GetProperty(property)?.GetValue(o);
 
-        static void Set(object o, string property, object value)
-        {
-            var p = o.GetType().GetProperty(property);
-            p.SetValue(o, Convert.ChangeType(value, p.PropertyType));
-        }
+        static void Set(object o, string property, object value) => o.GetType().GetProperty(property).SetValue(o, value);
     }
 }

@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace TheBalancer.Tests
+{
+    /// <summary>
+    /// The app as README's start command runs it, on a fresh device folder, in a process of its own:
+    /// Do types a command as a person would and returns the screen printed after it.
+    /// </summary>
+    public sealed class Device : IDisposable
+    {
+        readonly Process process;
+
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "balancer-device-" + Guid.NewGuid().ToString("N"));
+        public string Screen { get; private set; }
+
+        public Device()
+        {
+            // This assembly is in tests/TheBalancer.Tests/bin/<configuration>/<framework>, the launcher likewise under stubs/Launcher.
+            var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            var launcher = Path.Combine(bin.FullName, "..", "..", "..", "..", "..", "stubs", "Launcher", "bin", bin.Parent.Name, bin.Name, "TheBalancer.Launcher.dll");
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            start.ArgumentList.Add(Path.GetFullPath(launcher));
+            start.Environment["BALANCER_DEVICE"] = Folder;
+            process = Process.Start(start);
+            Screen = Read();
+        }
+
+        public string Do(string command)
+        {
+            process.StandardInput.WriteLine(command);
+            return Screen = Read();
+        }
+
+        /// <summary>Reads up to the prompt the device prints when the app has settled.</summary>
+        string Read()
+        {
+            var text = new StringBuilder();
+            var buffer = new char[4096];
+            while (!text.ToString().EndsWith("> "))
+            {
+                var read = process.StandardOutput.ReadAsync(buffer, 0, buffer.Length);
+                if (!read.Wait(TimeSpan.FromSeconds(60))) throw new TimeoutException(text.ToString());
+                if (read.Result == 0) break;
+                text.Append(buffer, 0, read.Result);
+            }
+            return text.ToString();
+        }
+
+        public void Dispose()
+        {
+            process.StandardInput.Close();
+            if (!process.WaitForExit(10000)) process.Kill(true);
+            Directory.Delete(Folder, true);
+        }
+    }
+}
