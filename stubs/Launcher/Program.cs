@@ -1,6 +1,7 @@
-// The host's part of the start (see README): what Android does when the app's icon is tapped on a phone
-// set to English (US). It starts the MainLauncher activity of TheBalancer.Droid on the device's UI thread
-// and runs the device's screen on standard input and output until quit or the end of input.
+// Stand-in for Android's launcher, the host's part of the start (see README): what Android does when the
+// app's icon is tapped on a phone set to English (US). It starts the MainLauncher activity of
+// TheBalancer.Droid on the device's UI thread and runs the device's screen on standard input and output
+// until quit or the end of input.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -16,7 +17,8 @@ namespace TheBalancer.Tests
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "balancer-device-" + Guid.NewGuid().ToString("N"));
         public string Screen { get; private set; }
 
-        public Device()
+        /// <param name="settings">More of the launcher's environment (the FTP server's address, say).</param>
+        public Device(IDictionary<string, string> settings = null)
         {
             // This assembly is in tests/TheBalancer.Tests/bin/<configuration>/<framework>, the launcher likewise under stubs/Launcher.
             var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
@@ -24,6 +26,7 @@ namespace TheBalancer.Tests
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
             start.ArgumentList.Add(Path.GetFullPath(launcher));
             start.Environment["BALANCER_DEVICE"] = Folder;
+            foreach (var setting in settings ?? new Dictionary<string, string>()) start.Environment[setting.Key] = setting.Value;
             process = Process.Start(start);
             Screen = Read();
         }

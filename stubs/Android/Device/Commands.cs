@@ -59,15 +59,9 @@ namespace AndroidDevice
                     var bar = numbered.OfType<SearchBar>().FirstOrDefault();
                     return bar == null ? "no search bar" : Input(bar, v => { v.Text = arg; bar.OnSearchButtonPressed(); });
                 case "pick":
-                    return Two(arg, (f, s) =>
-                    {
-                        var p = Find<Picker>(f, o => o is Picker);
-                        int i = p == null ? -1 : p.Items.IndexOf(p.Items.FirstOrDefault(x => string.Equals(x, s, StringComparison.OrdinalIgnoreCase)));
-                        return p != null && i < 0 ? "no item " + s : Input(p, _ => p.SelectedIndex = i);
-                    });
+                    return OpenDialog() is Picker open ? Pick(open, arg) : Two(arg, (f, s) => Pick(Find<Picker>(f, o => o is Picker), s));
                 case "date":
-                    return Two(arg, (f, s) => DateTime.TryParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day)
-                        ? Input(Find<DatePicker>(f, o => o is DatePicker), d => d.Date = day) : "date <picker> MM/dd/yyyy");
+                    return OpenDialog() is DatePicker opened ? Date(opened, arg) : Two(arg, (f, s) => Date(Find<DatePicker>(f, o => o is DatePicker), s));
                 case "switch": return Two(arg, (f, s) => Input(Find<Switch>(f, o => o is Switch), w => w.IsToggled = s == "on"));
                 case "rate":
                     return Two(arg, (f, s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var stars)
@@ -83,7 +77,7 @@ namespace AndroidDevice
                     Set(control, "SelectedValue", Get(chosen, "Text"));
                     return null;
                 case "datetime":
-                    var picker = Application.Current?.MainPage == null ? null : OpenPickers(Chain().Last()).FirstOrDefault();
+                    var picker = OpenPickers().FirstOrDefault();
                     if (picker == null) return "no date-time picker is open";
                     if (arg == "cancel") { picker.GetType().GetMethod("PressCancel").Invoke(picker, null); return null; }
                     var values = arg.Split(' ');
@@ -145,7 +139,7 @@ namespace AndroidDevice
             return (found.FirstOrDefault(t => string.Equals(t.text, what, StringComparison.OrdinalIgnoreCase)).target
                 ?? found.FirstOrDefault(t => t.text != null && t.text.IndexOf("\"" + what + "\"", StringComparison.OrdinalIgnoreCase) >= 0).target
                 ?? found.FirstOrDefault(t => t.text != null && t.text.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0).target
-                ?? (Application.Current?.MainPage == null ? null : Chain().Last().FindByName(what) as T)) as T;
+                ?? Chain().LastOrDefault()?.FindByName(what)) as T;
         }
 
         /// <summary>A field is focused, changed and left, as when the user opens and closes its keyboard or dialog.</summary>
@@ -158,6 +152,15 @@ namespace AndroidDevice
             ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             return null;
         }
+
+        static string Pick(Picker p, string item)
+        {
+            int i = p == null ? -1 : p.Items.IndexOf(p.Items.FirstOrDefault(x => string.Equals(x, item, StringComparison.OrdinalIgnoreCase)));
+            return p != null && i < 0 ? "no item " + item : Input(p, _ => p.SelectedIndex = i);
+        }
+
+        static string Date(DatePicker d, string day) =>
+            DateTime.TryParseExact(day, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? Input(d, _ => d.Date = date) : "date MM/dd/yyyy";
 
         static object Option(View control, string text) =>
             ((IEnumerable)Get(control, "Children")).Cast<object>().FirstOrDefault(o => string.Equals((string)Get(o, "Text"), text, StringComparison.OrdinalIgnoreCase));
@@ -209,8 +212,10 @@ namespace AndroidDevice
             if (top is FormsDialog dialog) { dialog.Cancel(); return null; }
             if (top != null) return "the dialog can't be closed with back";
             if (Host.Pending != null) { Host.Pending.Deliver((int)Result.Canceled, null); return null; }
-            var picker = Application.Current?.MainPage == null ? null : OpenPickers(Chain().Last()).FirstOrDefault();
+            var picker = OpenPickers().FirstOrDefault();
             if (picker != null) { picker.GetType().GetMethod("PressCancel").Invoke(picker, null); return null; }
+            var open = OpenDialog();
+            if (open != null) { open.Unfocus(); return null; }
             var activity = Activities.Top;
             if (activity == null) return "the app is closed";
             activity.OnBackPressed();

@@ -51,8 +51,23 @@ namespace AndroidDevice
         static void Enable(Page page)
         {
             page.IsPlatformEnabled = true;
+            foreach (IVisualElementController picker in page.Descendants().Where(v => v is Picker || v is DatePicker))
+            {
+                picker.FocusChangeRequested -= OpenOrClose;
+                picker.FocusChangeRequested += OpenOrClose;
+            }
             foreach (var child in ((IElementController)page).LogicalChildren.OfType<Page>()) Enable(child);
         }
+
+        /// <summary>Focusing a picker or date picker opens its dialog, as its Android renderer does; unfocusing closes it.</summary>
+        static void OpenOrClose(object sender, VisualElement.FocusRequestArgs e)
+        {
+            ((IElementController)sender).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, e.Focus);
+            e.Result = true;
+        }
+
+        /// <summary>The picker or date picker whose dialog is open.</summary>
+        static View OpenDialog() => Shown().FirstOrDefault(v => (v is Picker || v is DatePicker) && v.IsFocused);
 
         static string Render()
         {
@@ -70,14 +85,21 @@ namespace AndroidDevice
                 Walk(top, null);
                 foreach (var tabs in chain.OfType<TabbedPage>())
                     text.AppendLine("tabs: " + string.Join("  ", tabs.Children.Select(c => Number(c) + " " + Texted(c.Title, c) + (c == tabs.CurrentPage ? " (*)" : ""))));
-                foreach (var picker in OpenPickers(top))
+                foreach (var picker in OpenPickers())
                 {
                     text.AppendLine("=== " + Get(picker, "HeaderText") + " ===");
                     text.AppendLine("selected: " + string.Join(" ", ((IEnumerable)Get(picker, "SelectedItem") ?? new object[0]).Cast<object>()));
                     text.AppendLine("(datetime <date> <hour> <minute> <AM|PM>, or datetime cancel)");
                 }
+                var open = OpenDialog();
+                if (open is Picker p) text.AppendLine("=== " + p.Title + " ===\n" + string.Join("  ", p.Items.Select(i => "( " + i + " )")) + "\n(pick <item>, or back)");
+                if (open is DatePicker d) text.AppendLine("=== " + d.Date.ToString("MM/dd/yyyy") + " ===\n(date <MM/dd/yyyy>, or back)");
             }
-            if (Host.Pending != null) text.AppendLine("=== " + (IsCamera(Host.Pending) ? "camera" : "gallery") + " open: camera|gallery <image file>, or back ===");
+            if (Host.Pending != null)
+            {
+                var app = IsCamera(Host.Pending) ? "camera" : "gallery";
+                text.AppendLine("=== the " + app + " is open ===\n(" + app + " <image file>, or back)");
+            }
             lock (Host.Notifications)
                 for (int i = 0; i < Host.Notifications.Count; i++) text.AppendLine("notification " + (i + 1) + ": " + Host.Notifications[i].Render());
             lock (Host.Overlays)
@@ -179,8 +201,10 @@ namespace AndroidDevice
             source is FileImageSource f ? f.File : source is UriImageSource u ? u.Uri?.ToString() : source == null ? "" : "(image)";
 
         /// <summary>The date-time picker dialogs that are open on the page (the Syncfusion picker's stand-in).</summary>
-        static IEnumerable<View> OpenPickers(Element page) =>
-            page.Descendants().OfType<View>().Where(v => Is(v, "SfPicker") && (bool)Get(v, "IsOpen"));
+        static IEnumerable<View> OpenPickers() => Shown().Where(v => Is(v, "SfPicker") && (bool)Get(v, "IsOpen"));
+
+        /// <summary>The views of the page on top.</summary>
+        static IEnumerable<View> Shown() => Chain().LastOrDefault()?.Descendants().OfType<View>() ?? Enumerable.Empty<View>();
 
         /// <summary>A type of the app or of another stand-in, known here only by name.</summary>
         static bool Is(object o, string typeName)
