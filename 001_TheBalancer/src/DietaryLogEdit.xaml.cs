@@ -223,7 +223,7 @@ namespace TheBalancer
                     {
                         if (md.ItemId > 0)
                         {
-                            Dietary_Log itemLog = Get_ItemLog(consumedResult, md.ItemId);
+                            Dietary_Log itemLog = Get_ItemLog(md.IngAmount, md.ItemId);
 
                             // Skips components whose item could not be loaded or built, which
                             // leaves ItemId at 0.
@@ -376,15 +376,15 @@ namespace TheBalancer
                 {
                     if (dietaryLogType == LogType.meal.ToString())
                     {
-                        log.Cal = Math.Round((logItem.Cal_Amount * logItem.Serving_Amount));
+                        log.Cal = Math.Round((logItem.Cal_Amount * consumed));
                         // Category 14 items count their protein as formula protein, not dietary
                         // protein, so exactly one of Protein or FormulaPE is non-zero for a meal
                         // component.
-                        log.Protein = Math.Round((logItem.Item_CatId != 14 ? logItem.Protein_Amount * logItem.Serving_Amount : 0), Calculations.roundTo);
-                        log.FormulaPE = Math.Round((logItem.Item_CatId == 14 ? logItem.Protein_Amount * logItem.Serving_Amount : 0), Calculations.roundTo);
-                        log.Phe = Math.Round((logItem.Amount_Phe * logItem.Serving_Amount), Calculations.roundTo);
-                        log.AmountConsumed = Math.Round(logItem.Serving_Amount, Calculations.roundTo);
-                        log.AmountConsumed_inGram = Math.Round(logItem.Serving_Amount, Calculations.roundTo);
+                        log.Protein = Math.Round((logItem.Item_CatId != 14 ? logItem.Protein_Amount * consumed : 0), Calculations.roundTo);
+                        log.FormulaPE = Math.Round((logItem.Item_CatId == 14 ? logItem.Protein_Amount * consumed : 0), Calculations.roundTo);
+                        log.Phe = Math.Round((logItem.Amount_Phe * consumed), Calculations.roundTo);
+                        log.AmountConsumed = Math.Round(consumed, Calculations.roundTo);
+                        log.AmountConsumed_inGram = Math.Round(consumed, Calculations.roundTo);
                     }
                     else
                     {

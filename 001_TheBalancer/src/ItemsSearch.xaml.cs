@@ -65,8 +65,7 @@ namespace TheBalancer
 
             var sorted = Temp_ItemList.OrderBy(items => items.Item_Name).GroupBy(items => (Regex.IsMatch(items.ItemNameSort, "^[a-zA-Z]+$")) ? items.ItemNameSort : "#").Select(itemGroup => new Grouping<string, Items>(itemGroup.Key, itemGroup));
 
-            // Materialized so the "No Result" trigger can read ItemsSource.Count; the filter path
-            // below assigns a lazy sequence instead, which has no Count to bind to.
+            // Materialized so the "No Result" trigger can read ItemsSource.Count.
             lstItemList.ItemsSource = new ObservableCollection<Grouping<string, Items>>(sorted);
         }
 
@@ -114,7 +113,7 @@ namespace TheBalancer
 
                 var sorted = filteredItemList.OrderBy(items => items.Item_Name).GroupBy(items => (Regex.IsMatch(items.ItemNameSort, "^[a-zA-Z]+$")) ? items.ItemNameSort : "#").Select(itemGroup => new Grouping<string, Items>(itemGroup.Key, itemGroup));
 
-                lstItemList.ItemsSource = sorted;
+                lstItemList.ItemsSource = new ObservableCollection<Grouping<string, Items>>(sorted);
             }
             else
             {

@@ -28,11 +28,8 @@ namespace TheBalancer
 
         async void bindGrid()
         {
-            // Loads from the controller only while Temp_BloodLogList is null; once set, later
-            // appearances rebind the same list, so readings added or edited elsewhere show only if
-            // that field is cleared.
-            if (Temp_BloodLogList == null)
-                Temp_BloodLogList = await bloodLogController.GetAllBloodLogAsync();
+            // Reloads on every appearance, so readings added, edited or deleted elsewhere show.
+            Temp_BloodLogList = await bloodLogController.GetAllBloodLogAsync();
             BloodLogList.ItemsSource = Temp_BloodLogList;
         }
         

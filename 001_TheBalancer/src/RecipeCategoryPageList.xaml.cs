@@ -95,9 +95,7 @@ namespace TheBalancer
         {
            
             string Searchtext = searchRecipeCategory.Text;
-            // The search keeps the intake-logging mode but not meal or recipe adding, so results
-            // from here cannot add to a meal or recipe.
-            Navigation.PushAsync(new RecipeSearch(searchtext: Searchtext, fromfoodintakelog: FromFoodIntakeLog));
+            Navigation.PushAsync(new RecipeSearch(null, Meal, FromAddMeals, Recipe, FromAddRecipes, FromFoodIntakeLog, Searchtext));
          
         }
     }

@@ -224,8 +224,6 @@ namespace TheBalancer
                     switch (deleteAction)
                     {
                         case "Continue":
-                            // The delete is not awaited, so the next page can open before the
-                            // recipe and its meal and log links are gone.
                             this.recipesController.DeleteRecipeByRecipeIdAsync(this.SelectedRecipe.Recipe_id);
                             // The category page is pushed on top of this one, so this detail page
                             // stays in the navigation stack.

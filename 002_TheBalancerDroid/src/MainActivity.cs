@@ -69,14 +69,11 @@ namespace TheBalancer.Droid
             base.OnCreate(bundle);
             global::Xamarin.Forms.Forms.Init(this, bundle);
 
-            // This task is not awaited, so the Forms app may load before _current is set or the
-            // file list is fetched.
+            // This task is not awaited, so the Forms app may load before _current is set.
             var task = Task.Run(async () =>
             {
                 _current = this;
                 ImageCircleRenderer.Init();
-                FTP_Server ftpserver = new FTP_Server();
-                await ftpserver.getFileList();
             });
 
             CheckAppPermissions();
@@ -90,6 +87,13 @@ namespace TheBalancer.Droid
                 AppLogic.GetFolderPath = ActivityContext.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures).AbsolutePath;
 
                 this.LoadApplication(new App(dbFilePath, new SQLitePlatformAndroidN()));
+
+                // The file list is fetched once the app has the database path, where ftp_log is read.
+                Task.Run(async () =>
+                {
+                    FTP_Server ftpserver = new FTP_Server();
+                    await ftpserver.getFileList();
+                });
 
             });
 

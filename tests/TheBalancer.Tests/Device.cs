@@ -18,8 +18,10 @@ namespace TheBalancer.Tests
         public string Screen { get; private set; }
 
         /// <param name="settings">More of the launcher's environment (the FTP server's address, say).</param>
-        public Device(IDictionary<string, string> settings = null)
+        /// <param name="folder">The folder of a device used before (started again after quit), instead of a fresh one.</param>
+        public Device(IDictionary<string, string> settings = null, string folder = null)
         {
+            if (folder != null) Folder = folder;
             // This assembly is in tests/TheBalancer.Tests/bin/<configuration>/<framework>, the launcher likewise under stubs/Launcher.
             var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             var launcher = Path.Combine(bin.FullName, "..", "..", "..", "..", "..", "stubs", "Launcher", "bin", bin.Parent.Name, bin.Name, "TheBalancer.Launcher.dll");

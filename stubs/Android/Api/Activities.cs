@@ -19,6 +19,9 @@ namespace AndroidDevice
         /// <summary>The activity in front, or null when none runs.</summary>
         public static Activity Top { get { lock (stack) return stack.LastOrDefault(); } }
 
+        /// <summary>The home key put the app's activities behind the launcher; starting one brings them to the front.</summary>
+        public static bool InBackground;
+
         /// <summary>Starts an activity as the launcher icon does.</summary>
         public static Activity Launch(Type activity) => Start(new Intent(Application.Context, activity), null, 0);
 
@@ -64,6 +67,7 @@ namespace AndroidDevice
 
         static Activity Open(Intent intent)
         {
+            InBackground = false;
             var top = Top;
             if (top != null && top.GetType() == intent.Component && intent.Flags.HasFlag(ActivityFlags.SingleTop))
             {

@@ -90,7 +90,7 @@ namespace Android.App
     {
         /// <summary>The app is in the foreground while one of its activities runs.</summary>
         public static void GetMyMemoryState(RunningAppProcessInfo outState)
-            => outState.Importance = Activities.Top != null ? Importance.Foreground : Importance.Background;
+            => outState.Importance = Activities.Top != null && !Activities.InBackground ? Importance.Foreground : Importance.Background;
 
         public class RunningAppProcessInfo : Java.Lang.Object
         {

@@ -64,7 +64,7 @@ namespace Firebase.Iid
     public class FirebaseInstanceId : Java.Lang.Object
     {
         public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
-        public string Token { get; } = Guid.NewGuid().ToString("N");
+        public string Token { get; internal set; } = Guid.NewGuid().ToString("N");
     }
 }
 
@@ -75,12 +75,22 @@ namespace AndroidDevice
         /// <summary>A push message with this data arrives: the app's messaging service gets it on a worker thread, as Firebase hands it over.</summary>
         public static Task Arrive(IDictionary<string, string> data)
         {
-            var service = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-                .First(t => t.IsSubclassOf(typeof(Firebase.Messaging.FirebaseMessagingService))
-                            && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.MESSAGING_EVENT")));
-            var instance = (Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(service, true);
+            var instance = Service<Firebase.Messaging.FirebaseMessagingService>("com.google.firebase.MESSAGING_EVENT");
             return Task.Run(() => instance.OnMessageReceived(new Firebase.Messaging.RemoteMessage(data)));
         }
+
+        /// <summary>Firebase issues a new token: it is reported, and the app's instance-id service hears of it on a worker thread.</summary>
+        public static Task NewToken()
+        {
+            Firebase.Iid.FirebaseInstanceId.Instance.Token = Guid.NewGuid().ToString("N");
+            Host.Report("token: " + Firebase.Iid.FirebaseInstanceId.Instance.Token);
+            var instance = Service<Firebase.Iid.FirebaseInstanceIdService>("com.google.firebase.INSTANCE_ID_EVENT");
+            return Task.Run(() => instance.OnTokenRefresh());
+        }
+
+        /// <summary>The app's service of this kind that registers for the event.</summary>
+        static T Service<T>(string action) => (T)Activator.CreateInstance(AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+            .First(t => t.IsSubclassOf(typeof(T)) && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action))), true);
     }
 }
 

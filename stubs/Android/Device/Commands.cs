@@ -99,10 +99,15 @@ namespace AndroidDevice
                     lock (Host.Overlays) top = Host.Overlays.LastOrDefault();
                     return top == null ? "no dialog" : top.Answer(arg) ? null : "no button " + arg;
                 case "push":
-                    var parts = (arg + "||").Split('|');
-                    Push.Arrive(new System.Collections.Generic.Dictionary<string, string>
-                        { ["title"] = parts[0], ["body"] = parts[1], ["sound"] = "default", ["badge"] = "1", ["url"] = parts[2] });
+                    // The message carries the parts typed; a part left out (no | for it) is missing from its data.
+                    var parts = arg.Split('|');
+                    var data = new System.Collections.Generic.Dictionary<string, string> { ["sound"] = "default", ["badge"] = "1" };
+                    string[] keys = { "title", "body", "url" };
+                    for (int i = 0; i < keys.Length && i < parts.Length; i++) data[keys[i]] = parts[i];
+                    Push.Arrive(data);
                     return null;
+                case "token": Push.NewToken(); return null;
+                case "home": Activities.InBackground = Activities.Top != null; return null;
                 case "notification":
                     IShown posted;
                     lock (Host.Notifications) posted = int.TryParse(arg, out int k) && k >= 1 && k <= Host.Notifications.Count ? Host.Notifications[k - 1] : null;
@@ -117,7 +122,7 @@ namespace AndroidDevice
                         Console.WriteLine("-- " + Path.GetRelativePath(Host.Outbox, file) + (file.EndsWith(".txt") ? "\n" + File.ReadAllText(file) : ""));
                     return null;
             }
-            return "commands: tap, type, search, pick, date, switch, segment, rate, datetime, row, back, answer, push, notification, camera, gallery, outbox, screen, quit";
+            return "commands: tap, type, search, pick, date, switch, segment, rate, datetime, row, back, home, answer, push, token, notification, camera, gallery, outbox, screen, quit";
         }
 
         /// <summary>Splits "field text" into the field (a number or a word) and the rest.</summary>
@@ -139,7 +144,15 @@ namespace AndroidDevice
             return (found.FirstOrDefault(t => string.Equals(t.text, what, StringComparison.OrdinalIgnoreCase)).target
                 ?? found.FirstOrDefault(t => t.text != null && t.text.IndexOf("\"" + what + "\"", StringComparison.OrdinalIgnoreCase) >= 0).target
                 ?? found.FirstOrDefault(t => t.text != null && t.text.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0).target
-                ?? Chain().LastOrDefault()?.FindByName(what)) as T;
+                ?? Visible(Chain().LastOrDefault()?.FindByName(what))) as T;
+        }
+
+        /// <summary>A named element can be touched only while it and the views around it are shown.</summary>
+        static object Visible(object named)
+        {
+            for (var e = named as Element; e != null; e = e.Parent)
+                if (e is VisualElement v && !v.IsVisible) return null;
+            return named;
         }
 
         /// <summary>A field is focused, changed and left, as when the user opens and closes its keyboard or dialog.</summary>
@@ -178,6 +191,9 @@ namespace AndroidDevice
                     return null;
                 case Button b:
                     if (!b.IsEnabled) return "the button is disabled";
+                    // A finger goes down (Pressed), up (Released), and the click follows, as on Android.
+                    ((IButtonController)b).SendPressed();
+                    ((IButtonController)b).SendReleased();
                     ((IButtonController)b).SendClicked();
                     return null;
                 case Cell cell: return TapRow(cell);
@@ -218,6 +234,7 @@ namespace AndroidDevice
             if (open != null) { open.Unfocus(); return null; }
             var activity = Activities.Top;
             if (activity == null) return "the app is closed";
+            if (Activities.InBackground) return "the app is in the background";
             activity.OnBackPressed();
             return null;
         }

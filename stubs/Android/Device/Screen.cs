@@ -75,6 +75,7 @@ namespace AndroidDevice
             text = new StringBuilder();
             var chain = Chain();
             if (Activities.Top == null) text.AppendLine("(the app is closed)");
+            else if (Activities.InBackground) text.AppendLine("(the app is in the background)");
             else if (chain.Count > 0)
             {
                 var top = chain.Last();

@@ -1,0 +1,68 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TheBalancer.Tests
+{
+    /// <summary>The About and Fennolin tabs and push notifications (jobs 47-49) on the device.</summary>
+    public class AboutAndPushTests
+    {
+        [Fact]
+        public void TheAboutTabShowsTheTextAndTheVersionOfTheManifest()
+        {
+            using var device = new Device();
+            var about = device.Do("tap About");
+            Assert.Contains("Tornenia Fennolin is all about helping you feel balanced", about);
+            Assert.Contains("Metabolic Balancer v1.0", about);
+            Assert.Contains("About (*)", about);
+        }
+
+        [Fact]
+        public void TheFennolinTabOpensThePartnersAddressAndReturnsToHome()
+        {
+            using var device = new Device();
+            device.Do("tap Users");
+            var home = device.Do("tap Fennolin");
+            Assert.Contains("opened: http://www.fennolin.example/", home);
+            Assert.Contains("Welcome to the Metabolic Balancer App", home);
+            Assert.Contains("Home (*)", home);
+        }
+
+        [Fact]
+        public void WithTheAppInFrontAPushAsksInADialogAndMoreOpensTheNotification()
+        {
+            using var device = new Device();
+            Assert.Contains("=== News ===\nFresh recipes\n( More )  ( Dismiss )", device.Do("push News|Fresh recipes|https://news.example/a"));
+            Assert.Contains("News\nFresh recipes\n[1] View detail", device.Do("answer More"));
+            Assert.Contains("opened: https://news.example/a", device.Do("tap View detail"));
+            device.Do("tap Back");
+
+            Assert.Contains("=== Hi ===\nNo link\n( Dismiss )\n", device.Do("push Hi|No link|"));
+            Assert.DoesNotContain("=== Hi ===", device.Do("answer Dismiss"));
+
+            device.Do("push Odd|Bad link|not a url");
+            var page = device.Do("answer More");
+            Assert.Contains("Odd\nBad link\n", page);
+            Assert.DoesNotContain("View detail", page);
+        }
+
+        [Fact]
+        public void OutOfFrontAPushIsANotificationWhoseTapOpensItAndATokenRefreshReachesTheApp()
+        {
+            using var device = new Device();
+            device.Do("home");
+            Assert.Contains("notification 1: Away: Back soon", device.Do("push Away|Back soon|https://news.example/b"));
+            Assert.Contains("Away\nBack soon\n[1] View detail", device.Do("notification 1"));
+
+            // Closed, a message without its url key takes the service's "Closed" path: the start opens it.
+            device.Do("tap Back");
+            Assert.Contains("(the app is closed)", device.Do("back"));
+            Assert.Contains("notification 1: Shut: No url key", device.Do("push Shut|No url key"));
+            var page = device.Do("notification 1");
+            Assert.Contains("Shut\nNo url key\n", page);
+            Assert.DoesNotContain("View detail", page);
+            Assert.Contains("Home (*)", device.Do("tap Back"));
+
+            Assert.Matches(new Regex("token: [0-9a-f]{32}\n"), device.Do("token"));
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Globalization;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+namespace TheBalancer.Tests
+{
+    /// <summary>Jobs 36-39: blood phe readings, driven on the device from Home.</summary>
+    public class BloodLogTests
+    {
+        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+
+        /// <summary>Home → Balancer → "Log Blood Level", the value in the given unit, Save.</summary>
+        static Device Logged(string value, string unit = "mg / dl")
+        {
+            var device = new Device();
+            device.Do("tap Balancer");
+            device.Do("tap Log Blood Level");
+            device.Do("type bloodLevelValue " + value);
+            device.Do("segment " + unit);
+            device.Do("tap Save");
+            return device;
+        }
+
+        static string Stored(Device device)
+        {
+            using var db = new SqliteConnection("Data Source=" + device.Folder + "/personal/fennolin.db3;Pooling=False");
+            db.Open();
+            using var command = new SqliteCommand("select group_concat(bloodlevel || ' ' || bloodlevelunit || ' ' || logfordate) from blood_log", db);
+            return Convert.ToString(command.ExecuteScalar());
+        }
+
+        [Fact]
+        public void ReadingIsSavedWithItsUnitAndTimeButNotEmptyNorTwiceADay()
+        {
+            using var device = new Device();
+            device.Do("tap Balancer");
+            device.Do("tap Log Blood Level");
+            Assert.Contains("Blood Level is required", device.Do("tap Save"));
+            device.Do("answer OK");
+            device.Do("type bloodLevelValue 6");
+            device.Do("tap lblLogDate");
+            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 9 05 PM");
+            Assert.Contains("#1 " + Yesterday.ToString("MM/dd/yyyy") + " 09:05 PM | 6 | 360 |", device.Do("tap Save"));
+            Assert.Equal("6.0 mg " + Yesterday.ToString("MM/dd/yyyy") + " 9:05 PM", Stored(device));
+            device.Do("back");
+            Assert.Contains("Blood level entry already exist for this date.", device.Do("tap Save"));
+        }
+
+        [Fact]
+        public void ViewLogsShowsAReadingInBothUnits()
+        {
+            using var device = Logged("360", "µmole / l");
+            device.Do("back");
+            device.Do("back");
+            device.Do("tap Log Blood Level");
+            // 360 µmole/l is 360 / 60 = 6 mg/dl.
+            Assert.Contains(" | 6 | 360 |", device.Do("tap View Logs"));
+            Assert.StartsWith("360.0 mole ", Stored(device));
+        }
+
+        [Fact]
+        public void EditingAReadingShowsTheNewValueInTheReadings()
+        {
+            using var device = Logged("6");
+            Assert.Contains("entry \"\": 6", device.Do("row 1"));
+            device.Do("type bloodLevelValue 7.5");
+            Assert.Contains(" | 7.5 | 450 |", device.Do("tap Save"));
+            Assert.StartsWith("7.5 mg ", Stored(device));
+        }
+
+        [Fact]
+        public void DeletingAReadingAfterTheConfirmationRemovesIt()
+        {
+            using var device = Logged("6");
+            device.Do("row 1");
+            Assert.Contains("You are about to remove this log item.", device.Do("tap Delete Log Item"));
+            Assert.DoesNotContain("#1", device.Do("answer Continue"));
+            Assert.Equal("", Stored(device));
+        }
+    }
+}

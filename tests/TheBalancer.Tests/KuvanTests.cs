@@ -1,0 +1,84 @@
+using System;
+using System.Globalization;
+using Microsoft.Data.Sqlite;
+using Xunit;
+
+namespace TheBalancer.Tests
+{
+    /// <summary>Jobs 40-43: Kuvan tablets taken, driven on the device from Home.</summary>
+    public class KuvanTests
+    {
+        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+
+        /// <summary>Home → Balancer → "Log Kuvan Intake", the tablets, Save.</summary>
+        static Device Logged(string tablets)
+        {
+            var device = new Device();
+            device.Do("tap Balancer");
+            device.Do("tap Log Kuvan Intake");
+            device.Do("type tabletsConsumedValue " + tablets);
+            device.Do("tap Save");
+            return device;
+        }
+
+        static string Stored(Device device)
+        {
+            using var db = new SqliteConnection("Data Source=" + device.Folder + "/personal/fennolin.db3;Pooling=False");
+            db.Open();
+            using var command = new SqliteCommand("select group_concat(tabletsconsumed || ' ' || logfordate) from kuvan_log", db);
+            return Convert.ToString(command.ExecuteScalar());
+        }
+
+        [Fact]
+        public void TabletsAreSavedAsMgAtTheChosenTimeButNotEmpty()
+        {
+            using var device = new Device();
+            device.Do("tap Balancer");
+            device.Do("tap Log Kuvan Intake");
+            Assert.Contains("Tablet consumed quantity is required", device.Do("tap Save"));
+            device.Do("answer OK");
+            device.Do("type tabletsConsumedValue 2");
+            device.Do("tap lblLogDate");
+            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 8 00 AM");
+            Assert.Contains("#1 " + Yesterday.ToString("MM/dd/yyyy") + " | 200 |", device.Do("tap Save"));
+            Assert.Equal("200.0 " + Yesterday.ToString("MM/dd/yyyy") + " 8:00 AM", Stored(device));
+        }
+
+        [Fact]
+        public void LogsSumTheMgPerDayAndADayShowsItsEntriesAndTotals()
+        {
+            using var device = Logged("2");
+            device.Do("back");
+            device.Do("type tabletsConsumedValue 1.5");
+            Assert.Contains(" | 350 |", device.Do("tap Save"));
+            var day = device.Do("row 1");
+            Assert.Contains("350\n3.5\n", day);
+            Assert.Contains("2.0 tablets amt, 200 mg kuvan", day);
+            Assert.Contains("1.5 tablets amt, 150 mg kuvan", day);
+        }
+
+        [Fact]
+        public void EditingAnEntryChangesItAndTheDayTotals()
+        {
+            using var device = Logged("2");
+            device.Do("row 1");
+            Assert.Contains("entry \"\": 2", device.Do("row 1"));
+            device.Do("type tabletsConsumedValue 3");
+            var day = device.Do("tap Save");
+            Assert.Contains("300\n3.0\n", day);
+            Assert.Contains("3.0 tablets amt, 300 mg kuvan", day);
+            Assert.StartsWith("300.0 ", Stored(device));
+        }
+
+        [Fact]
+        public void DeletingAnEntryAfterTheConfirmationRemovesIt()
+        {
+            using var device = Logged("2");
+            device.Do("row 1");
+            device.Do("row 1");
+            Assert.Contains("You are about to remove this log item.", device.Do("tap Delete Log Item"));
+            Assert.DoesNotContain("mg kuvan", device.Do("answer Continue"));
+            Assert.Equal("", Stored(device));
+        }
+    }
+}
