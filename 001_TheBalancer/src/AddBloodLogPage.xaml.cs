@@ -96,9 +96,8 @@ namespace TheBalancer
                         this.SelectedBloodLog.Log_For_Date = this.lblLogDate.Text;
 
                         this.SelectedBloodLog.Blood_Level_Unit = this.BloodLevelUnit.Equals("mg / dl") ? "mg" : "mole";
-                        // This lookup passes the full date-and-time text. The add path below
-                        // passes only the date part.
-                        var logsOnSelectedDate = bloodLogController.GetBloodLogByDateAsync(this.lblLogDate.Text);
+                        // As on the add path below, the lookup takes the date part only.
+                        var logsOnSelectedDate = bloodLogController.GetBloodLogByDateAsync(this.lblLogDate.Text.Substring(0,10));
 
                         //If Logs are on the edited date, then need to make sure this record is updated one
                         if (logsOnSelectedDate.Result.Count == 0)

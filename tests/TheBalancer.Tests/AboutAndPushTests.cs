@@ -50,8 +50,8 @@ namespace TheBalancer.Tests
         {
             using var device = new Device();
             device.Do("home");
-            Assert.Contains("notification 1: Away: Back soon", device.Do("push Away|Back soon|https://news.example/b"));
-            Assert.Contains("Away\nBack soon\n[1] View detail", device.Do("notification 1"));
+            Assert.Contains("notification 1: Away: See you soon", device.Do("push Away|See you soon|https://news.example/b"));
+            Assert.Contains("Away\nSee you soon\n[1] View detail", device.Do("notification 1"));
 
             // Closed, a message without its url key takes the service's "Closed" path: the start opens it.
             device.Do("tap Back");

@@ -60,13 +60,21 @@ namespace TheBalancer.Tests
         }
 
         [Fact]
-        public void EditingAReadingShowsTheNewValueInTheReadings()
+        public void EditingAReadingShowsTheNewValueButRefusesADayThatHasOne()
         {
             using var device = Logged("6");
+            device.Do("back");
+            device.Do("tap lblLogDate");
+            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 9 05 PM");
+            device.Do("tap Save");
             Assert.Contains("entry \"\": 6", device.Do("row 1"));
             device.Do("type bloodLevelValue 7.5");
-            Assert.Contains(" | 7.5 | 450 |", device.Do("tap Save"));
+            Assert.Contains(" | 7.5 | 450.0 |", device.Do("tap Save"));
             Assert.StartsWith("7.5 mg ", Stored(device));
+            device.Do("row 2");
+            device.Do("tap lblLogDate");
+            device.Do("datetime Today 9 05 AM");
+            Assert.Contains("Blood level entry already exist for this date.", device.Do("tap Save"));
         }
 
         [Fact]

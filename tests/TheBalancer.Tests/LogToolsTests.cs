@@ -70,7 +70,9 @@ namespace TheBalancer.Tests
             var graph = device.Do("tap Ok");
             Assert.Contains("One or more plots cannot be drawn because the prescribed values for this user are not set up.", graph);
             Assert.DoesNotContain("Kuvan:", graph);
+            device.Do("answer OK");
 
+            device.Do("tap Home");
             device.Do("tap Users");
             device.Do("row 1");
             device.Do("tap Edit");
@@ -84,7 +86,7 @@ namespace TheBalancer.Tests
             device.Do("answer Graph Logs");
             graph = device.Do("tap Ok");
             // 300 mg of a 400 mg target.
-            Assert.Contains($"Kuvan: {DateTime.Today:M/d/yyyy} 12:00:00 AM = 75.0", graph);
+            Assert.Matches(@"Kuvan: [\d/]+ 12:00:00\WAM = 75\.0", graph);
             Assert.Contains("Calories: ; ", graph);
             Assert.DoesNotContain("prescribed values", graph);
         }

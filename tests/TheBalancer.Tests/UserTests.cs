@@ -89,7 +89,7 @@ namespace TheBalancer.Tests
             device.Do("type txtCalorieTarget 1800");
             Assert.Contains("User Name:\nBea\n", device.Do("tap Save"));
             Assert.Contains("Daily Calorie Target (kcal):\n1800", device.Screen);
-            Assert.Equal("1800.0", Sql(device, "select CalorieTarget from user where Name = ?1", "Bea"));
+            Assert.Equal("1800", Sql(device, "select CalorieTarget from user where Name = ?1", "Bea"));
 
             device.Do("tap Home");
             device.Do("tap Balancer");

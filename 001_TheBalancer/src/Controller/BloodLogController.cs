@@ -147,9 +147,10 @@ namespace TheBalancer.Controller
 
                 if (DateFrom != DateTime.MinValue && DateTo != DateTime.MinValue)
                 {
-                    // One point per day with that day's readings summed. OrderBy2 sorts by logid,
+                    // One point per day with that day's readings summed in mg/dl (umole/l ÷ 60, as the
+                    // export converts). OrderBy2 sorts by logid,
                     // and SortAscending then puts the points in order.
-                    string sql = @"select substr(logfordate,1,10) as LogDate, SUM(bloodlevel) as Val from blood_log Where " +
+                    string sql = @"select substr(logfordate,1,10) as LogDate, SUM(case bloodlevelunit when 'mole' then bloodlevel / 60 else bloodlevel end) as Val from blood_log Where " +
                    " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))>='" + DateFrom.ToString("yyyy-MM-dd") + "' and " +
                      " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))<='" + DateTo.ToString("yyyy-MM-dd") + "' " +
                        UserCondition + OrderBy + OrderBy2;
