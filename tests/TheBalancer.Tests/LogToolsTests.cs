@@ -13,11 +13,12 @@ namespace TheBalancer.Tests
         // The same day of two past years, both within the date-time picker's years.
         static readonly DateTime Earlier = new DateTime(DateTime.Today.Year - 2, 3, 14), Later = Earlier.AddYears(1);
 
-        /// <summary>On the Balancer page: opens a log page, types the value, picks the time (now when null), saves and comes back.</summary>
+        /// <summary>On the Balancer page: opens a log page, types the value (then "segment unit"), picks the time (now when null), saves and comes back.</summary>
         static void Log(Device device, string page, string field, string value, DateTime? at = null)
         {
             device.Do("tap " + page);
-            device.Do($"type {field} {value}");
+            foreach (var input in $"type {field} {value}".Split(" then "))
+                device.Do(input);
             if (at != null)
             {
                 device.Do("tap lblLogDate");
@@ -82,11 +83,13 @@ namespace TheBalancer.Tests
             device.Do("tap Home");
             device.Do("tap Balancer");
             Log(device, "Log Kuvan Intake", "tabletsConsumedValue", "3");
+            Log(device, "Log Blood Level", "bloodLevelValue", "360 then segment µmole / l");
             device.Do("tap share_icon.png");
             device.Do("answer Graph Logs");
             graph = device.Do("tap Ok");
-            // 300 mg of a 400 mg target.
+            // 300 mg of a 400 mg target; 360 µmole/l is 6 mg/dl, of 6.
             Assert.Matches(@"Kuvan: [\d/]+ 12:00:00\WAM = 75\.0", graph);
+            Assert.Matches(@"Blood Level: [\d/]+ 12:00:00\WAM = 100[;.]", graph);
             Assert.Contains("Calories: ; ", graph);
             Assert.DoesNotContain("prescribed values", graph);
         }

@@ -32,11 +32,14 @@ namespace TheBalancer.Tests
         }
 
         [Fact]
-        public void WithSeveralUsersTheStartAsksWhoUsesTheAppUntilOneIsPicked()
+        public void WithOneUserTheStartUsesItAndWithSeveralItAsksUntilOneIsPicked()
         {
             var first = new Device();
-            AddUser(first, "Ann", "10", "40", "200", "2000");
             first.Do("quit");
+            var second = new Device(folder: first.Folder);
+            Assert.DoesNotContain("Select User:", second.Screen);
+            AddUser(second, "Ann", "10", "40", "200", "2000");
+            second.Do("quit");
 
             using var device = new Device(folder: first.Folder);
             Assert.Contains("=== Select User: ===", device.Screen);
