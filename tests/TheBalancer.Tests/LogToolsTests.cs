@@ -13,12 +13,12 @@ namespace TheBalancer.Tests
         // The same day of two past years, both within the date-time picker's years.
         static readonly DateTime Earlier = new DateTime(DateTime.Today.Year - 2, 3, 14), Later = Earlier.AddYears(1);
 
-        /// <summary>On the Balancer page: opens a log page, types the value (then "segment unit"), picks the time (now when null), saves and comes back.</summary>
-        static void Log(Device device, string page, string field, string value, DateTime? at = null)
+        /// <summary>On the Balancer page: opens a log page, types the value (in the unit given), picks the time (now when null), saves and comes back.</summary>
+        static void Log(Device device, string page, string field, string value, DateTime? at = null, string unit = null)
         {
             device.Do("tap " + page);
-            foreach (var input in $"type {field} {value}".Split(" then "))
-                device.Do(input);
+            device.Do($"type {field} {value}");
+            if (unit != null) device.Do("segment " + unit);
             if (at != null)
             {
                 device.Do("tap lblLogDate");
@@ -50,7 +50,7 @@ namespace TheBalancer.Tests
             device.Do("answer Export Logs");
             device.Do("switch SwitchExportForAllUsers on");
             device.Do("tap lblFromDate");
-            device.Do("date " + Earlier.ToString("01/01/yyyy"));
+            device.Do("date 01/01/" + Earlier.Year);
             Assert.Contains("mail: Metabolic Balancer for PKU Export (5 attachments", device.Do("tap OK"));
 
             var mail = Path.Combine(device.Folder, "outbox", "mail-001");
@@ -62,7 +62,7 @@ namespace TheBalancer.Tests
         }
 
         [Fact]
-        public void GraphShowsKuvanAsAPercentageOfTheTargetOnceTargetsAreSet()
+        public void GraphShowsTheDaysAsPercentagesOfTheTargetsOnceTheyAreSet()
         {
             using var device = new Device();
             device.Do("tap Balancer");
@@ -83,7 +83,7 @@ namespace TheBalancer.Tests
             device.Do("tap Home");
             device.Do("tap Balancer");
             Log(device, "Log Kuvan Intake", "tabletsConsumedValue", "3");
-            Log(device, "Log Blood Level", "bloodLevelValue", "360 then segment µmole / l");
+            Log(device, "Log Blood Level", "bloodLevelValue", "360", unit: "µmole / l");
             device.Do("tap share_icon.png");
             device.Do("answer Graph Logs");
             graph = device.Do("tap Ok");
