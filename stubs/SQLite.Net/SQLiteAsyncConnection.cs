@@ -9,13 +9,14 @@ using System.Threading.Tasks;
 namespace SQLite.Net.Async
 {
     /// <summary>
-    /// Each call does its work in a task, so an error faults the task; the tasks run one at a time in
-    /// the order the calls were made, each on a connection the factory makes then.
+    /// Each call does its work in a task, so an error faults the task; the tasks of every connection
+    /// in the process (the app makes one per controller type) run one at a time in the order the
+    /// calls were made, as one database file takes them, each on a connection the factory makes then.
     /// </summary>
     public class SQLiteAsyncConnection
     {
         readonly Func<SQLiteConnectionWithLock> connectionFactory;
-        readonly TaskScheduler queue = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
+        static readonly TaskScheduler queue = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
 
         public SQLiteAsyncConnection(Func<SQLiteConnectionWithLock> connectionFactory) { this.connectionFactory = connectionFactory; }
 
