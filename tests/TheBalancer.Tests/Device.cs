@@ -28,6 +28,8 @@ namespace TheBalancer.Tests
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
             start.ArgumentList.Add(Path.GetFullPath(launcher));
             start.Environment["BALANCER_DEVICE"] = Folder;
+            // No product-update server unless a test starts one: no run calls the address the code names.
+            start.Environment["FTP_ADDRESS"] = "ftp://127.0.0.1:9/";
             foreach (var setting in settings ?? new Dictionary<string, string>()) start.Environment[setting.Key] = setting.Value;
             process = Process.Start(start);
             Screen = Read();
