@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using Microsoft.Data.Sqlite;
 
 namespace TheBalancer.Tests
 {
     /// <summary>
     /// The app as README's start command runs it, on a fresh device folder, in a process of its own:
-    /// Do types a command as a person would and returns the screen printed after it.
+    /// Do types commands as a person would and returns the screen printed after the last; Sql reads or writes the device's database.
     /// </summary>
     public sealed class Device : IDisposable
     {
@@ -35,10 +36,24 @@ namespace TheBalancer.Tests
             Screen = Read();
         }
 
-        public string Do(string command)
+        public string Do(params string[] commands)
         {
-            process.StandardInput.WriteLine(command);
-            return Screen = Read();
+            foreach (var command in commands)
+            {
+                process.StandardInput.WriteLine(command);
+                Screen = Read();
+            }
+            return Screen;
+        }
+
+        /// <summary>Runs SQL on the device's database (values bound to ?1, ?2 …) and returns the first column of the first row.</summary>
+        public object Sql(string sql, params object[] values)
+        {
+            using var db = new SqliteConnection("Data Source=" + Path.Combine(Folder, "personal", "fennolin.db3") + ";Pooling=False");
+            db.Open();
+            using var command = new SqliteCommand(sql, db);
+            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("?" + (i + 1), values[i]);
+            return command.ExecuteScalar();
         }
 
         /// <summary>Reads up to the prompt the device prints when the app has settled.</summary>

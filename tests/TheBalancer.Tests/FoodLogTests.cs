@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -45,15 +44,6 @@ namespace TheBalancer.Tests
             return detail;
         }
 
-        static long Count(Device device, string where)
-        {
-            using var db = new SqliteConnection("Data Source=" + device.Folder + "/personal/fennolin.db3");
-            db.Open();
-            var command = db.CreateCommand();
-            command.CommandText = "select count(*) from dietary_log where " + where;
-            return (long)command.ExecuteScalar();
-        }
-
         [Fact]
         public void LoggingARecipeForAPickedDayScalesItsValuesAndAMealLogsEachComponent()
         {
@@ -76,7 +66,7 @@ namespace TheBalancer.Tests
             // One row per component, a product at its amount in the meal; the day adds up to the meal as shown.
             Assert.Contains("Strawberries, raw | 76.0 g amt, 24 cal, 0.5 g pro, 0.0 g P.E., 14.4 mg phe", day);
             Assert.Contains("364\n0.8\n15.0\n25.0\n1.7\n", day);
-            Assert.Equal(3, Count(device, "recipeid = 1 or itemid in (3, 57)"));
+            Assert.Equal(3L, device.Sql("select count(*) from dietary_log where recipeid = 1 or itemid in (3, 57)"));
         }
 
         [Fact]
@@ -108,8 +98,8 @@ namespace TheBalancer.Tests
             var day = device.Do("tap Save");
             Assert.Contains("18\n0.2\n0.0\n9.8\n0.7\n", day);
             Assert.Contains("Banana, raw | 20.0 g amt, 18 cal, 0.2 g pro, 0.0 g P.E., 9.8 mg phe", day);
-            Assert.Equal(1, Count(device, "amount_consumed = 20"));
-            Assert.Equal(1, Count(device, "1 = 1"));
+            Assert.Equal(1L, device.Sql("select count(*) from dietary_log where amount_consumed = 20"));
+            Assert.Equal(1L, device.Sql("select count(*) from dietary_log"));
         }
 
         [Fact]
@@ -130,7 +120,7 @@ namespace TheBalancer.Tests
             day = device.Do("answer Continue");
             Assert.Contains("0\n0.0\n0.0\n0.0\n0.0\nlist:\ntabs:", day);
             Assert.DoesNotContain("#1", device.Do("back"));
-            Assert.Equal(0, Count(device, "1 = 1"));
+            Assert.Equal(0L, device.Sql("select count(*) from dietary_log"));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -21,13 +20,7 @@ namespace TheBalancer.Tests
             return device;
         }
 
-        static string Stored(Device device)
-        {
-            using var db = new SqliteConnection("Data Source=" + device.Folder + "/personal/fennolin.db3;Pooling=False");
-            db.Open();
-            using var command = new SqliteCommand("select group_concat(tabletsconsumed || ' ' || logfordate) from kuvan_log", db);
-            return Convert.ToString(command.ExecuteScalar());
-        }
+        static string Stored(Device device) => Convert.ToString(device.Sql("select group_concat(tabletsconsumed || ' ' || logfordate) from kuvan_log"));
 
         [Fact]
         public void TabletsAreSavedAsMgAtTheChosenTimeButNotEmpty()

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -27,13 +26,6 @@ namespace TheBalancer.Tests
             device.Do("tap Save");
             device.Do("back");
             device.Do("back");
-        }
-
-        static long Count(Device device, string table)
-        {
-            using var db = new SqliteConnection("Data Source=" + device.Folder + "/personal/fennolin.db3;Pooling=False");
-            db.Open();
-            return (long)new SqliteCommand("select count(*) from " + table, db).ExecuteScalar();
         }
 
         [Fact]
@@ -106,11 +98,11 @@ namespace TheBalancer.Tests
             device.Do("switch SwitchBloodLogs on");
             Assert.Contains("You are about to delete a range of", device.Do("tap Go"));
             device.Do("answer Cancel");
-            Assert.Equal(1, Count(device, "blood_log"));
+            Assert.Equal(1L, device.Sql("select count(*) from blood_log"));
             device.Do("tap Go");
             Assert.Contains("== Balancer ==", device.Do("answer Continue"));
-            Assert.Equal(0, Count(device, "blood_log"));
-            Assert.Equal(1, Count(device, "kuvan_log"));
+            Assert.Equal(0L, device.Sql("select count(*) from blood_log"));
+            Assert.Equal(1L, device.Sql("select count(*) from kuvan_log"));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.IO;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -7,14 +6,6 @@ namespace TheBalancer.Tests
     /// <summary>Meals (issue 10): browse and open, favourite, share, and own meals added, edited and deleted.</summary>
     public class MealTests
     {
-        static object Sql(Device device, string query)
-        {
-            using var db = new SqliteConnection("Data Source=" + Path.Combine(device.Folder, "personal", "fennolin.db3") + ";Pooling=False");
-            db.Open();
-            using var command = new SqliteCommand(query, db);
-            return command.ExecuteScalar();
-        }
-
         /// <summary>Opens the category's "+", names the meal and gives it 100 g of applesauce; returns the screen after Save.</summary>
         static string AddOwnMeal(Device device, string category, string name)
         {
@@ -57,9 +48,9 @@ namespace TheBalancer.Tests
             Assert.Contains("fav_star_fill_icon", device.Do("answer Cancel"));
             device.Do("tap starIconButton");
             Assert.Contains("image: fav_star_icon", device.Do("answer Continue"));
-            Assert.Equal("false", Sql(device, "select isfavorite from meals where mealid = 1"));
+            Assert.Equal("false", device.Sql("select isfavorite from meals where mealid = 1"));
             Assert.Contains("fav_star_fill_icon", device.Do("tap starIconButton"));
-            Assert.Equal("true", Sql(device, "select isfavorite from meals where mealid = 1"));
+            Assert.Equal("true", device.Sql("select isfavorite from meals where mealid = 1"));
         }
 
         [Fact]
@@ -97,8 +88,8 @@ namespace TheBalancer.Tests
             var lunch = device.Do("tap Save");
             Assert.Contains("== Lunch ==", lunch);
             Assert.Contains("My Lunch", lunch);
-            Assert.Equal(40.0, Sql(device, "select grams_per_serving from meals where name = 'My Lunch' and category = 'Lunch' and user_id = 1"));
-            Assert.Equal(1L, Sql(device, "select count(*) from meal_ingredients mi join meals m on m.mealid = mi.mealid where m.name = 'My Lunch'"));
+            Assert.Equal(40.0, device.Sql("select grams_per_serving from meals where name = 'My Lunch' and category = 'Lunch' and user_id = 1"));
+            Assert.Equal(1L, device.Sql("select count(*) from meal_ingredients mi join meals m on m.mealid = mi.mealid where m.name = 'My Lunch'"));
         }
 
         [Fact]
@@ -111,8 +102,8 @@ namespace TheBalancer.Tests
             Assert.Contains("100.00 g - Applesauce, unsweetened", device.Do("answer Edit"));
             device.Do("type txtMealName My Late Dinner");
             Assert.Contains("My Late Dinner", device.Do("tap Save"));
-            Assert.Equal(1L, Sql(device, "select count(*) from meals where name = 'My Late Dinner' and category = 'Dinner'"));
-            Assert.Equal(1L, Sql(device, "select count(*) from meal_ingredients mi join meals m on m.mealid = mi.mealid where m.name = 'My Late Dinner'"));
+            Assert.Equal(1L, device.Sql("select count(*) from meals where name = 'My Late Dinner' and category = 'Dinner'"));
+            Assert.Equal(1L, device.Sql("select count(*) from meal_ingredients mi join meals m on m.mealid = mi.mealid where m.name = 'My Late Dinner'"));
         }
 
         [Fact]
@@ -124,8 +115,8 @@ namespace TheBalancer.Tests
             device.Do("tap MoreOptionsButton");
             Assert.Contains("Deleting this meal will remove it", device.Do("answer Delete"));
             Assert.DoesNotContain("Own Lunch", device.Do("answer Continue"));
-            Assert.Equal(0L, Sql(device, "select count(*) from meals where user_id > 0"));
-            Assert.Equal(0L, Sql(device, "select count(*) from meal_ingredients where mealid > 8"));
+            Assert.Equal(0L, device.Sql("select count(*) from meals where user_id > 0"));
+            Assert.Equal(0L, device.Sql("select count(*) from meal_ingredients where mealid > 8"));
         }
     }
 }

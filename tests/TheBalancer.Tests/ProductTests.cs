@@ -1,5 +1,3 @@
-using System.IO;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -7,15 +5,6 @@ namespace TheBalancer.Tests
     /// <summary>Products and favourites (jobs 22-27), driven on the device as a person would.</summary>
     public class ProductTests
     {
-        static string Query(Device device, string sql)
-        {
-            using var db = new SqliteConnection("Data Source=" + Path.Combine(device.Folder, "personal", "fennolin.db3"));
-            db.Open();
-            using var command = db.CreateCommand();
-            command.CommandText = sql;
-            return command.ExecuteScalar()?.ToString();
-        }
-
         [Fact]
         public void BrowseProductsByCategoryAndSubCategoryAndFilterThem()
         {
@@ -61,7 +50,7 @@ namespace TheBalancer.Tests
             Assert.Contains("fav_star_fill_icon", device.Do("tap starIconButton"));
             Assert.Contains("You are about to remove this product", device.Do("tap starIconButton"));
             Assert.Contains("fav_star_icon", device.Do("answer Continue"));
-            Assert.Equal("false", Query(device, "select isfavorite from items where name = 'Apple, raw, with skin'"));
+            Assert.Equal("false", device.Sql("select isfavorite from items where name = 'Apple, raw, with skin'"));
             Assert.Contains("== Enter Log ==", device.Do("tap addlog_icon.png"));
         }
 
@@ -96,7 +85,7 @@ namespace TheBalancer.Tests
             device.Do("back");
             device.Do("back");
             Assert.Contains("Crunchy Co | Test Crackers", device.Do("search crackers"));
-            Assert.Equal("1", Query(device, "select count(*) from item_brands where brandname = 'Crunchy Co'"));
+            Assert.Equal(1L, device.Sql("select count(*) from item_brands where brandname = 'Crunchy Co'"));
         }
 
         [Fact]

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -19,16 +16,6 @@ namespace TheBalancer.Tests
             device.Do("type txtKuvanIntake " + kuvan);
             device.Do("type txtCalorieTarget " + calories);
             return device.Do("tap Save");
-        }
-
-        /// <summary>Runs SQL on the device's database (values bound to ?1, ?2 …) and returns the first column of the first row.</summary>
-        static string Sql(Device device, string sql, params object[] values)
-        {
-            using var db = new SqliteConnection("Data Source=" + Path.Combine(device.Folder, "personal", "fennolin.db3") + ";Pooling=False");
-            db.Open();
-            using var command = new SqliteCommand(sql, db);
-            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("?" + (i + 1), values[i]);
-            return Convert.ToString(command.ExecuteScalar());
         }
 
         [Fact]
@@ -62,7 +49,7 @@ namespace TheBalancer.Tests
             var list = AddUser(device, "Ann", "12.5", "40", "200", "1800");
             Assert.Contains("#1 Ann |", list);
             Assert.Contains("#2 Fennolin User | ● | (Logged In)", list);
-            Assert.Equal("12.5 40 200 1800", Sql(device, "select printf('%g %g %g %g', Protein, PE, Kuvan, CalorieTarget) from user where Name = ?1", "Ann"));
+            Assert.Equal("12.5 40 200 1800", device.Sql("select printf('%g %g %g %g', Protein, PE, Kuvan, CalorieTarget) from user where Name = ?1", "Ann"));
         }
 
         [Fact]
@@ -92,7 +79,7 @@ namespace TheBalancer.Tests
             device.Do("type txtCalorieTarget 1800");
             Assert.Contains("User Name:\nBea\n", device.Do("tap Save"));
             Assert.Contains("Daily Calorie Target (kcal):\n1800", device.Screen);
-            Assert.Equal("1800", Sql(device, "select CalorieTarget from user where Name = ?1", "Bea"));
+            Assert.Equal(1800.0, device.Sql("select CalorieTarget from user where Name = ?1", "Bea"));
 
             device.Do("tap Home");
             device.Do("tap Balancer");
@@ -112,7 +99,7 @@ namespace TheBalancer.Tests
             Assert.Contains("Ann", device.Do("tap Log Kuvan Intake"));
             device.Do("type tabletsConsumedValue 2");
             device.Do("tap Save");
-            Assert.Equal("Ann", Sql(device, "select Name from user join kuvan_log on userid = Id"));
+            Assert.Equal("Ann", device.Sql("select Name from user join kuvan_log on userid = Id"));
         }
 
         [Fact]
@@ -120,19 +107,19 @@ namespace TheBalancer.Tests
         {
             using var device = new Device();
             AddUser(device, "Ann", "10", "40", "200", "2000");
-            Sql(device, "insert into dietary_log (logfordate, userid, itemid, cal) select ?1, Id, 1, ?2 from user", "03/14/2024 08:00 AM", 100);
-            Sql(device, "insert into kuvan_log (logfordate, userid, tabletsconsumed) select ?1, Id, ?2 from user", "03/14/2024 08:00 AM", 200);
+            device.Sql("insert into dietary_log (logfordate, userid, itemid, cal) select ?1, Id, 1, ?2 from user", "03/14/2024 08:00 AM", 100);
+            device.Sql("insert into kuvan_log (logfordate, userid, tabletsconsumed) select ?1, Id, ?2 from user", "03/14/2024 08:00 AM", 200);
             device.Do("row 1");
             Assert.Contains("Deleting this user will delete all their associated logs", device.Do("tap Delete user"));
             Assert.Contains("User Name:\nAnn", device.Do("answer Cancel"));
-            Assert.Equal("2", Sql(device, "select count(*) from user"));
+            Assert.Equal(2L, device.Sql("select count(*) from user"));
 
             device.Do("tap Delete user");
             var list = device.Do("answer Continue");
             Assert.Contains("#1 Fennolin User", list);
             Assert.DoesNotContain("Ann", list);
-            Assert.Equal("Fennolin User", Sql(device, "select group_concat(Name) from user"));
-            Assert.Equal("1,1", Sql(device, "select group_concat(userid) from (select userid from dietary_log union all select userid from kuvan_log)"));
+            Assert.Equal("Fennolin User", device.Sql("select group_concat(Name) from user"));
+            Assert.Equal("1,1", device.Sql("select group_concat(userid) from (select userid from dietary_log union all select userid from kuvan_log)"));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -20,14 +19,6 @@ namespace TheBalancer.Tests
             return device;
         }
 
-        static string Scalar(Device device, string sql)
-        {
-            using var db = new SqliteConnection("Data Source=" + device.Folder + "/personal/fennolin.db3;Pooling=False");
-            db.Open();
-            using var command = new SqliteCommand(sql, db);
-            return Convert.ToString(command.ExecuteScalar());
-        }
-
         [Fact]
         public void RatingSavesTheStarsAndTheWellnessTheyGiveAndRefusesASecondRatingThatDay()
         {
@@ -37,7 +28,7 @@ namespace TheBalancer.Tests
             Assert.Contains("Wellness Value\n54\n", device.Do("rate 2 5"));
             Assert.Contains("Wellness Value\n50\n", device.Do("rate 13 1"));
             Assert.Contains("#1 " + Today + " | 50 |", device.Do("tap Save"));
-            Assert.Equal("4 0 50", Scalar(device, "select energyLevel_m || ' ' || patience_n || ' ' || wellness from rating"));
+            Assert.Equal("4 0 50", device.Sql("select energyLevel_m || ' ' || patience_n || ' ' || wellness from rating"));
             device.Do("back");
             Assert.Contains("A Wellness entry already exists for this date. Please select another date.", device.Do("tap Save"));
         }
@@ -65,7 +56,7 @@ namespace TheBalancer.Tests
             Assert.Contains("[2] rating: 5 of 5", device.Do("row 1"));
             device.Do("rate 2 1");
             Assert.Contains("#1 " + Today + " | 45 |", device.Do("tap Save"));
-            Assert.Equal("1 0 45", Scalar(device, "select count(*) || ' ' || energyLevel_m || ' ' || wellness from rating"));
+            Assert.Equal("1 0 45", device.Sql("select count(*) || ' ' || energyLevel_m || ' ' || wellness from rating"));
         }
 
         [Fact]
@@ -75,7 +66,7 @@ namespace TheBalancer.Tests
             device.Do("row 1");
             Assert.Contains("Are you sue?", device.Do("tap Delete Log Item"));
             Assert.DoesNotContain("#1", device.Do("answer Continue"));
-            Assert.Equal("0", Scalar(device, "select count(*) from rating"));
+            Assert.Equal(0L, device.Sql("select count(*) from rating"));
         }
     }
 }
