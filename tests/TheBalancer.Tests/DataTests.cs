@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.Data.Sqlite;
 using TheBalancer;
 using TheBalancer.Controller;
 using TheBalancer.Model;
@@ -134,27 +133,16 @@ namespace TheBalancer.Tests
             Assert.Null(items.GetItemByItemId(0));
         }
 
-        static object Sql(string path, string sql)
-        {
-            using (var db = new SqliteConnection("Data Source=" + path))
-            {
-                db.Open();
-                var command = db.CreateCommand();
-                command.CommandText = sql;
-                return command.ExecuteScalar();
-            }
-        }
-
         [Fact]
         public async Task UpgradeBringsAnOlderDatabaseUpToTheModels()
         {
             string path = UseCopyOfBundledDatabase();
-            Sql(path, "drop table dietary_log; alter table items drop column brandname; alter table items drop column serving_size_description;" +
+            Device.SqlAt(path, "drop table dietary_log; alter table items drop column brandname; alter table items drop column serving_size_description;" +
                 " alter table recipes drop column number_of_servings_web; alter table meal_ingredients drop column unit;");
 
             new UpdatesController().UpgradeDatabaseIfNecessary();
 
-            Assert.Equal(4L, Sql(path, "select (select count(*) from pragma_table_info('items') where name in ('brandname', 'serving_size_description'))" +
+            Assert.Equal(4L, Device.SqlAt(path, "select (select count(*) from pragma_table_info('items') where name in ('brandname', 'serving_size_description'))" +
                 " + (select count(*) from pragma_table_info('recipes') where name = 'number_of_servings_web') + (select count(*) from pragma_table_info('meal_ingredients') where name = 'unit')"));
             Assert.Equal("Generic", new ItemsController().GetItemByItemId(1).Brand_Name);
             AddCurrentUser("Gus");

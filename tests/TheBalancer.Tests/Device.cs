@@ -47,9 +47,12 @@ namespace TheBalancer.Tests
         }
 
         /// <summary>Runs SQL on the device's database (values bound to ?1, ?2 …) and returns the first column of the first row.</summary>
-        public object Sql(string sql, params object[] values)
+        public object Sql(string sql, params object[] values) => SqlAt(Path.Combine(Folder, "personal", "fennolin.db3"), sql, values);
+
+        /// <summary>The same on the database file at path.</summary>
+        public static object SqlAt(string path, string sql, params object[] values)
         {
-            using var db = new SqliteConnection("Data Source=" + Path.Combine(Folder, "personal", "fennolin.db3") + ";Pooling=False");
+            using var db = new SqliteConnection("Data Source=" + path + ";Pooling=False");
             db.Open();
             using var command = new SqliteCommand(sql, db);
             for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("?" + (i + 1), values[i]);

@@ -13,6 +13,8 @@ namespace TheBalancer.Controller
     public class DietaryLogController : BaseController<Dietary_Log>
     {
         const string LogDay = "DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))";
+        // A row per group of logs: the day (first ten characters), the user and the values summed.
+        const string DaySums = "select substr(logfordate, 1, 10) as logfordate, userid, sum(cal) as cal, sum(protein) as protein, sum(formula_pe) as formula_pe, sum(phe) as phe from dietary_log";
 
         // A detail row with the name of the item, recipe or meal logged.
         class NamedLog : Dietary_Log
@@ -41,8 +43,7 @@ namespace TheBalancer.Controller
         /// </summary>
         public Task<List<Dietary_Log>> GetAllDietaryLogsAsync()
         {
-            return dbConn.QueryAsync<Dietary_Log>("select substr(logfordate, 1, 10) as logfordate, userid, sum(cal) as cal, sum(protein) as protein, sum(formula_pe) as formula_pe, sum(phe) as phe " +
-                "from dietary_log where userid = ? group by substr(logfordate, 1, 10) order by " + LogDay + " desc", App.CurrentUser.Id);
+            return dbConn.QueryAsync<Dietary_Log>(DaySums + " where userid = ? group by substr(logfordate, 1, 10) order by " + LogDay + " desc", App.CurrentUser.Id);
         }
 
         /// <summary>
@@ -52,8 +53,7 @@ namespace TheBalancer.Controller
         /// </summary>
         public Task<List<Dietary_Log>> GetDietaryLogByDateAsync(string logDate)
         {
-            return dbConn.QueryAsync<Dietary_Log>("select substr(logfordate, 1, 10) as logfordate, userid, sum(cal) as cal, sum(protein) as protein, sum(formula_pe) as formula_pe, sum(phe) as phe " +
-                "from dietary_log where substr(logfordate, 1, 10) = substr(?, 1, 10) and userid = ?", logDate, App.CurrentUser.Id);
+            return dbConn.QueryAsync<Dietary_Log>(DaySums + " where substr(logfordate, 1, 10) = substr(?, 1, 10) and userid = ?", logDate, App.CurrentUser.Id);
         }
 
         public Task<List<Dietary_Log>> GetDietaryLogDetailByDateAsync(string logDate)
@@ -157,8 +157,7 @@ namespace TheBalancer.Controller
                 string range = InRange(DateFromString, DateToString, OnlyCurrentUser, args);
                 if (range != null)
                 {
-                    var SelectedList = dbConn.QueryAsync<Dietary_Log>("select substr(logfordate, 1, 10) as logfordate, userid, sum(cal) as cal, sum(protein) as protein, sum(formula_pe) as formula_pe, sum(phe) as phe " +
-                        "from dietary_log" + range + " group by userid, substr(logfordate, 1, 10) order by " + LogDay + " desc", args.ToArray()).Result;
+                    var SelectedList = dbConn.QueryAsync<Dietary_Log>(DaySums + range + " group by userid, substr(logfordate, 1, 10) order by " + LogDay + " desc", args.ToArray()).Result;
                     foreach (Dietary_Log item in SelectedList)
                     {
                         csvContent += string.Format("\"{0}\",{1},{2},{3},{4},{5} \n",

@@ -55,7 +55,7 @@ namespace AndroidDevice
         /// <summary>The camera or the gallery waits for the user; the answer goes back to the caller's OnActivityResult.</summary>
         static void Wait(Activity caller, int requestCode, Intent intent, Func<string, Intent> take)
         {
-            var pending = new PendingResult { Activity = caller, RequestCode = requestCode, Intent = intent };
+            var pending = new PendingResult { Intent = intent };
             pending.Deliver = (code, data) =>
             {
                 Host.Pending = null;

@@ -27,7 +27,6 @@ namespace Android.Content
         public const string ExtraText = "android.intent.extra.TEXT";
 
         internal string Action;
-        internal string MimeType;
         internal Type Component;
         internal ActivityFlags Flags;
         internal readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
@@ -58,7 +57,7 @@ namespace Android.Content
         public virtual Intent PutExtra(string name, string[] value) { Extras[name] = value; return this; }
         public virtual Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) { Extras[name] = value; return this; }
         public virtual Intent SetAction(string action) { Action = action; return this; }
-        public virtual Intent SetType(string type) { MimeType = type; return this; }
+        public virtual Intent SetType(string type) => this;
         public virtual string GetStringExtra(string name) => Extras.TryGetValue(name, out var v) ? v as string : null;
     }
 }

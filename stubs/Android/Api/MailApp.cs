@@ -15,15 +15,12 @@ namespace AndroidDevice
         public static void Send(Intent mail)
         {
             string Extra(string name) => mail.Extras.TryGetValue(name, out var v) ? v is string[] a ? string.Join(", ", a) : v?.ToString() : "";
-            var streams = mail.Extras.TryGetValue(Intent.ExtraStream, out var s) ? ((IList<IParcelable>)s).Cast<Android.Net.Uri>().ToList() : new List<Android.Net.Uri>();
+            var files = mail.Extras.TryGetValue(Intent.ExtraStream, out var s) ? ((IList<IParcelable>)s).Cast<Android.Net.Uri>().Select(ContentResolver.FileOf).ToList() : new List<string>();
             var folder = Path.Combine(Host.Outbox, "mail-" + (Directory.GetDirectories(Host.Outbox).Length + 1).ToString("000"));
             Directory.CreateDirectory(folder);
-            foreach (var uri in streams)
-            {
-                var file = ContentResolver.FileOf(uri);
+            foreach (var file in files)
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
-            }
-            var names = streams.Select(u => Path.GetFileName(ContentResolver.FileOf(u))).ToList();
+            var names = files.Select(Path.GetFileName).ToList();
             File.WriteAllText(Path.Combine(folder, "message.txt"),
                 "To: " + Extra(Intent.ExtraEmail) + "\nCc: " + Extra(Intent.ExtraCc) + "\nSubject: " + Extra(Intent.ExtraSubject) +
                 "\nAttachments: " + string.Join(", ", names) + "\n\n" + Extra(Intent.ExtraText) + "\n");

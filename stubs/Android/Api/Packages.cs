@@ -116,8 +116,7 @@ namespace BottomNavigationBar
 {
     public class BottomBarTab
     {
-        public BottomBarTab(Drawable icon, string title) { Title = title; }
-        internal string Title;
+        public BottomBarTab(Drawable icon, string title) { }
     }
 
     public class BottomBar : LinearLayout

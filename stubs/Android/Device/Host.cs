@@ -19,8 +19,6 @@ namespace AndroidDevice
     /// <summary>A request an activity started for a result (camera, gallery chooser), waiting for the user.</summary>
     public class PendingResult
     {
-        public object Activity;          // the Android.App.Activity that asked
-        public int RequestCode;
         public object Intent;            // the Android.Content.Intent it started
         public Action<int, object> Deliver; // (resultCode, data Intent or null): calls the activity's OnActivityResult
         public Action<string> Return;       // the user gives back this image file (the photo taken, the picture picked)

@@ -27,7 +27,6 @@ namespace Xamarin.Forms.Platform.Android
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement) { OldElement = oldElement; NewElement = newElement; }
         public TElement OldElement { get; }
         public TElement NewElement { get; }
     }
@@ -36,19 +35,10 @@ namespace Xamarin.Forms.Platform.Android
     {
         protected VisualElementRenderer() : base(Forms.Context) { }
 
-        public TElement Element { get; private set; }
+        public TElement Element { get; }
         VisualElement IVisualElementRenderer.Element => Element;
         public global::Android.Views.View View => this;
         protected bool AutoPackage { get; set; } = true;
-
-        public void SetElement(TElement element)
-        {
-            var old = Element;
-            if (old != null) old.PropertyChanged -= OnElementPropertyChanged;
-            Element = element;
-            if (element != null) element.PropertyChanged += OnElementPropertyChanged;
-            OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
-        }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
