@@ -26,7 +26,7 @@ namespace TheBalancer
         /// <summary>
         /// The flags pick what a tap does: add to a meal, add to a recipe, or open details.
         /// </summary>
-        public RecipeSearch(Recipe_Categories Recipe_Category = null, TheBalancer.Model.Meals MealsObj = null, bool fromaddmeals = false, TheBalancer.Model.Recipes RecipesObj = null, bool fromaddrecipes = false, bool fromfoodintakelog = false, string searchtext = "")
+        public RecipeSearch(Recipe_Categories Recipe_Category, TheBalancer.Model.Meals MealsObj = null, bool fromaddmeals = false, TheBalancer.Model.Recipes RecipesObj = null, bool fromaddrecipes = false, bool fromfoodintakelog = false, string searchedvalue = "")
         {
             InitializeComponent();
             RecipeCategory = Recipe_Category;
@@ -35,7 +35,7 @@ namespace TheBalancer
             Recipe = RecipesObj;
             FromAddRecipes = fromaddrecipes;
             FromFoodIntakeLog = fromfoodintakelog;
-            SearchedValue = searchtext;
+            SearchedValue = searchedvalue;
             NavigationPage.SetBackButtonTitle(this, "");
             int categoryid = 0;
             if (RecipeCategory != null)
