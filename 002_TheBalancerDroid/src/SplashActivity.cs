@@ -32,6 +32,7 @@ using TheBalancer.Droid.Renderers;
 using ImageCircle.Forms.Plugin.Droid;
 using Android;
 using Android.Support.V4.Content;
+using Xamarin.Forms.Platform.Android.AppLinks;
 
 namespace TheBalancer.Droid
 {

@@ -1,4 +1,5 @@
-// Stand-in for Plugin.Media: only the camera questions TheBalancer asks; the device may set the answers.
+// Stand-in for Plugin.Media: only the camera questions TheBalancer asks. The device has a camera that
+// takes photos, so both answer yes.
 namespace Plugin.Media
 {
     public static class CrossMedia
@@ -8,7 +9,7 @@ namespace Plugin.Media
 
     public class Media
     {
-        public bool IsCameraAvailable { get; set; } = true;
-        public bool IsTakePhotoSupported { get; set; } = true;
+        public bool IsCameraAvailable => true;
+        public bool IsTakePhotoSupported => true;
     }
 }

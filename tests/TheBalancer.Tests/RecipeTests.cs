@@ -83,7 +83,9 @@ namespace TheBalancer.Tests
             AddSoup(device);
             // 2 servings, and one serving (248 g) of Garden Vegetable Soup as a sub-recipe: 61.4 mg phe, 52 kcal.
             var screen = device.Do("tap Soup", "tap MoreOptionsButton", "answer Edit", "type txtServingPerRecipe 2",
-                "tap Add New", "row 2", "tap Soups", "tap Garden Vegetable Soup", "type txtAmount 248", "tap Save", "tap Save", "segment Serving");
+                "tap Add New", "row 2", "tap Soups", "tap Garden Vegetable Soup", "type txtAmount 248", "tap Save", "type txtDirection", "tap Save");
+            Assert.Contains("Please enter directions", screen);
+            screen = device.Do("answer OK", "type txtDirection Stir.", "tap Save", "segment Serving");
             Assert.Contains("Servings: 2", screen);
             Assert.Contains("Phe\n414.7 mg\nFormula P.E.\n6 g", screen);
             Assert.Contains("Calories\n402 k cal", screen);

@@ -76,7 +76,8 @@ namespace Android.Util
 {
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Density { get; set; } = 1;
+        /// <summary>The density of the phone that Forms.Init sets up (Forms/Forms.cs).</summary>
+        public float Density => AndroidDevice.PhoneInfo.Density;
     }
 
     public static class Log

@@ -119,15 +119,27 @@ namespace BottomNavigationBar
         public BottomBarTab(Drawable icon, string title) { }
     }
 
+    /// <summary>The bottom tab bar: a tap on a tab tells the listener which tab was selected, or reselected.</summary>
     public class BottomBar : LinearLayout
     {
+        Listeners.IOnTabClickListener listener;
+        int currentTab;
+
         public BottomBar(Context context) : base(context) { ItemContainer = new LinearLayout(context); AddView(ItemContainer); }
         public ViewGroup ItemContainer { get; }
         public void NoTabletGoodness() { }
         public void UseFixedMode() { }
         public void SetActiveTabColor(Color activeTabColor) { }
         public void SetItems(params BottomBarTab[] bottomBarTabs) { }
-        public void SetOnTabClickListener(Listeners.IOnTabClickListener listener) { }
+        public void SetOnTabClickListener(Listeners.IOnTabClickListener listener) { this.listener = listener; }
+
+        /// <summary>The user taps the tab at this position.</summary>
+        internal void Tap(int position)
+        {
+            if (position == currentTab) { listener?.OnTabReSelected(position); return; }
+            currentTab = position;
+            listener?.OnTabSelected(position);
+        }
     }
 }
 

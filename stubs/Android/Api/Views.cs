@@ -18,7 +18,7 @@ namespace Android.Util
 
 namespace Android.Views
 {
-    public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+    public enum ViewStates { Visible = 0, Gone = 8 }
 
     public enum MeasureSpecMode { AtMost = int.MinValue, Exactly = 0x40000000 }
 

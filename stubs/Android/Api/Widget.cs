@@ -1,5 +1,6 @@
 // Stand-in for Android.Widget (Mono.Android): text views, buttons, radio groups and lists with their
-// adapters; they keep their text and state, and a list raises ItemClick when its item is tapped.
+// adapters; they keep their text and state, a radio group raises CheckedChange when a button in it is
+// checked, and a list raises ItemClick when its item is tapped.
 using System;
 using System.Collections;
 using System.Linq;
@@ -11,7 +12,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public enum Orientation { Horizontal = 0, Vertical = 1 }
+    public enum Orientation { Horizontal = 0 }
 
     public class TextView : View
     {
@@ -49,6 +50,18 @@ namespace Android.Widget
     {
         public RadioButton(Context context) : base(context) { }
         public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        /// <summary>A button checked in a group tells the group.</summary>
+        public override bool Checked
+        {
+            get => base.Checked;
+            set
+            {
+                bool was = base.Checked;
+                base.Checked = value;
+                if (value && !was) (Parent as RadioGroup)?.ChildChecked(this);
+            }
+        }
     }
 
     public class LinearLayout : ViewGroup
@@ -64,10 +77,32 @@ namespace Android.Widget
         public RadioGroup(Context context) : base(context) { }
         public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
+        static int lastId;
+        int checkedId = -1;
+
         /// <summary>The id of the checked button, -1 when none is.</summary>
-        public virtual int CheckedRadioButtonId => Children.OfType<RadioButton>().FirstOrDefault(b => b.Checked)?.Id ?? -1;
+        public virtual int CheckedRadioButtonId => checkedId;
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        /// <summary>
+        /// As on Android, a button added checked becomes the group's choice under the id it has then
+        /// (-1 for a button without one), and a button added without an id gets one.
+        /// </summary>
+        public override void AddView(View child)
+        {
+            if (child is RadioButton button && button.Checked) ChildChecked(button);
+            base.AddView(child);
+            if (child is RadioButton && child.Id == -1) child.Id = ++lastId;
+        }
+
+        /// <summary>The button checked before is unchecked, and the change is raised.</summary>
+        internal void ChildChecked(RadioButton button)
+        {
+            if (checkedId != -1 && checkedId != button.Id && FindViewById(checkedId) is RadioButton before) before.Checked = false;
+            checkedId = button.Id;
+            CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
+        }
 
         public class CheckedChangeEventArgs : EventArgs { }
     }

@@ -8,7 +8,9 @@ using System.IO;
 using System.Linq;
 using Android.Content;
 using Android.Provider;
+using BottomNavigationBar;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Result = Android.App.Result;
 
 namespace AndroidDevice
@@ -50,11 +52,15 @@ namespace AndroidDevice
         {
             var words = line.Split(new[] { ' ' }, 2);
             string arg = words.Length > 1 ? words[1].Trim() : "";
+            // A dialog on top takes the touches: only its own commands reach it.
+            if (DialogOpen() && !new[] { "", "screen", "answer", "pick", "date", "datetime", "back" }.Contains(words[0]))
+                return "a dialog is open: answer it, or back";
             switch (words[0])
             {
                 case "": case "screen": return null;
                 case "tap": return Tap(Find<object>(arg, o => true));
-                case "type": return Two(arg, (f, s) => Input(Find<InputView>(f, o => o is InputView), v => v.Text = s));
+                // A field named alone is emptied.
+                case "type": return Two(arg.Contains(' ') ? arg : arg + " ", (f, s) => Input(Find<InputView>(f, o => o is InputView), v => v.Text = s));
                 case "search":
                     var bar = numbered.OfType<SearchBar>().FirstOrDefault();
                     return bar == null ? "no search bar" : Input(bar, v => { v.Text = arg; bar.OnSearchButtonPressed(); });
@@ -67,14 +73,15 @@ namespace AndroidDevice
                     return Two(arg, (f, s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var stars)
                         ? Input(Find<View>(f, o => Is(o, "CustomRatingBar")), r => Set(r, "Rating", stars)) : "rate <bar> <stars>");
                 case "segment":
-                    // The renderer sets SelectedValue to the text of the segment the user checks.
+                    // The user checks the radio button with that text in the radio group the control's renderer shows.
                     var first = arg.Split(' ')[0];
                     var named = int.TryParse(first, out _) ? Find<View>(first, o => Is(o, "SegmentedControl")) : null;
                     string option = named == null ? arg : arg.Substring(first.Length).Trim();
-                    var control = named ?? numbered.OfType<View>().FirstOrDefault(o => Is(o, "SegmentedControl") && Option(o, option) != null);
-                    var chosen = control == null ? null : Option(control, option);
-                    if (chosen == null || !(bool)Get(chosen, "IsEnabled")) return "no segment " + option;
-                    Set(control, "SelectedValue", Get(chosen, "Text"));
+                    var control = named ?? numbered.OfType<View>().FirstOrDefault(o => Is(o, "SegmentedControl") && Segment(o, option) != null);
+                    var chosen = control == null ? null : Segment(control, option);
+                    if (chosen == null) return "no segment " + option;
+                    if (!chosen.Enabled) return "the segment " + option + " is disabled";
+                    chosen.Checked = true;
                     return null;
                 case "datetime":
                     var picker = OpenPickers().FirstOrDefault();
@@ -175,8 +182,20 @@ namespace AndroidDevice
         static string Date(DatePicker d, string day) =>
             DateTime.TryParseExact(day, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? Input(d, _ => d.Date = date) : "date MM/dd/yyyy";
 
-        static object Option(View control, string text) =>
-            ((IEnumerable)Get(control, "Children")).Cast<object>().FirstOrDefault(o => string.Equals((string)Get(o, "Text"), text, StringComparison.OrdinalIgnoreCase));
+        /// <summary>The radio button with this text in the radio group that the control's renderer shows.</summary>
+        static Android.Widget.RadioButton Segment(View control, string text) =>
+            Shown<Android.Widget.RadioGroup>(control)?.Children.OfType<Android.Widget.RadioButton>().FirstOrDefault(b => string.Equals(b.Text, text, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>The native view of this kind that the element's renderer holds.</summary>
+        static T Shown<T>(VisualElement element) where T : Android.Views.View =>
+            (Platform.GetRenderer(element)?.View as Android.Views.ViewGroup)?.Children.OfType<T>().FirstOrDefault();
+
+        /// <summary>An alert, action sheet or list dialog, a picker's dialog or the date-time picker is open.</summary>
+        static bool DialogOpen()
+        {
+            lock (Host.Overlays) if (Host.Overlays.Count > 0) return true;
+            return OpenDialog() != null || OpenPickers().Any();
+        }
 
         static string Tap(object target)
         {
@@ -185,9 +204,11 @@ namespace AndroidDevice
                 case null: return "nothing there to tap";
                 case MenuItem item: ((IMenuItemController)item).Activate(); return null;
                 case Page tab:
+                    // The tap lands on the tab bar of the tabbed page's renderer.
                     var tabs = (TabbedPage)tab.Parent;
-                    // The tab bar shows a tapped tab, or takes a tab tapped again back to its first page.
-                    if (tabs.CurrentPage == tab) tab.Navigation.PopToRootAsync(); else tabs.CurrentPage = tab;
+                    var bar = Shown<BottomBar>(tabs);
+                    if (bar == null) return "the tabs take no taps";
+                    bar.Tap(tabs.Children.IndexOf(tab));
                     return null;
                 case Button b:
                     if (!b.IsEnabled) return "the button is disabled";

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace AndroidDevice
 {
@@ -31,8 +32,8 @@ namespace AndroidDevice
 
         /// <summary>
         /// What the platform does once the pages have changed: every page gets a platform, the main
-        /// page fills the screen (360 x 640 on a 1080 x 1920 phone), and the page on top appears.
-        /// True when a page appeared.
+        /// page fills the screen (360 x 640 on a 1080 x 1920 phone), each element shown gets its
+        /// renderer, and the page on top appears. True when a page appeared.
         /// </summary>
         static bool Sync()
         {
@@ -40,6 +41,7 @@ namespace AndroidDevice
             if (main == null) return false;
             Enable(main);
             if (main.Width != 360) main.Layout(new Rectangle(0, 0, 360, 640));
+            Attach(main);
             var top = Chain().Last();
             if (top == appeared) return false;
             appeared?.SendDisappearing();
@@ -57,6 +59,29 @@ namespace AndroidDevice
                 picker.FocusChangeRequested += OpenOrClose;
             }
             foreach (var child in ((IElementController)page).LogicalChildren.OfType<Page>()) Enable(child);
+        }
+
+        /// <summary>
+        /// An element shown, and what it shows, get their renderers once: the one the app exports for
+        /// the element's type, else a plain one, handed the element as the platform does.
+        /// </summary>
+        static void Attach(Element e)
+        {
+            if (e is VisualElement v)
+            {
+                if (!v.IsVisible) return;
+                if (Platform.GetRenderer(v) == null) Platform.SetRenderer(v, Platform.CreateRenderer(v));
+            }
+            if (e is ListView list)
+            {
+                ITemplatedItemsList<Cell> items = list.TemplatedItems;
+                var cells = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).SelectMany(g => items.GetGroup(g).Prepend(items.GetGroup(g).HeaderContent)) : (IEnumerable<Cell>)items;
+                foreach (var shown in new[] { list.HeaderElement, list.FooterElement }.Concat(cells.OfType<ViewCell>().Select(c => c.View)).Where(x => x != null))
+                    Attach(shown);
+                return;
+            }
+            IEnumerable<Element> children = e is IPageContainer<Page> pages ? new Element[] { pages.CurrentPage } : ((IElementController)e).LogicalChildren;
+            foreach (var child in children.Where(c => c != null).ToList()) Attach(child);
         }
 
         /// <summary>Focusing a picker or date picker opens its dialog, as its Android renderer does; unfocusing closes it.</summary>
@@ -125,6 +150,8 @@ namespace AndroidDevice
         {
             if (e is VisualElement v && !v.IsVisible) return;
             var (part, touchable) = Describe(e);
+            // A view that takes taps but shows nothing of its own is numbered on a line of its own, before what it holds.
+            if (part == null && e is View view && HasTap(view)) (part, touchable) = ("", true);
             if (part != null)
             {
                 var s = (touchable ? Number(e) + " " : "") + Texted(part, e);

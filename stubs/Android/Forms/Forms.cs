@@ -28,6 +28,8 @@ namespace Xamarin.Forms
             Device.SetIdiom(TargetIdiom.Phone);
             Device.PlatformServices = new PlatformServices();
             Device.Info = new PhoneInfo();
+            // The renderers the platform and the app export, the app's own after the platform's plain ones.
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
         }
     }
 }
@@ -37,9 +39,10 @@ namespace AndroidDevice
     /// <summary>A 1080 x 1920 phone at density 3.</summary>
     class PhoneInfo : DeviceInfo
     {
+        internal const int Density = 3;
         public override Size PixelScreenSize => new Size(1080, 1920);
         public override Size ScaledScreenSize => new Size(360, 640);
-        public override double ScalingFactor => 3;
+        public override double ScalingFactor => Density;
     }
 
     /// <summary>The styles the system offers the app (Android's text appearances): none here, as nothing is drawn.</summary>

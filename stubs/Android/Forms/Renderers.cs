@@ -1,11 +1,23 @@
-// Stand-in for the renderer classes of Xamarin.Forms.Platform.Android (and ExportRendererAttribute): the
-// base classes 002's renderers derive from. Nothing draws on this device, so no renderer is made: the
-// device's screen reads the Forms elements themselves.
+// Stand-in for the renderers of Xamarin.Forms.Platform.Android (and ExportRendererAttribute): the base
+// classes 002's renderers derive from, the plain renderers the platform exports, and Platform, which makes
+// an element's renderer (the one exported for its type, else a plain one) and hands it the element, so
+// the renderer's OnElementChanged runs. Nothing is drawn or laid out: the device's screen reads the Forms
+// elements themselves, and makes the renderers of the elements it shows (see Device/Screen.cs).
 using System;
 using System.ComponentModel;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Widget;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(Entry), typeof(EntryRenderer))]
+[assembly: ExportRenderer(typeof(Editor), typeof(EditorRenderer))]
+[assembly: ExportRenderer(typeof(Picker), typeof(PickerRenderer))]
+[assembly: ExportRenderer(typeof(DatePicker), typeof(DatePickerRenderer))]
+[assembly: ExportRenderer(typeof(Label), typeof(LabelRenderer))]
+[assembly: ExportRenderer(typeof(Frame), typeof(FrameRenderer))]
 
 namespace Xamarin.Forms
 {
@@ -18,15 +30,22 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Platform.Android
 {
-    public interface IVisualElementRenderer : IDisposable
+    public interface IVisualElementRenderer : IRegisterable, IDisposable
     {
         VisualElement Element { get; }
         global::Android.Views.View View { get; }
+        void SetElement(VisualElement element);
         void UpdateLayout();
     }
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
+        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        {
+            OldElement = oldElement;
+            NewElement = newElement;
+        }
+
         public TElement OldElement { get; }
         public TElement NewElement { get; }
     }
@@ -35,10 +54,20 @@ namespace Xamarin.Forms.Platform.Android
     {
         protected VisualElementRenderer() : base(Forms.Context) { }
 
-        public TElement Element { get; }
+        public TElement Element { get; private set; }
         VisualElement IVisualElementRenderer.Element => Element;
         public global::Android.Views.View View => this;
+        /// <summary>Whether the platform makes the renderers of the element's children; the device's screen makes them for every element it shows.</summary>
         protected bool AutoPackage { get; set; } = true;
+
+        public void SetElement(VisualElement element)
+        {
+            var oldElement = Element;
+            if (oldElement != null) oldElement.PropertyChanged -= OnElementPropertyChanged;
+            Element = (TElement)element;
+            element.PropertyChanged += OnElementPropertyChanged;
+            OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, Element));
+        }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) { }
@@ -50,6 +79,16 @@ namespace Xamarin.Forms.Platform.Android
     {
         public TNativeView Control { get; private set; }
 
+        /// <summary>The native view a plain renderer shows its element in; none unless the renderer makes one.</summary>
+        protected virtual TNativeView CreateNativeControl() => null;
+
+        /// <summary>A plain renderer makes its native control here, before the app's renderer uses Control.</summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
+        {
+            base.OnElementChanged(e);
+            if (Control == null && CreateNativeControl() is TNativeView control) SetNativeControl(control);
+        }
+
         protected void SetNativeControl(TNativeView control)
         {
             Control = control;
@@ -57,12 +96,35 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    public class EntryRenderer : ViewRenderer<Entry, EditText> { }
-    public class EditorRenderer : ViewRenderer<Editor, EditText> { }
-    public class PickerRenderer : ViewRenderer<Picker, EditText> { }
-    public class DatePickerRenderer : ViewRenderer<DatePicker, EditText> { }
-    public class LabelRenderer : ViewRenderer<Label, TextView> { }
+    public class EntryRenderer : ViewRenderer<Entry, EditText>
+    {
+        protected override EditText CreateNativeControl() => new EditText(Context);
+    }
+
+    public class EditorRenderer : ViewRenderer<Editor, EditText>
+    {
+        protected override EditText CreateNativeControl() => new EditText(Context);
+    }
+
+    public class PickerRenderer : ViewRenderer<Picker, EditText>
+    {
+        protected override EditText CreateNativeControl() => new EditText(Context);
+    }
+
+    public class DatePickerRenderer : ViewRenderer<DatePicker, EditText>
+    {
+        protected override EditText CreateNativeControl() => new EditText(Context);
+    }
+
+    public class LabelRenderer : ViewRenderer<Label, TextView>
+    {
+        protected override TextView CreateNativeControl() => new TextView(Context);
+    }
+
     public class FrameRenderer : VisualElementRenderer<Frame> { }
+
+    /// <summary>The renderer of an element whose type has none of its own.</summary>
+    public class DefaultRenderer : VisualElementRenderer<VisualElement> { }
 
     public static class Platform
     {
@@ -70,7 +132,14 @@ namespace Xamarin.Forms.Platform.Android
 
         public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
         public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
-        public static IVisualElementRenderer CreateRenderer(VisualElement element) => throw new NotSupportedException("nothing draws on this device");
+
+        /// <summary>Makes the renderer exported for the element's type, else a plain one, and hands it the element.</summary>
+        public static IVisualElementRenderer CreateRenderer(VisualElement element)
+        {
+            var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element) ?? new DefaultRenderer();
+            renderer.SetElement(element);
+            return renderer;
+        }
     }
 
     public static class ColorExtensions
