@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using SkiaSharp;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -6,13 +8,17 @@ namespace TheBalancer.Tests
     /// <summary>Building own meals and recipes (issue 11): choosing an ingredient and its amount, attaching a photo.</summary>
     public class IngredientAndPhotoTests
     {
-        /// <summary>An image file made at run time: the header of a JPEG, padded to the given size.</summary>
-        static string Image(Device device, int size)
+        /// <summary>A JPEG made at run time, 40 by 20 pixels, with an EXIF segment whose orientation 6 asks for a
+        /// turn of 90 degrees.</summary>
+        static string Photo(Device device)
         {
-            var file = Path.Combine(device.Folder, "image-" + size + ".jpg");
-            var bytes = new byte[size];
-            new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }.CopyTo(bytes, 0);
-            File.WriteAllBytes(file, bytes);
+            using var bitmap = new SKBitmap(40, 20);
+            bitmap.Erase(SKColors.Teal);
+            var jpeg = bitmap.Encode(SKEncodedImageFormat.Jpeg, 90).ToArray();
+            byte[] exif = { 0xFF, 0xE1, 0, 34, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0, (byte)'M', (byte)'M', 0, 42, 0, 0, 0, 8,
+                0, 1, 0x01, 0x12, 0, 3, 0, 0, 0, 1, 0, 6, 0, 0, 0, 0, 0, 0 };
+            var file = Path.Combine(device.Folder, "photo.jpg");
+            File.WriteAllBytes(file, jpeg[..2].Concat(exif).Concat(jpeg[2..]).ToArray());
             return file;
         }
 
@@ -64,7 +70,8 @@ namespace TheBalancer.Tests
             device.Do("tap plus_icon");
             device.Do("tap Photo");
             Assert.Contains("the gallery is open", device.Do("answer Choose Existing"));
-            Assert.Contains("image: (image)", device.Do("gallery " + Image(device, 100)));
+            var photo = Photo(device);
+            Assert.Contains("image: (image)", device.Do("gallery " + photo));
             device.Do("type txtMealName Photo Snack");
             device.Do("tap Add New");
             device.Do("tap Favorites");
@@ -73,7 +80,10 @@ namespace TheBalancer.Tests
             device.Do("tap Save");
             var picture = Path.Combine(device.Folder, "sdcard", "Android", "data", "com.fennolin.MetabolicBalancer", "files", "Pictures", "meal_9.JPG");
             Assert.Contains("image: " + picture + " | Photo Snack", device.Do("tap Save"));
-            Assert.Equal(100, new FileInfo(picture).Length);
+            using var saved = SKCodec.Create(picture);
+            Assert.Equal(SKEncodedImageFormat.Jpeg, saved.EncodedFormat);
+            Assert.Equal((20, 40), (saved.Info.Width, saved.Info.Height));
+            Assert.NotEqual(File.ReadAllBytes(photo), File.ReadAllBytes(picture));
         }
 
         [Fact]
@@ -84,11 +94,13 @@ namespace TheBalancer.Tests
             device.Do("tap plus_icon");
             device.Do("tap Photo");
             Assert.Contains("the camera is open", device.Do("answer Take Photo"));
-            Assert.Contains("Image file is too large. Try another one.", device.Do("camera " + Image(device, 7 * 1024 * 1024)));
+            var large = Path.Combine(device.Folder, "large.jpg");
+            File.WriteAllBytes(large, new byte[7 * 1024 * 1024]);
+            Assert.Contains("Image file is too large. Try another one.", device.Do("camera " + large));
             Assert.DoesNotContain("image: (image)", device.Do("answer OK"));
             device.Do("tap Photo");
             device.Do("answer Take Photo");
-            Assert.Contains("image: (image)", device.Do("camera " + Image(device, 100)));
+            Assert.Contains("image: (image)", device.Do("camera " + Photo(device)));
         }
     }
 }

@@ -134,7 +134,7 @@ namespace Android.Provider
                 }
 
                 public static Android.Graphics.Bitmap GetBitmap(ContentResolver cr, Android.Net.Uri url)
-                    => new Android.Graphics.Bitmap(File.ReadAllBytes(ContentResolver.FileOf(url)));
+                    => Android.Graphics.Bitmap.Decode(ContentResolver.FileOf(url));
             }
         }
     }

@@ -1,9 +1,10 @@
-// Stand-in for Android.Graphics and Android.Graphics.Drawables (Mono.Android): bitmaps hold the image
-// file's bytes as they are (a compress writes them unchanged); the drawing types only take their values,
-// as nothing is drawn on this device.
+// Stand-in for Android.Graphics and Android.Graphics.Drawables (Mono.Android): bitmaps, their factory and
+// matrix hand on to SkiaSharp, which decodes, turns and encodes the pictures; the drawing types only take
+// their values, as nothing is drawn on this device.
 using System;
 using System.IO;
 using Android.Content.Res;
+using SkiaSharp;
 
 namespace Android.Graphics
 {
@@ -18,49 +19,58 @@ namespace Android.Graphics
 
     public class Bitmap : Java.Lang.Object
     {
-        internal readonly byte[] Bytes;
-        internal Bitmap(byte[] bytes) { Bytes = bytes; }
+        readonly SKBitmap picture;
+        Bitmap(SKBitmap picture) { this.picture = picture; }
 
-        public int Width => Size().w;
-        public int Height => Size().h;
+        /// <summary>The decoded image file, or null when it is no image (as Android's decoders answer).</summary>
+        internal static Bitmap Decode(string file) => SKBitmap.Decode(file) is { } picture ? new Bitmap(picture) : null;
 
-        /// <summary>The size written in a PNG or JPEG header.</summary>
-        (int w, int h) Size()
+        public int Width => picture.Width;
+        public int Height => picture.Height;
+
+        /// <summary>The source's region drawn through the matrix, on a bitmap as large as the region's transformed bounds.</summary>
+        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
         {
-            var b = Bytes;
-            if (b.Length > 24 && b[0] == 0x89 && b[1] == 'P')
-                return (b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
-            for (int i = 2; i + 9 < b.Length && b[i] == 0xFF; i += 2 + (b[i + 2] << 8 | b[i + 3]))
-                if (b[i + 1] >= 0xC0 && b[i + 1] <= 0xC3)
-                    return (b[i + 7] << 8 | b[i + 8], b[i + 5] << 8 | b[i + 6]);
-            return (0, 0);
+            var bounds = m.Value.MapRect(SKRect.Create(width, height));
+            var result = new SKBitmap((int)Math.Round(bounds.Width), (int)Math.Round(bounds.Height));
+            using (var canvas = new SKCanvas(result))
+            {
+                canvas.Clear();
+                canvas.Translate(-bounds.Left, -bounds.Top);
+                canvas.Concat(m.Value);
+                canvas.DrawBitmap(source.picture, SKRect.Create(x, y, width, height), SKRect.Create(width, height),
+                    new SKSamplingOptions(filter ? SKFilterMode.Linear : SKFilterMode.Nearest), null);
+            }
+            return new Bitmap(result);
         }
 
-        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) => new Bitmap(source.Bytes);
-
-        public bool Compress(CompressFormat format, int quality, Stream stream)
-        {
-            stream.Write(Bytes, 0, Bytes.Length);
-            return true;
-        }
+        public bool Compress(CompressFormat format, int quality, Stream stream) => picture.Encode(stream, format.Format, quality);
 
         public sealed class CompressFormat
         {
-            public static CompressFormat Jpeg { get; } = new CompressFormat();
-            public static CompressFormat Png { get; } = new CompressFormat();
+            internal readonly SKEncodedImageFormat Format;
+            CompressFormat(SKEncodedImageFormat format) { Format = format; }
+            public static CompressFormat Jpeg { get; } = new CompressFormat(SKEncodedImageFormat.Jpeg);
+            public static CompressFormat Png { get; } = new CompressFormat(SKEncodedImageFormat.Png);
         }
     }
 
     public static class BitmapFactory
     {
-        /// <summary>The drawable's file from the package's Resources/drawable.</summary>
+        /// <summary>The drawable's file from the package's Resources/drawable, decoded.</summary>
         public static Bitmap DecodeResource(Resources res, int id)
-            => new Bitmap(File.ReadAllBytes(AndroidDevice.AppResources.File("drawable", AndroidDevice.AppResources.Name("Drawable", id))));
+            => Bitmap.Decode(AndroidDevice.AppResources.File("drawable", AndroidDevice.AppResources.Name("Drawable", id)));
     }
 
     public class Matrix : Java.Lang.Object
     {
-        public bool PreRotate(float degrees) => true;
+        internal SKMatrix Value = SKMatrix.Identity;
+
+        public bool PreRotate(float degrees)
+        {
+            Value = Value.PreConcat(SKMatrix.CreateRotationDegrees(degrees));
+            return true;
+        }
     }
 
     public class Canvas : Java.Lang.Object
