@@ -51,7 +51,8 @@ namespace TheBalancer
 
 		void OnLogButton_Tapped(object sender, EventArgs e)
 		{
-			Navigation.PushAsync(new DietaryLogEdit (SelectedItem));
+			// DietaryLogEdit scales the product it is given, so it gets a copy loaded anew.
+			Navigation.PushAsync(new DietaryLogEdit (itemsController.GetItemByItemId (SelectedItem.Item_Id)));
 		}
 
 		private async void OnStarButton_Tapped(object sender, EventArgs e)

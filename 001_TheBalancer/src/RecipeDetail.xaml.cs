@@ -96,7 +96,8 @@ namespace TheBalancer
 
         void OnLogButton_Tapped(object sender, EventArgs e)
         {
-            this.Navigation.PushAsync(new DietaryLogEdit(this.SelectedRecipe));
+            // DietaryLogEdit scales the recipe it is given, so it gets a copy loaded anew.
+            this.Navigation.PushAsync(new DietaryLogEdit(this.recipesController.GetRecipeByRecipeId(this.SelectedRecipe.Recipe_id)));
         }
 
         void OnShareButton_Tapped(object sender, EventArgs e)

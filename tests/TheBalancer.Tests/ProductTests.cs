@@ -45,13 +45,15 @@ namespace TheBalancer.Tests
             Assert.Contains("0.1 mg", gram);
             Assert.Contains("0.5 k cal", gram);
             Assert.DoesNotContain("more_icon", gram);
+            Assert.Contains("== Enter Log ==", device.Do("tap addlog_icon.png"));
+            // Logging from the details leaves the product's values as they were.
+            device.Do("type amountConsumed 100", "tap Save", "back");
             Assert.Contains("14.7 k cal", device.Do("segment Ounce"));
             Assert.Contains("8.3 mg", device.Do("segment Serving"));
             Assert.Contains("fav_star_fill_icon", device.Do("tap starIconButton"));
             Assert.Contains("You are about to remove this product", device.Do("tap starIconButton"));
             Assert.Contains("fav_star_icon", device.Do("answer Continue"));
-            Assert.Equal("false", device.Sql("select isfavorite from items where name = 'Apple, raw, with skin'"));
-            Assert.Contains("== Enter Log ==", device.Do("tap addlog_icon.png"));
+            Assert.Equal("false 0.06", device.Sql("select isfavorite || ' ' || amountphe from items where name = 'Apple, raw, with skin'"));
         }
 
         [Fact]

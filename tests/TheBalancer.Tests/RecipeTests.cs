@@ -26,6 +26,8 @@ namespace TheBalancer.Tests
             Assert.Contains("Low Protein Pancakes\nBreakfast\nServings: 4   Serving Size: 2 pancakes (91 g)\nPhe\n0.1 mg", screen);
             Assert.Contains("1 cup low protein baking mix", screen);
             Assert.Contains("Whisk the baking mix", screen);
+            // Logging two servings from the details leaves the recipe's values as they were.
+            device.Do("tap addlog_icon.png", "segment Serving", "type amountConsumed 2", "tap Save", "back");
             Assert.Contains("Phe\n3.3 mg", device.Do("segment Ounce"));
             Assert.Contains("Phe\n10.6 mg\nFormula P.E.\n0 g\nDietary Protein\n0.3 g\nCalories\n185 k cal", device.Do("segment Serving"));
         }
