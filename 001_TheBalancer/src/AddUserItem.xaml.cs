@@ -214,9 +214,9 @@ namespace TheBalancer
                 decimal cal = 0;
                 decimal servingAmount = 0;
 
-                // A zero serving amount forces the gram unit, so the per-serving branch below
-                // never divides by zero.
-                if (txtServingAmount.Text.ToDecimal() == 0)
+                // A zero serving amount with "Serving" chosen forces the gram unit, so the
+                // per-serving branch below never divides by zero.
+                if (txtServingAmount.Text.ToDecimal() == 0 && SegControl.SelectedValue.Equals("Serving"))
                 {
                     SegControl.SelectedValue = "Gram or mL";
                 }

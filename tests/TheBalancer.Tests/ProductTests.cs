@@ -70,10 +70,12 @@ namespace TheBalancer.Tests
             device.Do("pick pkrItemBrand Add New Brand...");
             device.Do("type [1] Crunchy Co");
             device.Do("tap Save");
-            foreach (string field in new[] { "txtpheAmount 100", "txtProteinAmount 2", "txtCaloriesAmount 50", "txtServingAmount 1" })
+            // Per ounce with no serving amount: stored per gram.
+            foreach (string field in new[] { "txtpheAmount 100", "txtProteinAmount 2", "txtCaloriesAmount 50", "txtServingAmount 0" })
                 device.Do("type " + field);
             device.Do("segment Ounce");
             device.Do("tap Save");
+            Assert.Equal("100 2 50", device.Sql("select printf('%g %g %g', amountphe * 28.3495, protein_amount * 28.3495, cal_amount * 28.3495) from items where name = 'Test Crackers'"));
             device.Do("row 11");
             Assert.Contains("Crunchy Co | Test Crackers", device.Do("row 1"));
             Assert.Contains("3.5 mg", device.Do("row 2"));
