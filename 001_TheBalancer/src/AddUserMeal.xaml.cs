@@ -300,15 +300,13 @@ namespace TheBalancer
 
 			// A new meal has no id yet, so the picked image is named "meal_0".
 			var MealImageName = string.Format("meal_{0}", Meal != null ? Meal.Meal_Id : 0);
-			// The flag is set before the user picks an option, so dismissing the sheet still marks
-			// the image as changed for the next save.
-			MealImageChanged = true;
 
             var ans = await AppLogic.DisplayActionSheet("Add Photo", this, new[] { "Choose Existing", "Take Photo" });
 
             switch (ans)
             {
                 case "Choose Existing":
+                    MealImageChanged = true;
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         string setIamgePath = SetImageFileName(MealImageName);
@@ -316,6 +314,7 @@ namespace TheBalancer
                     });
                     break;
                 case "Take Photo":
+                    MealImageChanged = true;
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         string setIamgePath = SetImageFileName(MealImageName);

@@ -77,6 +77,8 @@ namespace TheBalancer.Tests
             device.Do("tap plus_icon");
             Assert.Contains("Meal name is required", device.Do("tap Save"));
             device.Do("answer OK");
+            device.Do("tap Photo");
+            device.Do("answer Cancel");
             device.Do("type txtMealName My Lunch");
             device.Do("pick pkrMealCategory Lunch");
             device.Do("tap Add New");
@@ -89,6 +91,8 @@ namespace TheBalancer.Tests
             Assert.Contains("== Lunch ==", lunch);
             Assert.Contains("My Lunch", lunch);
             Assert.Equal(40.0, device.Sql("select grams_per_serving from meals where name = 'My Lunch' and category = 'Lunch' and user_id = 1"));
+            // The photo cancelled leaves the meal without a picture.
+            Assert.Equal("", device.Sql("select image_path from meals where name = 'My Lunch'"));
             Assert.Equal(1L, device.Sql("select count(*) from meal_ingredients mi join meals m on m.mealid = mi.mealid where m.name = 'My Lunch'"));
         }
 
