@@ -94,8 +94,7 @@ namespace TheBalancer.Controller
         }
 
         /// <summary>
-        /// When OnlyCurrentUser is false, the range is deleted for every user. As with the other
-        /// logs, the DELETE is not awaited.
+        /// When OnlyCurrentUser is false, the range is deleted for every user.
         /// </summary>
         public void DeleteDietaryLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
@@ -105,7 +104,7 @@ namespace TheBalancer.Controller
                 string range = InRange(DateFromString, DateToString, OnlyCurrentUser, args);
                 if (range != null)
                 {
-                    dbConn.QueryAsync<Dietary_Log>("delete from dietary_log" + range, args.ToArray());
+                    dbConn.QueryAsync<Dietary_Log>("delete from dietary_log" + range, args.ToArray()).Wait();
                 }
             }
             catch
