@@ -62,7 +62,9 @@ namespace TheBalancer.Tests
             Assert.DoesNotContain("View detail", page);
             Assert.Contains("Home (*)", device.Do("tap Back"));
 
-            Assert.Matches(new Regex("token: [0-9a-f]{32}\n"), device.Do("token"));
+            // The app's instance-id service logs the token the phone issued.
+            var token = Regex.Match(device.Do("token"), "token: ([0-9a-f]{32})\n").Groups[1].Value;
+            Assert.True(device.Logged("MyFirebaseIIDService: Refreshed token: " + token));
         }
     }
 }

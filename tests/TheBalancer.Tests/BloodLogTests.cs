@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -21,8 +20,6 @@ namespace TheBalancer.Tests
             return device;
         }
 
-        static string Stored(Device device) => Convert.ToString(device.Sql("select group_concat(bloodlevel || ' ' || bloodlevelunit || ' ' || logfordate) from blood_log"));
-
         [Fact]
         public void ReadingIsSavedWithItsUnitAndTimeButNotEmptyNorTwiceADay()
         {
@@ -32,10 +29,9 @@ namespace TheBalancer.Tests
             Assert.Contains("Blood Level is required", device.Do("tap Save"));
             device.Do("answer OK");
             device.Do("type bloodLevelValue 6");
-            device.Do("tap lblLogDate");
-            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 9 05 PM");
+            device.PickLogTime(Yesterday, "9 05 PM");
             Assert.Contains("#1 " + Yesterday.ToString("MM/dd/yyyy") + " 09:05 PM | 6 | 360 |", device.Do("tap Save"));
-            Assert.Equal("6.0 mg " + Yesterday.ToString("MM/dd/yyyy") + " 9:05 PM", Stored(device));
+            Assert.Equal("6.0 mg " + Yesterday.ToString("MM/dd/yyyy") + " 9:05 PM", device.Stored("blood_log", "bloodlevel", "bloodlevelunit", "logfordate"));
             device.Do("back");
             Assert.Contains("Blood level entry already exist for this date.", device.Do("tap Save"));
         }
@@ -49,7 +45,7 @@ namespace TheBalancer.Tests
             device.Do("tap Log Blood Level");
             // 360 µmole/l is 360 / 60 = 6 mg/dl.
             Assert.Contains(" | 6 | 360 |", device.Do("tap View Logs"));
-            Assert.StartsWith("360.0 mole ", Stored(device));
+            Assert.Equal("360.0 mole", device.Stored("blood_log", "bloodlevel", "bloodlevelunit"));
         }
 
         [Fact]
@@ -57,16 +53,14 @@ namespace TheBalancer.Tests
         {
             using var device = Logged("6");
             device.Do("back");
-            device.Do("tap lblLogDate");
-            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 9 05 PM");
+            device.PickLogTime(Yesterday, "9 05 PM");
             device.Do("tap Save");
             Assert.Contains("entry \"\": 6", device.Do("row 1"));
             device.Do("type bloodLevelValue 7.5");
             Assert.Contains(" | 7.5 | 450.0 |", device.Do("tap Save"));
-            Assert.StartsWith("7.5 mg ", Stored(device));
+            Assert.Equal("7.5 mg,6.0 mg", device.Stored("blood_log", "bloodlevel", "bloodlevelunit"));
             device.Do("row 2");
-            device.Do("tap lblLogDate");
-            device.Do("datetime Today 9 05 AM");
+            device.PickLogTime(DateTime.Today, "9 05 AM");
             Assert.Contains("Blood level entry already exist for this date.", device.Do("tap Save"));
         }
 
@@ -77,7 +71,7 @@ namespace TheBalancer.Tests
             device.Do("row 1");
             Assert.Contains("You are about to remove this log item.", device.Do("tap Delete Log Item"));
             Assert.DoesNotContain("#1", device.Do("answer Continue"));
-            Assert.Equal("", Stored(device));
+            Assert.Equal("", device.Stored("blood_log", "logid"));
         }
     }
 }

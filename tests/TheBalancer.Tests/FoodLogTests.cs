@@ -34,11 +34,7 @@ namespace TheBalancer.Tests
             OpenFavorite(device, "Snack", row);
             device.Do("segment " + unit);
             device.Do("type amountConsumed " + amount);
-            if (day != null)
-            {
-                device.Do("tap lblLogDate");
-                device.Do("datetime " + day.Value.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 8 30 AM");
-            }
+            if (day != null) device.PickLogTime(day.Value, "8 30 AM");
             var detail = device.Do("tap Save");
             device.Do("back");
             return detail;
@@ -53,8 +49,7 @@ namespace TheBalancer.Tests
             device.Do("answer OK");
             device.Do("segment Serving");
             device.Do("type amountConsumed 2");
-            device.Do("tap lblLogDate");
-            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 8 30 AM");
+            device.PickLogTime(Yesterday, "8 30 AM");
             var day = device.Do("tap Save");
             Assert.Contains("== " + Yesterday.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " ==", day);
             // Two servings: formula P.E. is the per-serving 5 g times 2.
@@ -66,7 +61,7 @@ namespace TheBalancer.Tests
             // One row per component, a product at its amount in the meal; the day adds up to the meal as shown.
             Assert.Contains("Strawberries, raw | 76.0 g amt, 24 cal, 0.5 g pro, 0.0 g P.E., 14.4 mg phe", day);
             Assert.Contains("364\n0.8\n15.0\n25.0\n1.7\n", day);
-            Assert.Equal(3L, device.Sql("select count(*) from dietary_log where recipeid = 1 or itemid in (3, 57)"));
+            Assert.Equal("7 0,1 0,0 3,0 57", device.Stored("dietary_log", "recipeid", "itemid"));
         }
 
         [Fact]
@@ -98,8 +93,7 @@ namespace TheBalancer.Tests
             var day = device.Do("tap Save");
             Assert.Contains("18\n0.2\n0.0\n9.8\n0.7\n", day);
             Assert.Contains("Banana, raw | 20.0 g amt, 18 cal, 0.2 g pro, 0.0 g P.E., 9.8 mg phe", day);
-            Assert.Equal(1L, device.Sql("select count(*) from dietary_log where amount_consumed = 20"));
-            Assert.Equal(1L, device.Sql("select count(*) from dietary_log"));
+            Assert.Equal("20.0", device.Stored("dietary_log", "amount_consumed"));
         }
 
         [Fact]
@@ -120,7 +114,7 @@ namespace TheBalancer.Tests
             day = device.Do("answer Continue");
             Assert.Contains("0\n0.0\n0.0\n0.0\n0.0\nlist:\ntabs:", day);
             Assert.DoesNotContain("#1", device.Do("back"));
-            Assert.Equal(0L, device.Sql("select count(*) from dietary_log"));
+            Assert.Equal("", device.Stored("dietary_log", "logid"));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -20,8 +19,6 @@ namespace TheBalancer.Tests
             return device;
         }
 
-        static string Stored(Device device) => Convert.ToString(device.Sql("select group_concat(tabletsconsumed || ' ' || logfordate) from kuvan_log"));
-
         [Fact]
         public void TabletsAreSavedAsMgAtTheChosenTimeButNotEmpty()
         {
@@ -31,10 +28,9 @@ namespace TheBalancer.Tests
             Assert.Contains("Tablet consumed quantity is required", device.Do("tap Save"));
             device.Do("answer OK");
             device.Do("type tabletsConsumedValue 2");
-            device.Do("tap lblLogDate");
-            device.Do("datetime " + Yesterday.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 8 00 AM");
+            device.PickLogTime(Yesterday, "8 00 AM");
             Assert.Contains("#1 " + Yesterday.ToString("MM/dd/yyyy") + " | 200 |", device.Do("tap Save"));
-            Assert.Equal("200.0 " + Yesterday.ToString("MM/dd/yyyy") + " 8:00 AM", Stored(device));
+            Assert.Equal("200.0 " + Yesterday.ToString("MM/dd/yyyy") + " 8:00 AM", device.Stored("kuvan_log", "tabletsconsumed", "logfordate"));
         }
 
         [Fact]
@@ -60,7 +56,7 @@ namespace TheBalancer.Tests
             var day = device.Do("tap Save");
             Assert.Contains("300\n3.0\n", day);
             Assert.Contains("3.0 tablets amt, 300 mg kuvan", day);
-            Assert.StartsWith("300.0 ", Stored(device));
+            Assert.Equal("300.0", device.Stored("kuvan_log", "tabletsconsumed"));
         }
 
         [Fact]
@@ -71,7 +67,7 @@ namespace TheBalancer.Tests
             device.Do("row 1");
             Assert.Contains("You are about to remove this log item.", device.Do("tap Delete Log Item"));
             Assert.DoesNotContain("mg kuvan", device.Do("answer Continue"));
-            Assert.Equal("", Stored(device));
+            Assert.Equal("", device.Stored("kuvan_log", "logid"));
         }
     }
 }

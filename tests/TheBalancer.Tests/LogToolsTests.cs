@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -18,11 +17,7 @@ namespace TheBalancer.Tests
             device.Do("tap " + page);
             device.Do($"type {field} {value}");
             if (unit != null) device.Do("segment " + unit);
-            if (at != null)
-            {
-                device.Do("tap lblLogDate");
-                device.Do("datetime " + at.Value.ToString("ddd MMM dd yyyy", CultureInfo.InvariantCulture) + " 8 00 AM");
-            }
+            if (at != null) device.PickLogTime(at.Value, "8 00 AM");
             device.Do("tap Save");
             device.Do("back");
             device.Do("back");
@@ -98,11 +93,11 @@ namespace TheBalancer.Tests
             device.Do("switch SwitchBloodLogs on");
             Assert.Contains("You are about to delete a range of", device.Do("tap Go"));
             device.Do("answer Cancel");
-            Assert.Equal(1L, device.Sql("select count(*) from blood_log"));
+            Assert.Equal("6.0", device.Stored("blood_log", "bloodlevel"));
             device.Do("tap Go");
             Assert.Contains("== Balancer ==", device.Do("answer Continue"));
-            Assert.Equal(0L, device.Sql("select count(*) from blood_log"));
-            Assert.Equal(1L, device.Sql("select count(*) from kuvan_log"));
+            Assert.Equal("", device.Stored("blood_log", "bloodlevel"));
+            Assert.Equal("200.0", device.Stored("kuvan_log", "tabletsconsumed"));
         }
     }
 }
