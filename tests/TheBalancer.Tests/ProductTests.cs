@@ -45,13 +45,15 @@ namespace TheBalancer.Tests
             Assert.Contains("0.1 mg", gram);
             Assert.Contains("0.5 k cal", gram);
             Assert.DoesNotContain("more_icon", gram);
+            Assert.Contains("== Enter Log ==", device.Do("tap addlog_icon.png"));
+            // Logging from the details leaves the product's values as they were.
+            device.Do("type amountConsumed 100", "tap Save", "back");
             Assert.Contains("14.7 k cal", device.Do("segment Ounce"));
             Assert.Contains("8.3 mg", device.Do("segment Serving"));
             Assert.Contains("fav_star_fill_icon", device.Do("tap starIconButton"));
             Assert.Contains("You are about to remove this product", device.Do("tap starIconButton"));
             Assert.Contains("fav_star_icon", device.Do("answer Continue"));
-            Assert.Equal("false", device.Sql("select isfavorite from items where name = 'Apple, raw, with skin'"));
-            Assert.Contains("== Enter Log ==", device.Do("tap addlog_icon.png"));
+            Assert.Equal("false 0.06", device.Sql("select isfavorite || ' ' || amountphe from items where name = 'Apple, raw, with skin'"));
         }
 
         [Fact]
@@ -68,10 +70,12 @@ namespace TheBalancer.Tests
             device.Do("pick pkrItemBrand Add New Brand...");
             device.Do("type [1] Crunchy Co");
             device.Do("tap Save");
-            foreach (string field in new[] { "txtpheAmount 100", "txtProteinAmount 2", "txtCaloriesAmount 50", "txtServingAmount 1" })
+            // Per ounce with no serving amount: stored per gram.
+            foreach (string field in new[] { "txtpheAmount 100", "txtProteinAmount 2", "txtCaloriesAmount 50", "txtServingAmount 0" })
                 device.Do("type " + field);
             device.Do("segment Ounce");
             device.Do("tap Save");
+            Assert.Equal("100 2 50", device.Sql("select printf('%g %g %g', amountphe * 28.3495, protein_amount * 28.3495, cal_amount * 28.3495) from items where name = 'Test Crackers'"));
             device.Do("row 11");
             Assert.Contains("Crunchy Co | Test Crackers", device.Do("row 1"));
             Assert.Contains("3.5 mg", device.Do("row 2"));
