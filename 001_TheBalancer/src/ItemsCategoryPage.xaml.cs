@@ -23,6 +23,8 @@ namespace TheBalancer
         async private void bindGrid()
         {          
             ItemsCategoriesList.ItemsSource = await itemsController.GetItemsCategoriesAsync();
+            // A pull to refresh ends when the new list is there.
+            ItemsCategoriesList.IsRefreshing = false;
         }
 
         async private void OnBackButton_Tapped(object sender, EventArgs e)
@@ -41,9 +43,6 @@ namespace TheBalancer
         private void ItemsCategoriesList_Refreshing(object sender, EventArgs e)
         {
             bindGrid();
-            // Runs as soon as bindGrid returns at its first await, before the fetch ends, so the
-            // spinner stops before the new list arrives.
-            ItemsCategoriesList.IsRefreshing = false;
         }
 
         private void OnPlusButton_Tapped(object sender, EventArgs e)

@@ -54,6 +54,8 @@ namespace TheBalancer
 
             // Load the ListView from a method
             itemsCategories.ItemsSource = await itemsController.GetItemsCategoriesAsync();
+            // A pull to refresh ends when the new list is there.
+            itemsCategories.IsRefreshing = false;
 
         }
 
@@ -79,9 +81,6 @@ namespace TheBalancer
         void ItemsCategoriesList_Refreshing(object sender, EventArgs e)
         {
             bindGrid();
-            // bindGrid is async void and returns at its first await, so the spinner is cleared
-            // before the reload finishes; the list is replaced later when the fetch completes.
-            ItemsCategoriesList.IsRefreshing = false;
         }
         void searchItemsCategories_SearchButtonPressed(object sender, EventArgs e)
         {

@@ -53,6 +53,8 @@ namespace TheBalancer
                 .OrderBy(items => items.Item_Name)
                 .GroupBy(items => Regex.IsMatch((items.ItemNameSort), @"^[a-zA-Z]+$") ? items.ItemNameSort : "#")
                 .Select(itemGroup => new Grouping<string, Items>(itemGroup.Key, itemGroup)));
+            // A pull to refresh ends when the new items are there.
+            ItemsList.IsRefreshing = false;
         }
 
         void searchItems_TextChanged(object sender, TextChangedEventArgs e)
@@ -89,8 +91,6 @@ namespace TheBalancer
         void ItemsList_Refreshing(object sender, System.EventArgs e)
         {
             bindGrid(ItemCategory.Cat_Id, ItemSubCategory.Sub_Cat_Id);
-            // bindGrid is not awaited, so the spinner stops before the new items arrive.
-            this.ItemsList.IsRefreshing = false;
         }
 
         void ToolbarItemAdd_Clicked(object sender, System.EventArgs e)

@@ -34,7 +34,7 @@ namespace TheBalancer.Controller
             }
             catch (Exception ex)
             {
-                StatusMessage = string.Format("Failed to add {0}. Error: {1}", recipe_id + recipe_categoryid, ex.Message);
+                StatusMessage = string.Format("Failed to add {0} to {1}. Error: {2}", recipe_id, recipe_categoryid, ex.Message);
             }
 
             return result;
