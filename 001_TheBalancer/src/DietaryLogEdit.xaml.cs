@@ -62,7 +62,7 @@ namespace TheBalancer
             if (log.RecipeId > 0)
             {
                 logRecipe = recipesController.GetRecipeByRecipeId(log.RecipeId);
-                lblLogName.Text = logRecipe.Recipe_Name;
+                lblLogName.Text = logRecipe?.Recipe_Name;
                 dietaryLogType = LogType.recipe.ToString();
 
                 //If serving information is 0, disable serving option
@@ -72,7 +72,7 @@ namespace TheBalancer
             else if (log.ItemId > 0)
             {
                 logItem = itemsController.GetItemByItemId(log.ItemId);
-                lblLogName.Text = logItem.Item_Name;
+                lblLogName.Text = logItem?.Item_Name;
                 dietaryLogType = LogType.item.ToString();
 
                 //If serving information is 0, disable serving option
@@ -307,10 +307,11 @@ namespace TheBalancer
                     }
                     else
                     {
-                        // These lines scale the cached recipe's per-serving values in place by the
-                        // consumed amount. A second save on the same page scales the
-                        // already-scaled values again. For example, 100 calories × 2 gives 200,
-                        // and saving again gives 400.
+                        // These lines scale the recipe's per-serving values in place by the
+                        // consumed amount, so the recipe is loaded anew first: the caller's recipe
+                        // keeps its values, and a second save on the same page does not scale the
+                        // already-scaled values again.
+                        logRecipe = recipesController.GetRecipeByRecipeId(logRecipe.Recipe_id);
                         logRecipe.Calories_Per_Serving = logRecipe.Calories_Per_Serving * consumed;
                         logRecipe.Pro_Per_Serving = logRecipe.Pro_Per_Serving * consumed;
                         // Convert.ToInt32 rounds to the nearest integer, so fractional protein
@@ -388,8 +389,9 @@ namespace TheBalancer
                     }
                     else
                     {
-                        // As with recipes, the cached item's amounts are multiplied in place.
-                        // Repeated saves compound the values.
+                        // As with recipes, the item's amounts are multiplied in place, so the
+                        // item is loaded anew first and repeated saves do not compound the values.
+                        logItem = itemsController.GetItemByItemId(logItem.Item_Id);
                         logItem.Cal_Amount = logItem.Cal_Amount * consumed;
                         logItem.Protein_Amount = logItem.Protein_Amount * consumed;
                         logItem.Amount_Phe = logItem.Amount_Phe * consumed;

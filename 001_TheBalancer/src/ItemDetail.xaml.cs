@@ -51,8 +51,7 @@ namespace TheBalancer
 
 		void OnLogButton_Tapped(object sender, EventArgs e)
 		{
-			// DietaryLogEdit scales the product it is given, so it gets a copy loaded anew.
-			Navigation.PushAsync(new DietaryLogEdit (itemsController.GetItemByItemId (SelectedItem.Item_Id)));
+			Navigation.PushAsync(new DietaryLogEdit (SelectedItem));
 		}
 
 		private async void OnStarButton_Tapped(object sender, EventArgs e)

@@ -96,8 +96,7 @@ namespace TheBalancer
 
         void OnLogButton_Tapped(object sender, EventArgs e)
         {
-            // DietaryLogEdit scales the recipe it is given, so it gets a copy loaded anew.
-            this.Navigation.PushAsync(new DietaryLogEdit(this.recipesController.GetRecipeByRecipeId(this.SelectedRecipe.Recipe_id)));
+            this.Navigation.PushAsync(new DietaryLogEdit(this.SelectedRecipe));
         }
 
         void OnShareButton_Tapped(object sender, EventArgs e)

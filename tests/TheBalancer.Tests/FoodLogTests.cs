@@ -116,5 +116,17 @@ namespace TheBalancer.Tests
             Assert.DoesNotContain("#1", device.Do("back"));
             Assert.Equal("", device.Stored("dietary_log", "logid"));
         }
+
+        [Fact]
+        public void SavingAMealsEntryAgainAfterBackKeepsItsValues()
+        {
+            using var device = new Device();
+            device.Do("tap Meals", "tap Breakfast", "tap Pancake Breakfast", "tap addlog_icon.png", "tap Save");
+            // Logged from the meal, not the food intake page, an entry's edit page stays under the day it saved: back returns to it.
+            foreach (var row in new[] { "row 1", "row 2" })
+                device.Do(row, "tap Save", "back", "tap Save");
+            Assert.Contains("Low Protein Pancakes | 91.0 g amt, 185 cal, 0.3 g pro, 0.0 g P.E., 10.6 mg phe", device.Screen);
+            Assert.Contains("Strawberries, raw | 76.0 g amt, 24 cal, 0.5 g pro, 0.0 g P.E., 14.4 mg phe", device.Screen);
+        }
     }
 }
