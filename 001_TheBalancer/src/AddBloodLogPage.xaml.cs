@@ -102,16 +102,15 @@ namespace TheBalancer
                         //If Logs are on the edited date, then need to make sure this record is updated one
                         if (logsOnSelectedDate.Result.Count == 0)
                         {
-                            // .Exception only shows a fault that the task has already recorded
-                            // when it is read. The update is not awaited, so the page may pop
-                            // before the save finishes.
-                            if (bloodLogController.UpdateBloodLogAsync(this.SelectedBloodLog).Exception == null)
-                                await Navigation.PopAsync();
+                            // The update is awaited, so a failed save reaches the catch below and
+                            // the page stays.
+                            await bloodLogController.UpdateBloodLogAsync(this.SelectedBloodLog);
+                            await Navigation.PopAsync();
                         }
                         else if (logsOnSelectedDate.Result[0].Log_Id == this.SelectedBloodLog.Log_Id)
                         {
-                            if (bloodLogController.UpdateBloodLogAsync(this.SelectedBloodLog).Exception == null)
-                                await Navigation.PopAsync();
+                            await bloodLogController.UpdateBloodLogAsync(this.SelectedBloodLog);
+                            await Navigation.PopAsync();
                         }
                         else
                         {
@@ -128,13 +127,11 @@ namespace TheBalancer
                         // .Result blocks the UI thread until the lookup completes.
                         if (checkBloodLogs.Result.Count == 0)
                         {
-                            if (bloodLogController.AddBloodLogAsync(App.CurrentUser.Id
+                            await bloodLogController.AddBloodLogAsync(App.CurrentUser.Id
                                                                  , decimal.Parse(this.bloodLevelValue.Text)
                                                                  , this.BloodLevelUnit.Equals("mg / dl") ? "mg" : "mole"
-                                                                 , this.lblLogDate.Text).Exception == null)
-                            {
-                                await Navigation.PushAsync(new LogBloodLevelPage());
-                            }
+                                                                 , this.lblLogDate.Text);
+                            await Navigation.PushAsync(new LogBloodLevelPage());
                         }
                         else
                         {
@@ -146,6 +143,7 @@ namespace TheBalancer
             catch (Exception exc)
             {
                 var message = exc.Message;
+                await DisplayAlert("Exception", "Unable to save \n" + message, "OK");
             }
         }
 
@@ -211,17 +209,16 @@ namespace TheBalancer
 
                 if (answer == "Continue")
                 {
-                    // The delete is not awaited. The page pops unless the task has already faulted
-                    // by the time .Exception is read.
-                    if (bloodLogController.DeleteBloodLogAsync(this.SelectedBloodLog.Log_Id).Exception == null)
-                    {
-                        await Navigation.PopAsync();
-                    }
+                    // The delete is awaited, so a failed delete reaches the catch below and the
+                    // page stays.
+                    await bloodLogController.DeleteBloodLogAsync(this.SelectedBloodLog.Log_Id);
+                    await Navigation.PopAsync();
                 }
             }
             catch (Exception exc)
             {
                 var messagne = exc.Message;
+                await DisplayAlert("Exception", "Unable to delete \n" + messagne, "OK");
             }
         }
 
