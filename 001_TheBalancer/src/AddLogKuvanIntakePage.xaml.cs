@@ -8,6 +8,7 @@ using Syncfusion.SfPicker.XForms;
 
 using TheBalancer.Controller;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
 
 namespace TheBalancer
 {
@@ -85,12 +86,13 @@ namespace TheBalancer
 					// the constructor later reads back with DateTime.Parse.
 					SelectedKuvanLog.Log_For_Date = lblLogDate.Text;
 
-                    // The returned task is not awaited, so Exception is only set if the task
-                    // already faulted by this point; a later failure still navigates away.
+                    // The task is waited for (WhenAny does not throw), so Exception tells whether
+                    // the update failed; a failed update keeps the page and tells the user.
                     var task = kuvanLogController.UpdateKuvanLogAsync(SelectedKuvanLog);
+                    await Task.WhenAny(task);
                     if (task.Exception != null)
                     {
-                        //do nothing
+                        await DisplayAlert("Exception", "Unable to save \n" + task.Exception.InnerException.Message, "OK");
                     }
                     else
                     {
@@ -99,9 +101,10 @@ namespace TheBalancer
 				} else {
                     //add new
                     var task = kuvanLogController.AddKuvanLogAsync(App.CurrentUser.Id, tablets, lblLogDate.Text);
+                    await Task.WhenAny(task);
                     if (task.Exception != null)
                     {
-                        //do nothing
+                        await DisplayAlert("Exception", "Unable to save \n" + task.Exception.InnerException.Message, "OK");
                     }
                     else
                     {
@@ -159,9 +162,10 @@ namespace TheBalancer
 			{
 				case "Continue":
                     var task = kuvanLogController.DeleteKuvanLogAsync(SelectedKuvanLog);
+                    await Task.WhenAny(task);
                     if (task.Exception != null)
                     {
-                        //do nothing
+                        await DisplayAlert("Exception", "Unable to delete \n" + task.Exception.InnerException.Message, "OK");
                     }
                     else
                     {

@@ -69,5 +69,25 @@ namespace TheBalancer.Tests
             Assert.DoesNotContain("mg kuvan", device.Do("answer Continue"));
             Assert.Equal("", device.Stored("kuvan_log", "logid"));
         }
+
+        [Fact]
+        public void ASaveOrDeleteTheDatabaseRefusesKeepsThePageAndSaysSo()
+        {
+            using var device = new Device();
+            device.Do("tap Balancer", "tap Log Kuvan Intake", "type tabletsConsumedValue 2");
+            device.Sql("create trigger refuse before insert on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            Assert.Matches("Unable to save \n.*disk I/O error", device.Do("tap Save"));
+            Assert.Contains("== New Log ==", device.Do("answer OK"));
+            device.Sql("drop trigger refuse");
+            device.Do("tap Save", "row 1", "row 1", "type tabletsConsumedValue 3");
+            device.Sql("create trigger refuse before update on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            Assert.Matches("Unable to save \n.*disk I/O error", device.Do("tap Save"));
+            device.Do("answer OK");
+            device.Sql("create trigger refuse_delete before delete on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            device.Do("tap Delete Log Item");
+            Assert.Matches("Unable to delete \n.*disk I/O error", device.Do("answer Continue"));
+            Assert.Contains("== Edit Log ==", device.Do("answer OK"));
+            Assert.Equal("200.0", device.Stored("kuvan_log", "tabletsconsumed"));
+        }
     }
 }
