@@ -64,16 +64,16 @@ namespace TheBalancer
                     // Each log type is deleted independently and in this order; if one controller
                     // throws, later types are skipped while earlier deletions stay applied.
                     if (SwitchDietaryLogs.IsToggled)
-                        dietaryLogController.DeleteDietaryLog(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
+                        await dietaryLogController.DeleteDietaryLog(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
 
                     if (SwitchWellnessLogs.IsToggled)
-                        ratingController.DeleteWellnessLogs(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
+                        await ratingController.DeleteWellnessLogs(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
 
                     if (SwitchBloodLogs.IsToggled)
-                        bloodLogController.DeleteBloodLog(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
+                        await bloodLogController.DeleteBloodLog(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
 
                     if (SwitchPharmaLogs.IsToggled)
-                        kuvanLogController.DeleteKuvanLog(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
+                        await kuvanLogController.DeleteKuvanLog(lblFromDate.Text, lblToDate.Text, SwitchDeleteForAllUsers.IsToggled ? false : true);
 
                     await Navigation.PopAsync();
                 }

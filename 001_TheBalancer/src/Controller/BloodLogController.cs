@@ -170,7 +170,7 @@ namespace TheBalancer.Controller
             return SelectedList;
         }
 
-        public void DeleteBloodLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
+        public async Task DeleteBloodLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
             try
             {
@@ -188,14 +188,15 @@ namespace TheBalancer.Controller
                         " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))<='" + DateTo.ToString("yyyy-MM-dd") + "' " +
                             UserCondition;
 
-                    // This runs a DELETE through QueryAsync and does not await it, so the caller
-                    // returns before the rows are gone. When OnlyCurrentUser is false, the range
-                    // is deleted for every user.
-                    dbConn.QueryAsync<Blood_Log>(sql);
+                    // This runs a DELETE through QueryAsync and awaits it, so the caller goes on
+                    // once the rows are gone, and a failure is passed on to it. When
+                    // OnlyCurrentUser is false, the range is deleted for every user.
+                    await dbConn.QueryAsync<Blood_Log>(sql);
                 }
             }
             catch
             {
+                throw;
             }
         }
     }

@@ -96,7 +96,7 @@ namespace TheBalancer.Controller
         /// <summary>
         /// When OnlyCurrentUser is false, the range is deleted for every user.
         /// </summary>
-        public void DeleteDietaryLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
+        public async Task DeleteDietaryLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
             try
             {
@@ -104,11 +104,12 @@ namespace TheBalancer.Controller
                 string range = InRange(DateFromString, DateToString, OnlyCurrentUser, args);
                 if (range != null)
                 {
-                    dbConn.QueryAsync<Dietary_Log>("delete from dietary_log" + range, args.ToArray()).Wait();
+                    await dbConn.QueryAsync<Dietary_Log>("delete from dietary_log" + range, args.ToArray());
                 }
             }
             catch
             {
+                throw;
             }
         }
 

@@ -153,7 +153,7 @@ namespace TheBalancer.Controller
             return SelectedList;
         }
 
-        public void DeleteKuvanLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
+        public async Task DeleteKuvanLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
             try
             {
@@ -172,13 +172,14 @@ namespace TheBalancer.Controller
                         " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))<='" + DateTo.ToString("yyyy-MM-dd") + "' " +
                             UserCondition;
 
-                    // The DELETE is not awaited. When OnlyCurrentUser is false, every user's logs
-                    // in the range are removed.
-                    dbConn.QueryAsync<Kuvan_Log>(sql);
+                    // The DELETE is awaited and a failure is passed on to the caller. When
+                    // OnlyCurrentUser is false, every user's logs in the range are removed.
+                    await dbConn.QueryAsync<Kuvan_Log>(sql);
                 }
             }
             catch
             {
+                throw;
             }
         }
     }

@@ -173,7 +173,7 @@ namespace TheBalancer.Controller
         /// <summary>
         /// When OnlyCurrentUser is false, the delete covers matching dates for every user.
         /// </summary>
-        public void DeleteWellnessLogs(string DateFromString, string DateToString,bool OnlyCurrentUser)
+        public async Task DeleteWellnessLogs(string DateFromString, string DateToString,bool OnlyCurrentUser)
         {
             try
             {
@@ -190,13 +190,14 @@ namespace TheBalancer.Controller
                 {
                     string sql = "delete from rating where  DATE(substr(logDate, 7, 4) || '-' ||substr(logDate, 1, 2)|| '-' || substr(logDate, 4, 2))>='" + dFrom.ToString("yyyy-MM-dd") + "' and  DATE(substr(logDate, 7, 4) || '-' ||substr(logDate, 1, 2)|| '-' || substr(logDate, 4, 2))<='" + dTo.ToString("yyyy-MM-dd")  + "' "+ addSelectionCriteria;
                    
-                    // The returned task is not awaited, so the delete may still be running when
-                    // this method returns, and its errors do not reach this catch.
-                    dbConn.QueryAsync<Rating>(sql);
+                    // The returned task is awaited, so the delete has ended when this method
+                    // returns, and its errors reach this catch, which passes them on.
+                    await dbConn.QueryAsync<Rating>(sql);
                 }
             }
             catch
             {
+                throw;
             }
         }
     }
