@@ -45,8 +45,8 @@ namespace TheBalancer.Controller
         public bool GetBloodLogExist(string logForDate)
         {
             // Blocks on the async query with .Result. The match is on the full stored string, time
-            // included, and it is not filtered by user.
-            var logs = dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate)).ToListAsync().Result;
+            // included, for the current user.
+            var logs = dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate) && x.UserId == App.CurrentUser.Id).ToListAsync().Result;
             if (logs.Count > 0 && !string.IsNullOrEmpty(logs[0].Log_For_Date))
             {
                 return true;
@@ -57,8 +57,9 @@ namespace TheBalancer.Controller
         
         public Blood_Log GetBloodLogByDate(string logForDate)
         {
-            // Throws if no row has exactly this logfordate, because [0] is taken on an empty list.
-            return dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate)).ToListAsync().Result[0];
+            // Throws if the current user has no row with exactly this logfordate, because [0] is
+            // taken on an empty list.
+            return dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate) && x.UserId == App.CurrentUser.Id).ToListAsync().Result[0];
            
         }
 
