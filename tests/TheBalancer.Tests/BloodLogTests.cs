@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -92,6 +93,15 @@ namespace TheBalancer.Tests
             Assert.Matches("Unable to delete \n.*disk I/O error", device.Do("answer Continue"));
             Assert.Contains("== Edit Log ==", device.Do("answer OK"));
             Assert.Equal("6.0", device.Stored("blood_log", "bloodlevel"));
+        }
+
+        [Fact]
+        public void OnAPhoneInChineseTheDateTimePickerOffersTheDays()
+        {
+            // Chinese month names such as "一月" (January) are shorter than three letters.
+            using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "zh-CN" });
+            device.Do("tap Balancer", "tap Log Blood Level");
+            Assert.Contains("8:30 AM", device.PickLogTime(DateTime.Today, "8 30 AM"));
         }
     }
 }

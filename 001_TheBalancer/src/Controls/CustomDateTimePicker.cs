@@ -149,12 +149,13 @@ namespace TheBalancer.Controls
                                 DateTime date = new DateTime(year, month, d);
 
                                 // Day names come from the DayOfWeek enum and month names from the
-                                // current culture. The day is padded to two digits, so day 5
-                                // becomes "05".
+                                // invariant culture, both in English and at least three letters
+                                // long whatever the phone's language. The day is padded to two
+                                // digits, so day 5 becomes "05".
                                 string day = date.DayOfWeek.ToString().Substring(0, 3);
 
                                 dateTime = day + " ";
-                                dateTime = dateTime + CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(month).Substring(0, 3) + " ";
+                                dateTime = dateTime + CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(month).Substring(0, 3) + " ";
 
                                 if (d < 10)
                                 {
