@@ -8,7 +8,7 @@ namespace TheBalancer.Classes
         /// <summary>
         /// Lets outside code raise the page's appearing and disappearing hooks.
         /// </summary>
-        public void SendAppearing() { base.OnAppearing(); }
+        public void SendAppearing() { OnAppearing(); }
 
         public void SendDisappearing() { OnDisappearing(); }
 	}
