@@ -30,6 +30,9 @@ namespace TheBalancer
 				// the Cancel button returns "Cancel", which ends the loop.
 				while (action == null)
 					action = await DisplayActionSheet("Select User:",  Device.RuntimePlatform == "iOS" ? "Cancel" : null, null, result.Select(o => o.Name).ToArray());
+				// The chosen user becomes the current one (the first of that name); Cancel keeps
+				// the current user.
+				App.CurrentUser = result.FirstOrDefault(o => o.Name == action) ?? App.CurrentUser;
 			}
 		}
 
