@@ -81,7 +81,7 @@ namespace TheBalancer
             ItemSubCategory = item_SubCategories;
             this.Title = "Product Selection";
             // Loads asynchronously: the constructor returns before items arrive, and Temp_ItemList
-            // stays null until then, so search text typed earlier would throw.
+            // stays empty until then, so search text typed earlier finds nothing.
             BindItemList(ItemCategory.Cat_Id, item_SubCategories.Sub_Cat_Id);
         }
 
@@ -101,7 +101,7 @@ namespace TheBalancer
         #region Database Based Member variables
 
         // Temp variable to store items from database
-        List<Model.Items> Temp_ItemList;
+        List<Model.Items> Temp_ItemList = new List<Model.Items>();
 
         #endregion
 
