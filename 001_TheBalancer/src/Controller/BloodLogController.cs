@@ -45,8 +45,8 @@ namespace TheBalancer.Controller
         public bool GetBloodLogExist(string logForDate)
         {
             // Blocks on the async query with .Result. The match is on the full stored string, time
-            // included, and it is not filtered by user.
-            var logs = dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate)).ToListAsync().Result;
+            // included, for the current user.
+            var logs = dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate) && x.UserId == App.CurrentUser.Id).ToListAsync().Result;
             if (logs.Count > 0 && !string.IsNullOrEmpty(logs[0].Log_For_Date))
             {
                 return true;
@@ -57,8 +57,9 @@ namespace TheBalancer.Controller
         
         public Blood_Log GetBloodLogByDate(string logForDate)
         {
-            // Throws if no row has exactly this logfordate, because [0] is taken on an empty list.
-            return dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate)).ToListAsync().Result[0];
+            // Throws if the current user has no row with exactly this logfordate, because [0] is
+            // taken on an empty list.
+            return dbConn.Table<Blood_Log>().Where(x => x.Log_For_Date.Equals(logForDate) && x.UserId == App.CurrentUser.Id).ToListAsync().Result[0];
            
         }
 
@@ -170,7 +171,7 @@ namespace TheBalancer.Controller
             return SelectedList;
         }
 
-        public void DeleteBloodLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
+        public async Task DeleteBloodLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
             try
             {
@@ -188,14 +189,15 @@ namespace TheBalancer.Controller
                         " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))<='" + DateTo.ToString("yyyy-MM-dd") + "' " +
                             UserCondition;
 
-                    // This runs a DELETE through QueryAsync and does not await it, so the caller
-                    // returns before the rows are gone. When OnlyCurrentUser is false, the range
-                    // is deleted for every user.
-                    dbConn.QueryAsync<Blood_Log>(sql);
+                    // This runs a DELETE through QueryAsync and awaits it, so the caller goes on
+                    // once the rows are gone, and a failure is passed on to it. When
+                    // OnlyCurrentUser is false, the range is deleted for every user.
+                    await dbConn.QueryAsync<Blood_Log>(sql);
                 }
             }
             catch
             {
+                throw;
             }
         }
     }
