@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 using Syncfusion.SfPicker.XForms;
 using TheBalancer.Classes;
@@ -58,10 +59,9 @@ namespace TheBalancer
                 else
                     bloodLevelValue.Text = Math.Round(bloodLog.Blood_Level,1).ToString();
                 
-                // Log_For_Date is stored as the label text, in the "MM/dd/yyyy hh:mm tt" form.
-                // DateTime.Parse follows the device culture, and a string it cannot read throws
-                // out of the constructor.
-                var date = DateTime.Parse(bloodLog.Log_For_Date);
+                // Log_For_Date is stored as the label text, in the "MM/dd/yyyy hh:mm tt" form, so
+                // it is read month first whatever the device culture.
+                var date = DateTime.Parse(bloodLog.Log_For_Date, CultureInfo.InvariantCulture);
 
                 lblLogDate.Text = date.ToString("MM/dd/yyyy hh:mm tt");
                 //Button Properties

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -42,7 +43,7 @@ namespace TheBalancer
 				// Reverses the times-100 scaling applied on save, so a stored 250 shows as 2.5
 				// tablets.
 				tabletsConsumedValue.Text = (kuvanLog.Tablets_Consumed / 100).ToString ();
-				var createdDate = DateTime.Parse (kuvanLog.Log_For_Date);
+				var createdDate = DateTime.Parse (kuvanLog.Log_For_Date, CultureInfo.InvariantCulture);
 				lblLogDate.Text = createdDate.ToString("MM/dd/yyyy hh:mm tt");
 
 				btnDeleteLogItem.IsVisible = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using TheBalancer.Model;
 using TheBalancer.Controller;
 using Xamarin.Forms;
@@ -29,7 +30,7 @@ namespace TheBalancer
             SelectedDietaryLog = (await dietaryLogController.GetDietaryLogByDateAsync(selectedLogDate))[0];
             // The date is parsed and reformatted to MM/dd/yyyy so the detail query gets that
             // format.
-            DateTime date = DateTime.Parse(selectedLogDate);
+            DateTime date = DateTime.Parse(selectedLogDate, CultureInfo.InvariantCulture);
             Title = date.ToString("MM/dd/yyyy");
 
             Cal.Text = Math.Round(SelectedDietaryLog.Cal).ToString();

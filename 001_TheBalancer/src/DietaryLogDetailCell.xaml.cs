@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -32,8 +33,9 @@ namespace TheBalancer
 
             if (log != null)
             {
-                // LogDate is stored as text; DateTime.Parse throws if it cannot be read as a date.
-                var date = DateTime.Parse(log.LogDate);
+                // LogDate is stored as month-first text, read so whatever the device culture;
+                // DateTime.Parse throws if it cannot be read as a date.
+                var date = DateTime.Parse(log.LogDate, CultureInfo.InvariantCulture);
                 
                 string name = string.Empty;
                 // A recipe id wins over an item id, which wins over a meal id; if none is positive

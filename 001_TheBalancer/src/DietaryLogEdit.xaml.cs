@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Syncfusion.SfPicker.XForms;
 using TheBalancer.Classes;
 using TheBalancer.Controller;
@@ -80,9 +81,9 @@ namespace TheBalancer
                     SegControl.Children[2].IsEnabled = false;
             }
 
-            // LogDate is stored in the label's "MM/dd/yyyy hh:mm tt" text form and is parsed here
-            // with the current culture.
-            DateTime dt = DateTime.Parse(log.LogDate);
+            // LogDate is stored in the label's "MM/dd/yyyy hh:mm tt" text form, so it is read
+            // month first whatever the device culture.
+            DateTime dt = DateTime.Parse(log.LogDate, CultureInfo.InvariantCulture);
             lblLogDate.Text = dt.ToString("MM/dd/yyyy hh:mm tt");
         }
 

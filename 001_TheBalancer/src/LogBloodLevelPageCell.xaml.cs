@@ -1,5 +1,6 @@
 namespace TheBalancer {
     using System;
+    using System.Globalization;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     
@@ -19,7 +20,7 @@ namespace TheBalancer {
             base.OnBindingContextChanged();
             var log = (this.BindingContext as Model.Blood_Log);
             if (log != null) {
-                DateTime logForDate = DateTime.Parse(log.Log_For_Date);
+                DateTime logForDate = DateTime.Parse(log.Log_For_Date, CultureInfo.InvariantCulture);
                 this.LogForDate.Text = logForDate.ToString("MM/dd/yyyy hh:mm tt");
                 // Shows the mg value: a "mole" entry is divided by 60, any other unit is shown as
                 // entered. Example: 120 mole gives 2.

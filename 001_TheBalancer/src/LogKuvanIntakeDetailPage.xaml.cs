@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -22,7 +23,7 @@ namespace TheBalancer
 
       this.SelectedkuvanLog = kuvanLog;
 
-      DateTime date = DateTime.Parse(this.SelectedkuvanLog.Log_For_Date);
+      DateTime date = DateTime.Parse(this.SelectedkuvanLog.Log_For_Date, CultureInfo.InvariantCulture);
 
       // The controller looks the day up by its date as an MM/dd/yyyy string.
       this.loadKuvanDetail(kuvanLogController.GetKuvanConsumedValueByDateAsync(date.ToString("MM/dd/yyyy")));
@@ -34,7 +35,7 @@ namespace TheBalancer
     {
       base.OnAppearing();
 
-      DateTime date = DateTime.Parse(this.SelectedkuvanLog.Log_For_Date);
+      DateTime date = DateTime.Parse(this.SelectedkuvanLog.Log_For_Date, CultureInfo.InvariantCulture);
 
       // The day is reloaded each time the page appears, so changes saved from the edit page show
       // up when navigating back.
@@ -61,7 +62,7 @@ namespace TheBalancer
 
       if (!string.IsNullOrEmpty(kuvanLog.Log_For_Date))
       {
-        DateTime date = DateTime.Parse(kuvanLog.Log_For_Date);
+        DateTime date = DateTime.Parse(kuvanLog.Log_For_Date, CultureInfo.InvariantCulture);
 
         this.Title = date.ToString("MM/dd/yyyy");
 

@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 namespace TheBalancer
 {
     using System;
+    using System.Globalization;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LogKuvanIntakeDetailPageCell : ViewCell
@@ -22,9 +23,9 @@ namespace TheBalancer
             var myKuvanLogEntry = this.BindingContext as Kuvan_Log;
             if (myKuvanLogEntry == null) return;
 
-            // DateTime.Parse uses the current culture and throws if Log_For_Date is null or not a
-            // valid date.
-            DateTime dt = DateTime.Parse(myKuvanLogEntry.Log_For_Date);
+            // Log_For_Date is stored month first, so it is read so whatever the device culture;
+            // DateTime.Parse throws if it is null or not a valid date.
+            DateTime dt = DateTime.Parse(myKuvanLogEntry.Log_For_Date, CultureInfo.InvariantCulture);
             // A 12-hour clock with AM/PM, e.g. "02:30 PM".
             LogTime.Text = dt.ToString("hh:mm tt");
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Collections.Generic;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -72,6 +74,23 @@ namespace TheBalancer.Tests
             Assert.Contains("You are about to remove this log item.", device.Do("tap Delete Log Item"));
             Assert.DoesNotContain("#1", device.Do("answer Continue"));
             Assert.Equal("", device.Stored("blood_log", "logid"));
+        }
+
+        [Fact]
+        public void ADayFirstPhoneListsAndOpensAReadingOfADayAboveTwelve()
+        {
+            var march14 = new DateTime(DateTime.Today.Year - 1, 3, 14);
+            using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "en-GB" });
+            device.Do("tap Balancer");
+            device.Do("tap Log Blood Level");
+            device.Do("type bloodLevelValue 6");
+            device.PickLogTime(march14, "9 05 PM");
+            // The stored text is month first; en-GB writes "pm".
+            var shown = march14.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " 09:05 pm";
+            Assert.Contains("#1 " + shown + " | 6 | 360 |", device.Do("tap Save"));
+            var edit = device.Do("row 1");
+            Assert.Contains("entry \"\": 6", edit);
+            Assert.Contains(shown, edit);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using Xunit;
 
@@ -115,6 +116,25 @@ namespace TheBalancer.Tests
             Assert.Contains("0\n0.0\n0.0\n0.0\n0.0\nlist:\ntabs:", day);
             Assert.DoesNotContain("#1", device.Do("back"));
             Assert.Equal("", device.Stored("dietary_log", "logid"));
+        }
+
+        [Fact]
+        public void ADayFirstPhoneShowsTheDayAndEditsAnEntryOfADayAboveTwelve()
+        {
+            var march14 = new DateTime(DateTime.Today.Year - 1, 3, 14);
+            using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "en-GB" });
+            device.Do("tap Balancer");
+            device.Do("tap Your Food Intake");
+            OpenFavorite(device, "Snack", 1);
+            device.Do("type amountConsumed 50");
+            device.PickLogTime(march14, "8 30 AM");
+            var shown = march14.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            var day = device.Do("tap Save");
+            Assert.Contains("== " + shown + " ==", day);
+            Assert.Contains("08:30 am | Banana, raw | 50.0 g amt", day);
+            var edit = device.Do("row 1");
+            Assert.Contains("entry \"\": 50.00", edit);
+            Assert.Contains(shown + " 08:30 am", edit);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Collections.Generic;
 using Xunit;
 
 namespace TheBalancer.Tests
@@ -68,6 +70,25 @@ namespace TheBalancer.Tests
             Assert.Contains("You are about to remove this log item.", device.Do("tap Delete Log Item"));
             Assert.DoesNotContain("mg kuvan", device.Do("answer Continue"));
             Assert.Equal("", device.Stored("kuvan_log", "logid"));
+        }
+
+        [Fact]
+        public void ADayFirstPhoneOpensTheDayAndTheEntryOfADayAboveTwelve()
+        {
+            var march14 = new DateTime(DateTime.Today.Year - 1, 3, 14);
+            using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "en-GB" });
+            device.Do("tap Balancer");
+            device.Do("tap Log Kuvan Intake");
+            device.Do("type tabletsConsumedValue 2");
+            device.PickLogTime(march14, "8 00 AM");
+            var shown = march14.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            Assert.Contains("#1 " + shown + " | 200 |", device.Do("tap Save"));
+            var day = device.Do("row 1");
+            Assert.Contains("== " + shown + " ==", day);
+            Assert.Contains("08:00 am | Kuvan tablets (100mg) | 2.0 tablets amt, 200 mg kuvan", day);
+            var edit = device.Do("row 1");
+            Assert.Contains("entry \"\": 2", edit);
+            Assert.Contains(shown + " 08:00 am", edit);
         }
     }
 }

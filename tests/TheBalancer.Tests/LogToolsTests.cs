@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -98,6 +99,23 @@ namespace TheBalancer.Tests
             Assert.Contains("== Balancer ==", device.Do("answer Continue"));
             Assert.Equal("", device.Stored("blood_log", "bloodlevel"));
             Assert.Equal("200.0", device.Stored("kuvan_log", "tabletsconsumed"));
+        }
+
+        [Fact]
+        public void ADayFirstPhoneExportsTheLogsOfTheRange()
+        {
+            using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "en-GB" });
+            device.Do("tap Balancer");
+            Log(device, "Log Blood Level", "bloodLevelValue", "6", Earlier);
+            device.Do("tap share_icon.png");
+            device.Do("answer Export Logs");
+            device.Do("tap lblFromDate");
+            device.Do("date 01/01/" + Earlier.Year);
+            device.Do("tap lblToDate");
+            device.Do("date 03/20/" + Earlier.Year);
+            device.Do("tap OK");
+            var blood = File.ReadAllLines(Path.Combine(device.Folder, "outbox", "mail-001", "MB_BloodLogs.csv"));
+            Assert.Equal(new[] { $"\"Fennolin User\",{Earlier:MM/dd/yyyy}, 8:00 AM,6,360 " }, blood.Skip(1));
         }
     }
 }

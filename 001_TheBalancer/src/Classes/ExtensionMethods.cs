@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xamarin.Forms;
 
@@ -30,13 +31,14 @@ namespace TheBalancer.Classes
             return value.ToString("MM/dd/yyyy");
         }
         /// <summary>
-        /// Unparsable input gives DateTime.MinValue; a null string gives MinValue without throwing.
+        /// Reads the month-first text that ToDate and the date labels write, whatever the device
+        /// culture. Unparsable input gives DateTime.MinValue; a null string gives MinValue without throwing.
         /// </summary>
         public static DateTime ConvertToDate(this string value)
         {
             try
             {
-                return Convert.ToDateTime(value);
+                return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
             }
             catch
             {                
