@@ -192,18 +192,23 @@ namespace TheBalancer
 				if (action == "Continue") {
 
 					SelectedMeal.Is_Favorite = "false";
-					var t= mealsController.SetMealAsFavoriteAsync (SelectedMeal);
-					if (t.Exception == null) {
+					try {
+						await mealsController.SetMealAsFavoriteAsync (SelectedMeal);
 						starIconButton.Source = ImageSource.FromFile ("fav_star_icon");
+					} catch (Exception ex) {
+						SelectedMeal.Is_Favorite = "true";
+						await DisplayAlert ("Exception", "Unable to save \n" + ex.Message, "OK");
 					}
 				}
 
 			} else {
 				SelectedMeal.Is_Favorite = "true";
-				var t= mealsController.SetMealAsFavoriteAsync (SelectedMeal);
-				if (t.Exception == null) {
-
+				try {
+					await mealsController.SetMealAsFavoriteAsync (SelectedMeal);
 					starIconButton.Source = ImageSource.FromFile ("fav_star_fill_icon");
+				} catch (Exception ex) {
+					SelectedMeal.Is_Favorite = "false";
+					await DisplayAlert ("Exception", "Unable to save \n" + ex.Message, "OK");
 				}
 			}
 		}

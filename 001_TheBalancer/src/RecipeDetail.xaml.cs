@@ -172,16 +172,18 @@ namespace TheBalancer
                 switch (action)
                 {
                     case "Continue":
-                        // The flag is changed in memory before the save, so it stays changed even
-                        // if the save fails.
+                        // The flag is changed in memory for the save, and set back if the save fails.
                         this.SelectedRecipe.Is_Favorite = "false";
-                        // Exception is read without awaiting, so it is only non-null if the task
-                        // has already faulted by this point; a save that fails later still swaps
-                        // the icon.
-                        if (this.recipesController.SetRecipeAsFavoriteAsync(this.SelectedRecipe).Exception == null)
+                        try
                         {
+                            await this.recipesController.SetRecipeAsFavoriteAsync(this.SelectedRecipe);
                             // The empty star shows the recipe is no longer a favourite.
                             this.starIconButton.Source = ImageSource.FromFile("fav_star_icon");
+                        }
+                        catch (Exception ex)
+                        {
+                            this.SelectedRecipe.Is_Favorite = "true";
+                            await this.DisplayAlert("Exception", "Unable to save \n" + ex.Message, "OK");
                         }
 
                         break;
@@ -190,9 +192,15 @@ namespace TheBalancer
             else
             {
                 this.SelectedRecipe.Is_Favorite = "true";
-                if (this.recipesController.SetRecipeAsFavoriteAsync(this.SelectedRecipe).Exception == null)
+                try
                 {
+                    await this.recipesController.SetRecipeAsFavoriteAsync(this.SelectedRecipe);
                     this.starIconButton.Source = ImageSource.FromFile("fav_star_fill_icon");
+                }
+                catch (Exception ex)
+                {
+                    this.SelectedRecipe.Is_Favorite = "false";
+                    await this.DisplayAlert("Exception", "Unable to save \n" + ex.Message, "OK");
                 }
             }
         }
