@@ -79,9 +79,8 @@ namespace TheBalancer.Controller
         public void UpdateMealImageNameByMealId(string MealImageName, int mealid)
         {
             var sqlcmd = "Update meals Set image_path = ? where mealid = ?";
-            // The update is started but never awaited, so the caller cannot tell when it finishes
-            // or whether it failed.
-            dbConn.QueryAsync<Meals>(sqlcmd, MealImageName, mealid);
+            // Waits for the update, so it is stored when this returns and a failure is thrown to the caller.
+            dbConn.QueryAsync<Meals>(sqlcmd, MealImageName, mealid).Wait();
         }
 
 

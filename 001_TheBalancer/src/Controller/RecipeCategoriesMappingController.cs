@@ -11,8 +11,7 @@ namespace TheBalancer.Controller
 
         /// <summary>
         /// Inserts the recipe/category pair only when no matching row exists, so repeated calls
-        /// leave one row. Returns true once the lookup succeeds, but the insert itself is not
-        /// waited on.
+        /// leave one row. Returns true once the lookup and any insert succeed.
         /// </summary>
         public bool SetRecipeCategoriesMappingAsync(int recipe_id, int recipe_categoryid)
         {
@@ -27,7 +26,7 @@ namespace TheBalancer.Controller
                 {
                     Recipe_Categories_Mapping recipeMapping = new Recipe_Categories_Mapping()
                     { Recipe_ID = recipe_id, CatID = recipe_categoryid };
-                    dbConn.InsertAsync(recipeMapping);
+                    dbConn.InsertAsync(recipeMapping).Wait();
                 }
 
                 result = true;

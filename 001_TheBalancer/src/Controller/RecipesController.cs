@@ -84,8 +84,8 @@ namespace TheBalancer.Controller
         public void UpdateRecipeImageNameByRecipeId(string RecipeImageName, int recipeid)
         {
             var sqlcmd = "Update recipes Set  image_1_filename = ? where recipe_id = ?";
-            // The update is not awaited, so it may still be running when this method returns.
-            dbConn.QueryAsync<Recipes>(sqlcmd, RecipeImageName, recipeid);
+            // Waits for the update, so it is stored when this returns and a failure is thrown to the caller.
+            dbConn.QueryAsync<Recipes>(sqlcmd, RecipeImageName, recipeid).Wait();
         }
 
         public Recipes GetRecipeByRecipeId(int recipeId)
