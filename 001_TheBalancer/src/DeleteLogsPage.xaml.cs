@@ -80,7 +80,7 @@ namespace TheBalancer
             }
             catch (Exception error)
             {
-                string msg = error.Message;
+                await DisplayAlert("Exception", "Unable to delete \n" + error.Message, "OK");
             }
         }
 

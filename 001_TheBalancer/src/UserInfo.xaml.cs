@@ -89,7 +89,7 @@ namespace TheBalancer
             }
             catch (Exception ex)
             {
-                string temp = ex.Message;
+                await DisplayAlert("Exception", "Unable to delete \n" + ex.Message, "OK");
             }
         }
     }
