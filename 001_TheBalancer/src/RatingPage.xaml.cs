@@ -220,14 +220,14 @@ namespace TheBalancer
                 {
                     await ratingController.DeleteLogByLogIdAsync(logID);
                     await Navigation.PopAsync();
+                    // Once the awaited PopAsync has completed, the controls reset to the defaults
+                    // for a new entry; with no entry to delete, the ratings entered stay.
+                    bindData(0);
                 }
                 else
                 {
                     await DisplayAlert("Note", "No Log to delete on selected date", "OK");
                 }
-                // Once the awaited PopAsync has completed, the controls reset to the defaults for
-                // a new entry.
-                bindData(0);
             }
         }
         void btnViewLogs_Clicked(object sender, EventArgs e)
