@@ -415,7 +415,7 @@ namespace TheBalancer
                     DependencyService.Get<CameraInterface>().SaveImage(FileFormatEnum.JPEG, imagename);
 				}
 
-                if (selectedmealcategory!=null)
+                if (Meal == null)
                 {
                     Navigation.PushAsync(new MealPage(selectedmealcategory, false));
                 }
