@@ -11,8 +11,8 @@ namespace TheBalancer
     {
         UserController userController = new UserController();
         /// <summary>
-        /// Page listing every stored profile; selecting any entry opens the main screen, which is
-        /// given no information about which profile was chosen.
+        /// Page listing every stored profile; selecting an entry makes it the current user and opens
+        /// the main screen.
         /// </summary>
         public UserSelection ()
 		{
@@ -30,6 +30,7 @@ namespace TheBalancer
         }
         private void UsrList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            App.CurrentUser = e.SelectedItem as User;
             // Navigation only works when this page sits inside a NavigationPage.
             Navigation.PushAsync(new MainPage());
         }
