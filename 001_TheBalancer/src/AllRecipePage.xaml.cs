@@ -93,12 +93,15 @@ namespace TheBalancer
         }
 
         /// <summary>
-        /// A refresh reloads every recipe, not only the category this page was opened with, and
-        /// clears the spinner without waiting for the load to finish.
+        /// A refresh reloads the category this page was opened with (every recipe when it has
+        /// none), and clears the spinner without waiting for the load to finish.
         /// </summary>
         void AllRecipesList_Refreshing(object sender, EventArgs e)
         {
-            BindAllRecipeList();
+            if (RecipeCategory != null)
+                BindAllRecipeList(RecipeCategory.Cat_Id);
+            else
+                BindAllRecipeList();
             AllRecipesList.IsRefreshing = false;
         }
         void AllRecipesList_ItemTapped(object sender, ItemTappedEventArgs e)

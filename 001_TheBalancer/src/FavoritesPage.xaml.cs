@@ -75,13 +75,14 @@ namespace TheBalancer
 
         async void bindGrids()
         {
-            // bindGrids is async void and is also run from refresh, so the list is cleared first
-            // to avoid duplicate entries; the caller does not wait for it to finish.
-            FavoritesList.Clear();
+            // bindGrids is async void and is also run from refresh, so each run fills a list of its
+            // own and shows it when done: a refresh started while another run awaits adds no
+            // duplicate entries.
+            var favorites = new List<Favorites>();
             List<Items> ItemsList = await itemsController.GetFavoriteItemsAsync();
             foreach (Items Item in ItemsList)
             {
-                FavoritesList.Add(new Favorites { FavoriteGroupOrder = 1, FavoriteGroup = "Products", FavoriteName = Item.Item_Name, BrandName = Item.Brand_Name, Item = Item });
+                favorites.Add(new Favorites { FavoriteGroupOrder = 1, FavoriteGroup = "Products", FavoriteName = Item.Item_Name, BrandName = Item.Brand_Name, Item = Item });
             }
 
             List<Recipes> Recipes = await recipesController.GetFavoriteRecipesAsync();
@@ -90,7 +91,7 @@ namespace TheBalancer
             int CurrentRecipeId = Recipe != null ? Recipe.Recipe_id : 0;
             foreach (Recipes Recipe in Recipes.Where(o => o.Recipe_id != CurrentRecipeId))
             {
-                FavoritesList.Add(new Favorites { FavoriteGroupOrder = 2, FavoriteGroup = "Recipes", FavoriteName = Recipe.Recipe_Name, BrandName = "", Recipe = Recipe });
+                favorites.Add(new Favorites { FavoriteGroupOrder = 2, FavoriteGroup = "Recipes", FavoriteName = Recipe.Recipe_Name, BrandName = "", Recipe = Recipe });
             }
 
             // Meals are listed only when browsing; from meal or recipe editing only products and
@@ -100,13 +101,14 @@ namespace TheBalancer
                 List<Meals> Meals = await mealsController.GetFavoriteMealsAsync();
                 foreach (Meals Meal in Meals)
                 {
-                    FavoritesList.Add(new Favorites { FavoriteGroupOrder = 3, FavoriteGroup = "Meals", FavoriteName = Meal.Meal_Name, BrandName = "", Meal = Meal });
+                    favorites.Add(new Favorites { FavoriteGroupOrder = 3, FavoriteGroup = "Meals", FavoriteName = Meal.Meal_Name, BrandName = "", Meal = Meal });
                 }
             }
 
             // Groups are ordered by FavoriteGroupOrder (Products 1, Recipes 2, Meals 3) and then
             // by name, and GroupBy keeps the first-seen order of the keys, so the headers appear
             // in that fixed sequence.
+            FavoritesList = favorites;
             var f = FavoritesList.OrderBy(Favorite => Favorite.FavoriteGroupOrder)
                                     .ThenBy(Favorite => Favorite.FavoriteName)
                                     .GroupBy(Favorite => Favorite.FavoriteGroup)

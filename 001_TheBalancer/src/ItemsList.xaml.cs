@@ -155,10 +155,12 @@ namespace TheBalancer
 
         private void lstItemList_Refreshing(object sender, EventArgs e)
         {
-            // Refresh always reloads every item, even when the page was opened for one category
-            // and subcategory.
-            BindItemList();
-            // Ends the refresh spinner only after the synchronous reload has returned.
+            // Refresh reloads the category and subcategory the page was opened for, else every item.
+            if (ItemCategory != null)
+                BindItemList(ItemCategory.Cat_Id, ItemSubCategory.Sub_Cat_Id);
+            else
+                BindItemList();
+            // Ends the refresh spinner; the filtered reload may still be loading.
             lstItemList.IsRefreshing = false;
         }
 

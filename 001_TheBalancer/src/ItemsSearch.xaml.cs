@@ -119,7 +119,7 @@ namespace TheBalancer
             {
                 var sorted = Temp_ItemList.OrderBy(items => items.Item_Name).GroupBy(items => (Regex.IsMatch(items.ItemNameSort, "^[a-zA-Z]+$")) ? items.ItemNameSort : "#").Select(itemGroup => new Grouping<string, Items>(itemGroup.Key, itemGroup));
 
-                lstItemList.ItemsSource = sorted;
+                lstItemList.ItemsSource = new ObservableCollection<Grouping<string, Items>>(sorted);
             }
         }
     }

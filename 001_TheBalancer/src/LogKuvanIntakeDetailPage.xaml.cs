@@ -91,6 +91,10 @@ namespace TheBalancer
         // An empty list is hidden so the platform does not draw blank rows.
         KuvanDetailList.IsVisible = false;
       }
+      else
+      {
+        KuvanDetailList.IsVisible = true;
+      }
     }
 
 
