@@ -255,6 +255,16 @@ namespace TheBalancer
 			BindRecipesIngredientsListFromCache ();
 		}
 
+		protected override void OnParentSet ()
+		{
+			base.OnParentSet ();
+			// Once closed (taken off the navigation stack), the page stops taking the photo messages.
+			if (Parent == null) {
+				MessagingCenter.Unsubscribe<byte[]> (this, "ImageSelected");
+				MessagingCenter.Unsubscribe<string> (this, "BigImageSize");
+			}
+		}
+
 		async void OnBackButton_Tapped (object sender, EventArgs e)
 		{
 			await Navigation.PopAsync ();

@@ -254,10 +254,11 @@ namespace TheBalancer.Controls
             else
                 items.Add(DateTime.Now.Minute.ToString("00"));
 
-            // Before 12:00 the current time gives AM, and from 12:00 on it gives PM.
+            // Without AMPM, the 24-hour Hour given (else the current time) gives AM before 12:00
+            // and PM from 12:00 on.
             if (AMPM.IsNullOrEmpty())
             {
-                if (CurrentTime.Hour < 12)
+                if ((Hour != 0 ? Hour : CurrentTime.Hour) < 12)
                     items.Add("AM");
                 else
                     items.Add("PM");
