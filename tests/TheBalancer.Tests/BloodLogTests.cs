@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using Xunit;
 
@@ -102,6 +103,23 @@ namespace TheBalancer.Tests
             using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "zh-CN" });
             device.Do("tap Balancer", "tap Log Blood Level");
             Assert.Contains("8:30 AM", device.PickLogTime(DateTime.Today, "8 30 AM"));
+        }
+
+        [Fact]
+        public void ADayFirstPhoneListsAndOpensAReadingOfADayAboveTwelve()
+        {
+            var march14 = new DateTime(DateTime.Today.Year - 1, 3, 14);
+            using var device = new Device(new Dictionary<string, string> { ["BALANCER_CULTURE"] = "en-GB" });
+            device.Do("tap Balancer");
+            device.Do("tap Log Blood Level");
+            device.Do("type bloodLevelValue 6");
+            device.PickLogTime(march14, "9 05 PM");
+            // The stored text is month first; en-GB writes "pm".
+            var shown = march14.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " 09:05 pm";
+            Assert.Contains("#1 " + shown + " | 6 | 360 |", device.Do("tap Save"));
+            var edit = device.Do("row 1");
+            Assert.Contains("entry \"\": 6", edit);
+            Assert.Contains(shown, edit);
         }
     }
 }
