@@ -181,7 +181,8 @@ namespace TheBalancer.Droid
 
         /// <summary>
         /// Code 0 expects the photo to already be saved in the pictures folder as the ImageIdToSave
-        /// value plus ".JPEG". Code 1 expects a content Uri in data.Data.
+        /// value plus ".JPEG". Code 1 expects a content Uri in data.Data. Code 1000 is the mail app
+        /// returning from a mail that EmailService started.
         /// </summary>
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
@@ -238,6 +239,14 @@ namespace TheBalancer.Droid
                     }
 
                 }
+            }
+            else if (requestCode == 1000)
+            {
+                // The mail app is done with the exported logs it was granted to read, so they are
+                // not kept.
+                var exported = Path.Combine(CacheDir.AbsolutePath, "NewDirectory");
+                if (Directory.Exists(exported))
+                    Directory.Delete(exported, true);
             }
         }
 

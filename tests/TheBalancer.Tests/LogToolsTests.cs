@@ -42,6 +42,8 @@ namespace TheBalancer.Tests
 
             var mail = Path.Combine(device.Folder, "outbox", "mail-001");
             Assert.Equal(6, Directory.GetFiles(mail).Length);
+            // The logs go to the mail app from the app's private storage, and are not kept once it is done.
+            Assert.Empty(Directory.GetFiles(device.Folder, "*.csv", SearchOption.AllDirectories).Where(f => !f.StartsWith(Path.Combine(device.Folder, "outbox"))));
             var blood = File.ReadAllLines(Path.Combine(mail, "MB_BloodLogs.csv"));
             Assert.Equal(new[] { $"\"Fennolin User\",{Later:MM/dd/yyyy}, 8:00 AM,6,360 ", $"\"Fennolin User\",{Earlier:MM/dd/yyyy}, 8:00 AM,6,360 " }, blood.Skip(1));
             var kuvan = File.ReadAllLines(Path.Combine(mail, "MB_PharmaLogs.csv"));

@@ -10,6 +10,7 @@ using Android.Text;
 using Android.Graphics;
 using System.IO;
 using Android.OS;
+using Android.Support.V4.Content;
 using TheBalancer.Controller;
 using Path = System.IO.Path;
 
@@ -64,7 +65,7 @@ namespace TheBalancer.Droid.Services
                         if(attachment.Equals("Item.csv"))
                         {
                             string filename = DateTime.Now.ToString("MM-dd-yyyy hh_mm tt");
-                            var root = Android.OS.Environment.ExternalStorageDirectory.ToString();
+                            var root = global::Xamarin.Forms.Forms.Context.CacheDir.ToString();
                             var path = Path.Combine(root, "NewDirectory");
                             if (!Directory.Exists(path))
                             {
@@ -79,12 +80,12 @@ namespace TheBalancer.Droid.Services
                             }
 
                             File.WriteAllText(sdCardPath, csvData["ItemCSV"]);
-                            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(sdCardPath));
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_DietaryLogDetail.csv"))
                         {
-                            var root = Android.OS.Environment.ExternalStorageDirectory.ToString();
+                            var root = global::Xamarin.Forms.Forms.Context.CacheDir.ToString();
                             var path = Path.Combine(root, "NewDirectory");
                             if (!Directory.Exists(path))
                             {
@@ -98,12 +99,12 @@ namespace TheBalancer.Droid.Services
                             }
 
                             File.WriteAllText(sdCardPath, csvData["MB_DietaryLogDetail"]);
-                            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(sdCardPath));
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_DietaryLogSummary.csv"))
                         {
-                            var root = Android.OS.Environment.ExternalStorageDirectory.ToString();
+                            var root = global::Xamarin.Forms.Forms.Context.CacheDir.ToString();
                             var path = Path.Combine(root, "NewDirectory");
                             if (!Directory.Exists(path))
                             {
@@ -117,12 +118,12 @@ namespace TheBalancer.Droid.Services
                             }
 
                             File.WriteAllText(sdCardPath, csvData["MB_DietaryLogSummary"]);
-                            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(sdCardPath));
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_WellnessLogs.csv"))
                         {
-                            var root = Android.OS.Environment.ExternalStorageDirectory.ToString();
+                            var root = global::Xamarin.Forms.Forms.Context.CacheDir.ToString();
                             var path = Path.Combine(root, "NewDirectory");
                             if (!Directory.Exists(path))
                             {
@@ -136,12 +137,12 @@ namespace TheBalancer.Droid.Services
                             }
 
                             File.WriteAllText(sdCardPath, csvData["MB_WellnessLogs"]);
-                            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(sdCardPath));
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_BloodLogs.csv"))
                         {
-                            var root = Android.OS.Environment.ExternalStorageDirectory.ToString();
+                            var root = global::Xamarin.Forms.Forms.Context.CacheDir.ToString();
                             var path = Path.Combine(root, "NewDirectory");
                             if (!Directory.Exists(path))
                             {
@@ -155,12 +156,12 @@ namespace TheBalancer.Droid.Services
                             }
 
                             File.WriteAllText(sdCardPath, csvData["MB_BloodLogs"]);
-                            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(sdCardPath));
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_PharmaLogs.csv"))
                         {
-                            var root = Android.OS.Environment.ExternalStorageDirectory.ToString();
+                            var root = global::Xamarin.Forms.Forms.Context.CacheDir.ToString();
                             var path = Path.Combine(root, "NewDirectory");
                             if (!Directory.Exists(path))
                             {
@@ -174,7 +175,7 @@ namespace TheBalancer.Droid.Services
                             }
 
                             File.WriteAllText(sdCardPath, csvData["MB_PharmaLogs"]);
-                            Android.Net.Uri uri = Android.Net.Uri.FromFile(new Java.IO.File(sdCardPath));
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
                             uris.Add(uri);
                         }
                         else if(App.SelectedRecipeMealUserId > 0)

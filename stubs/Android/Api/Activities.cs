@@ -42,6 +42,8 @@ namespace AndroidDevice
                     break;
                 case Intent.ActionSendMultiple:
                     MailApp.Send(intent);
+                    // The mail app is done: the caller gets its result (mail apps give none).
+                    if (caller != null) Host.Post(() => caller.OnActivityResult(requestCode, Result.Canceled, null));
                     break;
                 case Intent.ActionView:
                     Host.Report("opened: " + intent.Data);

@@ -19,6 +19,7 @@ namespace Android.Content
         public virtual PackageManager PackageManager { get; } = new PackageManager();
         public virtual string PackageName => PackageManager.Manifest.Root.Attribute("package").Value;
         public virtual Resources Resources => Resources.System;
+        public virtual Java.IO.File CacheDir => new Java.IO.File(Host.CacheFolder);
 
         /// <summary>The app's own folder on external storage: sdcard/Android/data/&lt;package&gt;/files/&lt;type&gt;.</summary>
         public virtual Java.IO.File GetExternalFilesDir(string type)

@@ -1,6 +1,7 @@
 // Stand-in for the device's mail app: a mail the app hands over (ACTION_SEND_MULTIPLE with recipients,
 // subject, text and attached files) is written to the device's outbox as a folder with message.txt and
-// the attachments, and reported.
+// the attachments, and reported. Being another app, it reads a file of the app's private folders only
+// through a content address the mail grants it to read, and reports an attachment it can't read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +16,10 @@ namespace AndroidDevice
         public static void Send(Intent mail)
         {
             string Extra(string name) => mail.Extras.TryGetValue(name, out var v) ? v is string[] a ? string.Join(", ", a) : v?.ToString() : "";
-            var files = mail.Extras.TryGetValue(Intent.ExtraStream, out var s) ? ((IList<IParcelable>)s).Cast<Android.Net.Uri>().Select(ContentResolver.FileOf).ToList() : new List<string>();
+            var uris = mail.Extras.TryGetValue(Intent.ExtraStream, out var s) ? ((IList<IParcelable>)s).Cast<Android.Net.Uri>().ToList() : new List<Android.Net.Uri>();
+            var readable = uris.Where(u => u.ToString().StartsWith("file://") ? !Private(ContentResolver.FileOf(u)) : mail.Flags.HasFlag(ActivityFlags.GrantReadUriPermission)).ToList();
+            foreach (var uri in uris.Except(readable)) Host.Report("mail: can't attach " + uri + ": permission denied");
+            var files = readable.Select(ContentResolver.FileOf).ToList();
             var folder = Path.Combine(Host.Outbox, "mail-" + (Directory.GetDirectories(Host.Outbox).Length + 1).ToString("000"));
             Directory.CreateDirectory(folder);
             foreach (var file in files)
@@ -26,5 +30,7 @@ namespace AndroidDevice
                 "\nAttachments: " + string.Join(", ", names) + "\n\n" + Extra(Intent.ExtraText) + "\n");
             Host.Report("mail: " + Extra(Intent.ExtraSubject) + " (" + names.Count + " attachments: " + string.Join(", ", names) + ") -> " + folder);
         }
+
+        static bool Private(string file) => new[] { Host.PersonalFolder, Host.CacheFolder }.Any(d => file.StartsWith(d + Path.DirectorySeparatorChar));
     }
 }

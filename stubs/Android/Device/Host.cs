@@ -29,6 +29,8 @@ namespace AndroidDevice
         /// <summary>The device's folder: the setting BALANCER_DEVICE, else ./device.</summary>
         public static string Root => Path.GetFullPath(Environment.GetEnvironmentVariable("BALANCER_DEVICE") ?? "device");
         public static string PersonalFolder => Dir("personal");
+        /// <summary>The app's cache folder, private to it as its personal folder is.</summary>
+        public static string CacheFolder => Dir("cache");
         public static string ExternalStorage => Dir("sdcard");
         public static string Outbox => Dir("outbox");
         /// <summary>Where the app's package files are: Assets/ and Properties/AndroidManifest.xml.</summary>
