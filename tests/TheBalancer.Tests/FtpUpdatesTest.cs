@@ -34,6 +34,34 @@ namespace TheBalancer.Tests
             third.Do("quit");
         }
 
+        [Fact]
+        public void AFileThatCanNoLongerBeDownloadedIsReportedAndTheAppGoesOn()
+        {
+            using var ftp = new FtpServerFixture();
+            using var device = new Device(ftp.Settings);
+            Prompted(device);
+            // The maker takes the file off the server between the offer and the tap.
+            File.Delete(Path.Combine(ftp.Folder, "Item_05-01-2024 10_30 AM.csv"));
+            var result = device.Do("answer Download");
+            Assert.Contains("Unable to update \nThe remote server returned an error: (550)", result);
+            Assert.DoesNotContain("White Bread", result);
+            Assert.Contains("Welcome to the Metabolic Balancer App", device.Do("answer OK"));
+        }
+
+        [Fact]
+        public void AnUpdateTheDatabaseRefusesIsReportedAndItsFileNotLoggedAsDone()
+        {
+            using var ftp = new FtpServerFixture();
+            using var device = new Device(ftp.Settings);
+            Prompted(device);
+            device.Sql("create trigger refuse before update on items begin select raise(abort, 'disk I/O error'); end");
+            var result = device.Do("answer Download");
+            Assert.Contains("Unable to update \n", result);
+            Assert.Contains("disk I/O error", result);
+            Assert.DoesNotContain("White Bread' updated", result);
+            Assert.DoesNotContain("Item_05-01-2024 10_30 AM.csv", device.Stored("ftp_log", "filename"));
+        }
+
         /// <summary>The update check runs beside the start, so its prompt may come a little after the first screen.</summary>
         static Device Prompted(Device device)
         {

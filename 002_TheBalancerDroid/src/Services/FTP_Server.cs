@@ -93,7 +93,9 @@ namespace TheBalancer.Droid.Services
                 ftp_size_request.UseBinary = true;
                 ftp_size_request.KeepAlive = true;
 
-                int fileSize = (int)ftp_size_request.GetResponse().ContentLength;
+                WebResponse size_response = ftp_size_request.GetResponse();
+                int fileSize = (int)size_response.ContentLength;
+                size_response.Close();
 
                 FtpWebRequest request = WebRequest.Create(FTP_ADDRESS + "/" + filename) as FtpWebRequest;
 
@@ -122,9 +124,10 @@ namespace TheBalancer.Droid.Services
                 memory_stream.Close();
                 response.Close();
             }
-            catch(Exception ignored)
+            catch(Exception)
             {
-
+                // The caller shows the failure: an empty array would pass for the file's content.
+                throw;
             }
             
             return returnbyte;
@@ -138,65 +141,79 @@ namespace TheBalancer.Droid.Services
             alert.SetMessage(message);
             alert.SetPositiveButton(dialogPositiveBtnLabel, (senderAlert, args) =>
             {
-                string result = null;
-                foreach (string filename in lstFiles)
+                // The downloads and the database work run off the UI thread; the result is shown on it.
+                Task.Run(async () =>
                 {
-                    byte[] fileResults = downloadFile(filename);
-                    string[] itemInformation = SplitCSV(Encoding.UTF8.GetString(fileResults).Split('\n').ToArray()[1]);
-                    string itemName = RemoveSpecialChars(itemInformation[3]);
+                    string result = null;
+                    try
+                    {
+                        foreach (string filename in lstFiles)
+                        {
+                            byte[] fileResults = downloadFile(filename);
+                            string[] itemInformation = SplitCSV(Encoding.UTF8.GetString(fileResults).Split('\n').ToArray()[1]);
+                            string itemName = RemoveSpecialChars(itemInformation[3]);
                     
-                    TheBalancer.Model.Items item = ItemsController.GetItemByNameAsync(itemName);
+                            TheBalancer.Model.Items item = ItemsController.GetItemByNameAsync(itemName);
 
-                    int category_id = ItemsController.GetItemCategoryId(RemoveSpecialChars(itemInformation[0]));
-                    int sub_category_id = ItemsController.GetItemSubCategoryId(category_id, RemoveSpecialChars(itemInformation[1]));
-                    int brand_id = ItemsController.GetItemBrandId(RemoveSpecialChars(itemInformation[2]));
-                    string crateDatetime = DateTime.Now.ToString("MM-dd-yyyy hh:mm tt");
+                            int category_id = ItemsController.GetItemCategoryId(RemoveSpecialChars(itemInformation[0]));
+                            int sub_category_id = ItemsController.GetItemSubCategoryId(category_id, RemoveSpecialChars(itemInformation[1]));
+                            int brand_id = ItemsController.GetItemBrandId(RemoveSpecialChars(itemInformation[2]));
+                            string crateDatetime = DateTime.Now.ToString("MM-dd-yyyy hh:mm tt");
 
-                    if (item != null)
-                    {
-                        item.Item_CatId = category_id;
-                        item.Item_Sub_CatId = sub_category_id;
-                        item.Brand_Id = brand_id;
-                        item.Item_Name = itemName;
-                        item.Amount_Phe = decimal.Parse(itemInformation[4]);
-                        item.Cal_Amount = decimal.Parse(itemInformation[5]);
-                        item.Protein_Amount = decimal.Parse(itemInformation[6]);
-                        item.Serving_Amount = decimal.Parse(itemInformation[7]);
-                        item.Serving_Size_Desc = RemoveSpecialChars(itemInformation[8]);
-                        item.Serving_Size_Description = RemoveSpecialChars(itemInformation[9]);
-                        item.Is_Favorite = RemoveSpecialChars(itemInformation[10]);
-                        var returnItem = ItemsController.UpdateItemAsync(item);
-                        if (returnItem.Exception == null)
-                        {
-                            result = result + "'" + item.Item_Name + "' updated. \n";
-                            ftpLogController.AddFtpLogAsync(filename, crateDatetime);
+                            if (item != null)
+                            {
+                                item.Item_CatId = category_id;
+                                item.Item_Sub_CatId = sub_category_id;
+                                item.Brand_Id = brand_id;
+                                item.Item_Name = itemName;
+                                item.Amount_Phe = decimal.Parse(itemInformation[4]);
+                                item.Cal_Amount = decimal.Parse(itemInformation[5]);
+                                item.Protein_Amount = decimal.Parse(itemInformation[6]);
+                                item.Serving_Amount = decimal.Parse(itemInformation[7]);
+                                item.Serving_Size_Desc = RemoveSpecialChars(itemInformation[8]);
+                                item.Serving_Size_Description = RemoveSpecialChars(itemInformation[9]);
+                                item.Is_Favorite = RemoveSpecialChars(itemInformation[10]);
+                                var returnItem = ItemsController.UpdateItemAsync(item);
+                                await returnItem;
+                                if (returnItem.Exception == null)
+                                {
+                                    result = result + "'" + item.Item_Name + "' updated. \n";
+                                    await ftpLogController.AddFtpLogAsync(filename, crateDatetime);
+                                }
+
+                            }
+                            else
+                            {
+                                var returnItem = ItemsController.AddItemAsync(category_id, sub_category_id, brand_id, itemName, decimal.Parse(itemInformation[4]), decimal.Parse(itemInformation[5]), decimal.Parse(itemInformation[6]), decimal.Parse(itemInformation[7]), RemoveSpecialChars(itemInformation[8]), RemoveSpecialChars(itemInformation[9]), RemoveSpecialChars(itemInformation[10]));
+                                await returnItem;
+                                if (returnItem.Exception == null)
+                                {
+                                    result = result + "'" + itemName + "' added. \n";
+                                    await ftpLogController.AddFtpLogAsync(filename, crateDatetime);
+                                }
+                            }
+
                         }
-
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        var returnItem = ItemsController.AddItemAsync(category_id, sub_category_id, brand_id, itemName, decimal.Parse(itemInformation[4]), decimal.Parse(itemInformation[5]), decimal.Parse(itemInformation[6]), decimal.Parse(itemInformation[7]), RemoveSpecialChars(itemInformation[8]), RemoveSpecialChars(itemInformation[9]), RemoveSpecialChars(itemInformation[10]));
-                        if (returnItem.Exception == null)
-                        {
-                            result = result + "'" + itemName + "' added. \n";
-                            ftpLogController.AddFtpLogAsync(filename, crateDatetime);
-                        }
+                        // A failed download or update ends the import and is shown after what was done.
+                        result = result + "Unable to update \n" + ex.Message;
                     }
 
-                }
-
-                var itemAlert = new Android.App.AlertDialog.Builder(MainActivity.ActivityContext);
-                itemAlert.SetTitle("Product Updates");
-                itemAlert.SetMessage(result);
-                itemAlert.SetPositiveButton("OK", (item, ev) =>
-                {
-                        //Do Nothing
+                    var itemAlert = new Android.App.AlertDialog.Builder(MainActivity.ActivityContext);
+                    itemAlert.SetTitle("Product Updates");
+                    itemAlert.SetMessage(result);
+                    itemAlert.SetPositiveButton("OK", (item, ev) =>
+                    {
+                            //Do Nothing
+                        });
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                    {
+                        itemAlert.Create().Show();
                     });
-                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
-                {
-                    itemAlert.Create().Show();
+                    taskSource.TrySetResult(1);
                 });
-                taskSource.TrySetResult(1);
             });
             alert.SetNegativeButton(dialogNegativeBtnLabel, (senderAlert, args) =>
             {
