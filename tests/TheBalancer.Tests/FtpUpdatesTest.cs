@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -60,6 +61,22 @@ namespace TheBalancer.Tests
             Assert.Contains("disk I/O error", result);
             Assert.DoesNotContain("White Bread' updated", result);
             Assert.DoesNotContain("Item_05-01-2024 10_30 AM.csv", device.Stored("ftp_log", "filename"));
+        }
+
+        [Fact]
+        public void OnADayFirstPhoneAFileNewerThanTheLastDownloadIsOffered()
+        {
+            using var ftp = new FtpServerFixture();
+            var settings = new Dictionary<string, string>(ftp.Settings) { ["BALANCER_CULTURE"] = "en-GB" };
+            using var device = new Device(settings);
+            Prompted(device).Do("answer Download");
+            device.Do("quit");
+
+            File.Copy(Path.Combine(ftp.Folder, "Item_06-01-2024 09_15 PM.csv"), Path.Combine(ftp.Folder, $"Item_01-13-{DateTime.Today.Year + 1} 10_00 AM.csv"));
+            var again = Prompted(new Device(settings, device.Folder));
+            Assert.Contains("'Low Protein Bagel, plain' updated.", again.Do("answer Download"));
+            Assert.DoesNotContain("White Bread", again.Screen);
+            again.Do("quit");
         }
 
         /// <summary>The update check runs beside the start, so its prompt may come a little after the first screen.</summary>

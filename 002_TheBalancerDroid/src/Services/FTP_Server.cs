@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -64,8 +65,8 @@ namespace TheBalancer.Droid.Services
                     }
                     else if (file_name.Contains("Item") || file_name.Contains(".csv")) 
                     {
-                        DateTime dtFileDate = Convert.ToDateTime(file_name.Replace("Item_", "").Replace(".csv", "").Replace("_", ":"));
-                        DateTime dtLoginDate = Convert.ToDateTime(last_udpated_date);
+                        DateTime dtFileDate = Convert.ToDateTime(file_name.Replace("Item_", "").Replace(".csv", "").Replace("_", ":"), CultureInfo.InvariantCulture);
+                        DateTime dtLoginDate = Convert.ToDateTime(last_udpated_date, CultureInfo.InvariantCulture);
                         if(dtFileDate > dtLoginDate)
                         {
                             lstUpdatedRecords.Add(file_name);
@@ -158,7 +159,7 @@ namespace TheBalancer.Droid.Services
                             int category_id = ItemsController.GetItemCategoryId(RemoveSpecialChars(itemInformation[0]));
                             int sub_category_id = ItemsController.GetItemSubCategoryId(category_id, RemoveSpecialChars(itemInformation[1]));
                             int brand_id = ItemsController.GetItemBrandId(RemoveSpecialChars(itemInformation[2]));
-                            string crateDatetime = DateTime.Now.ToString("MM-dd-yyyy hh:mm tt");
+                            string crateDatetime = DateTime.Now.ToString("MM-dd-yyyy hh:mm tt", CultureInfo.InvariantCulture);
 
                             if (item != null)
                             {
