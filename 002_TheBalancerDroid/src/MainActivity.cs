@@ -150,9 +150,9 @@ namespace TheBalancer.Droid
 
 
             if (PackageManager.CheckPermission(Manifest.Permission.Camera, PackageName) != Permission.Granted
-                && PackageManager.CheckPermission(Manifest.Permission.WriteExternalStorage, PackageName) != Permission.Granted
-                && PackageManager.CheckPermission(Manifest.Permission.ReadInputState, PackageName) != Permission.Granted
-                && PackageManager.CheckPermission(Manifest.Permission.ReadExternalStorage, PackageName) != Permission.Granted
+                || PackageManager.CheckPermission(Manifest.Permission.WriteExternalStorage, PackageName) != Permission.Granted
+                || PackageManager.CheckPermission(Manifest.Permission.ReadInputState, PackageName) != Permission.Granted
+                || PackageManager.CheckPermission(Manifest.Permission.ReadExternalStorage, PackageName) != Permission.Granted
                 )
             {
                 //RequestPermissions takes an array of permissions, and a request code

@@ -11,5 +11,18 @@ namespace TheBalancer.Tests
             Assert.Contains("Home (*)", device.Screen);
             Assert.Contains("#1 Fennolin User", device.Do("tap Users"));
         }
+
+        [Fact]
+        public void APermissionTurnedOffInTheSettingsIsAskedForAgainAtTheNextStart()
+        {
+            using var device = new Device();
+            device.Do("revoke camera");
+            var again = new Device(folder: device.Folder);
+            again.Do("tap Recipes");
+            again.Do("tap plus_icon");
+            again.Do("tap Photo");
+            Assert.Contains("the camera is open", again.Do("answer Take Photo"));
+            again.Do("quit");
+        }
     }
 }

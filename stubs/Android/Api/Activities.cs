@@ -34,6 +34,9 @@ namespace AndroidDevice
             switch (intent.Action)
             {
                 case MediaStore.ActionImageCapture:
+                    // The app's manifest names the camera permission, so Android lets it start the camera only while that is granted.
+                    if (caller.PackageManager.CheckPermission(Android.Manifest.Permission.Camera, caller.PackageName) != Android.Content.PM.Permission.Granted)
+                        throw new Java.Lang.SecurityException("Permission Denial: starting Intent { act=" + intent.Action + " } with revoked permission " + Android.Manifest.Permission.Camera);
                     var output = ContentResolver.FileOf((Android.Net.Uri)intent.Extras[MediaStore.ExtraOutput]);
                     Wait(caller, requestCode, intent, file => { File.Copy(file, output, true); return null; });
                     break;

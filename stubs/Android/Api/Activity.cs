@@ -34,7 +34,7 @@ namespace Android.App
         /// <summary>The user allows what is asked; the answer comes back on the UI thread.</summary>
         public void RequestPermissions(string[] permissions, int requestCode)
         {
-            foreach (var p in permissions) PackageManager.Granted.Add(p);
+            PackageManager.Grant(permissions);
             AndroidDevice.Host.Post(() => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, p => Permission.Granted)));
         }
 

@@ -12,6 +12,11 @@ namespace Java.Lang
 
     public interface ICharSequence { }
 
+    public class SecurityException : Exception
+    {
+        public SecurityException(string message) : base(message) { }
+    }
+
     /// <summary>A string handed over as a Java object (list items, mail text).</summary>
     internal class JavaString : Object, Android.Text.ISpanned
     {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using AndroidDevice;
 
@@ -41,7 +42,13 @@ namespace Android.Content.PM
     public class PackageManager : Java.Lang.Object
     {
         internal static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
-        internal static readonly HashSet<string> Granted = new HashSet<string>();
+        /// <summary>The permissions the user has granted the app, kept with the device as Android keeps them.</summary>
+        static string GrantsFile => Path.Combine(Host.Root, "permissions");
+        static readonly object grants = new object();
+
+        static string[] Granted() => File.Exists(GrantsFile) ? File.ReadAllLines(GrantsFile) : new string[0];
+        internal static void Grant(IEnumerable<string> permissions) { lock (grants) File.WriteAllLines(GrantsFile, Granted().Union(permissions)); }
+        internal static void Revoke(string permission) { lock (grants) File.WriteAllLines(GrantsFile, Granted().Where(p => p != permission)); }
 
         internal static XDocument Manifest => XDocument.Load(Path.Combine(Host.PackageFolder, "Properties", "AndroidManifest.xml"));
 
@@ -53,7 +60,7 @@ namespace Android.Content.PM
 
         public Permission CheckPermission(string permName, string pkgName)
         {
-            lock (Granted) return Granted.Contains(permName) ? Permission.Granted : Permission.Denied;
+            lock (grants) return Granted().Contains(permName) ? Permission.Granted : Permission.Denied;
         }
     }
 }

@@ -115,6 +115,13 @@ namespace AndroidDevice
                     return null;
                 case "token": Push.NewToken(); return null;
                 case "home": Activities.InBackground = Activities.Top != null; return null;
+                case "revoke":
+                    // In the phone's settings the user turns off one of the app's permissions, and Android ends the app's process.
+                    Android.Content.PM.PackageManager.Revoke("android.permission." + arg.ToUpperInvariant());
+                    Console.WriteLine("(the app's process is ended)");
+                    Console.Out.Flush();
+                    Environment.Exit(0);
+                    return null;
                 case "notification":
                     IShown posted;
                     lock (Host.Notifications) posted = int.TryParse(arg, out int k) && k >= 1 && k <= Host.Notifications.Count ? Host.Notifications[k - 1] : null;
@@ -129,7 +136,7 @@ namespace AndroidDevice
                         Console.WriteLine("-- " + Path.GetRelativePath(Host.Outbox, file) + (file.EndsWith(".txt") ? "\n" + File.ReadAllText(file) : ""));
                     return null;
             }
-            return "commands: tap, type, search, pick, date, switch, segment, rate, datetime, row, back, home, answer, push, token, notification, camera, gallery, outbox, screen, quit";
+            return "commands: tap, type, search, pick, date, switch, segment, rate, datetime, row, back, home, revoke, answer, push, token, notification, camera, gallery, outbox, screen, quit";
         }
 
         /// <summary>Splits "field text" into the field (a number or a word) and the rest.</summary>
