@@ -232,9 +232,9 @@ namespace TheBalancer.Droid
                         fullFileName = App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString();
 
                         // ExifInterface takes a file path, so the content Uri is first resolved to
-                        // one.
-                        Android.Media.ExifInterface ei = new Android.Media.ExifInterface(GetPathToImage(uri));
-                        int test = GetRotation(ei);
+                        // one. A picture without one is taken as it is, unturned.
+                        string imagePath = GetPathToImage(uri);
+                        int test = imagePath == null ? 0 : GetRotation(new Android.Media.ExifInterface(imagePath));
                         HandleBitmap(uri, test, fullFileName);
                     }
 
@@ -253,7 +253,7 @@ namespace TheBalancer.Droid
         /// <summary>
         /// Takes the text after the last colon of the first column as a MediaStore id, e.g.
         /// "image:42" gives "42". That id is used to look up the file path in the Data column.
-        /// Returns null when the second query yields no cursor.
+        /// Returns null when the second query yields no cursor or no row.
         /// </summary>
         private string GetPathToImage(Android.Net.Uri uri)
         {
@@ -274,8 +274,10 @@ namespace TheBalancer.Droid
                 if (cs != null)
                 {
                     int column_index = cs.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
-                    cs.MoveToFirst();
-                    CursorData = cs.GetString(column_index);
+                    // A picture the media store's images do not hold (from the downloads or a cloud
+                    // provider) finds no row.
+                    if (cs.MoveToFirst())
+                        CursorData = cs.GetString(column_index);
                 }
                 else
                     return CursorData;

@@ -102,5 +102,18 @@ namespace TheBalancer.Tests
             device.Do("answer Take Photo");
             Assert.Contains("image: (image)", device.Do("camera " + Photo(device)));
         }
+
+        [Fact]
+        public void ChooseAPhotoForARecipeFromTheDownloads()
+        {
+            using var device = new Device();
+            device.Do("tap Recipes");
+            device.Do("tap plus_icon");
+            device.Do("tap Photo");
+            device.Do("answer Choose Existing");
+            var photo = Path.Combine(Directory.CreateDirectory(Path.Combine(device.Folder, "sdcard", "Download")).FullName, "photo.jpg");
+            File.Move(Photo(device), photo);
+            Assert.Contains("image: (image)", device.Do("gallery " + photo));
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace AndroidDevice
                     Wait(caller, requestCode, intent, file => { File.Copy(file, output, true); return null; });
                     break;
                 case Intent.ActionGetContent:
-                    Wait(caller, requestCode, intent, file => new Intent { Data = MediaStore.Images.Media.Add(Path.GetFullPath(file)) });
+                    Wait(caller, requestCode, intent, file => new Intent { Data = ContentResolver.Document(Path.GetFullPath(file)) });
                     break;
                 case Intent.ActionSendMultiple:
                     MailApp.Send(intent);

@@ -72,6 +72,14 @@ namespace Android.Content
             return Android.Net.Uri.Parse(uri);
         }
 
+        const string Downloads = "content://com.android.providers.downloads.documents/document/";
+
+        /// <summary>The document the picker hands back for a picture: the downloads provider's for one in the Download folder, else the media store's.</summary>
+        internal static Android.Net.Uri Document(string file)
+            => file.StartsWith(Path.Combine(AndroidDevice.Host.ExternalStorage, "Download") + Path.DirectorySeparatorChar)
+                ? Add(Downloads + "raw%3A" + System.Uri.EscapeDataString(file), file)
+                : Android.Provider.MediaStore.Images.Media.Add(file);
+
         internal static string FileOf(Android.Net.Uri uri)
         {
             var s = uri.ToString();
@@ -83,9 +91,10 @@ namespace Android.Content
         {
             if (uri.ToString() == Android.Provider.MediaStore.Images.Media.ExternalContentUri.ToString())
                 return Android.Provider.MediaStore.Images.Media.Query(selection == null ? null : selectionArgs[0]);
-            // A picked document: its id is "image:<media id>".
-            var id = Android.Provider.MediaStore.Images.Media.IdOf(FileOf(uri));
-            return new RowsCursor(new[] { "document_id" }, new List<string[]> { new[] { "image:" + id } });
+            // A picked document: its id is "image:<media id>" in the media store, "raw:<path>" in the downloads provider.
+            var file = FileOf(uri);
+            var id = uri.ToString().StartsWith(Downloads) ? "raw:" + file : "image:" + Android.Provider.MediaStore.Images.Media.IdOf(file);
+            return new RowsCursor(new[] { "document_id" }, new List<string[]> { new[] { id } });
         }
 
         public ParcelFileDescriptor OpenFileDescriptor(Android.Net.Uri uri, string mode) => new ParcelFileDescriptor(new FileInfo(FileOf(uri)).Length);
