@@ -269,7 +269,7 @@ namespace TheBalancer.Droid
             String CursorData = null;
 
             var whereId = MediaStore.Images.Media.InterfaceConsts.Id + " =? ";
-            using (var cs = this.ManagedQuery(MediaStore.Images.Media.ExternalContentUri, null, whereId, new string[] { path }, null))
+            using (var cs = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, null, whereId, new string[] { path }, null))
             {
                 if (cs != null)
                 {
