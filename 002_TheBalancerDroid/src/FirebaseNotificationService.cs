@@ -146,7 +146,7 @@ namespace TheBalancer.Droid
                     // MainActivity.CreateNotificationChannel.
                     if ((int)Android.OS.Build.VERSION.SdkInt < 26)
                     {
-                        var pendingIntent1 = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot);
+                        var pendingIntent1 = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
                         var notificationBuilder1 = new NotificationCompat.Builder(this)
                                 .SetSmallIcon(Resource.Drawable.ic_stat_FennolinLogo)
                                 .SetLargeIcon(BitmapFactory.DecodeResource(this.ApplicationContext.Resources, Resource.Drawable.ic_stat_FennolinLogo))
@@ -161,7 +161,7 @@ namespace TheBalancer.Droid
                     }
                     else
                     {
-                        var pendingIntent = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot);
+                        var pendingIntent = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
                         var notificationBuilder = new Notification.Builder(this, MainActivity.CHANNEL_ID)
                                 .SetSmallIcon(Resource.Drawable.ic_stat_FennolinLogo)
                                 .SetLargeIcon(BitmapFactory.DecodeResource(this.ApplicationContext.Resources, Resource.Drawable.ic_stat_FennolinLogo))

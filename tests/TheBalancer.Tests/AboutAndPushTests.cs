@@ -66,5 +66,16 @@ namespace TheBalancer.Tests
             var token = Regex.Match(device.Do("token"), "token: ([0-9a-f]{32})\n").Groups[1].Value;
             Assert.True(device.Logged("MyFirebaseIIDService: Refreshed token: " + token));
         }
+
+        [Fact]
+        public void OutOfFrontASecondPushReplacesTheFirstAndItsTapOpensTheSecond()
+        {
+            using var device = new Device();
+            device.Do("home");
+            device.Do("push First|Old news|https://news.example/1");
+            Assert.Contains("notification 1: Second: New news\n>", device.Do("push Second|New news|https://news.example/2"));
+            Assert.Contains("Second\nNew news\n[1] View detail", device.Do("notification 1"));
+            Assert.Contains("opened: https://news.example/2", device.Do("tap View detail"));
+        }
     }
 }

@@ -3,6 +3,8 @@
 // notification is reported and kept in the device's notification list until the user taps it, which
 // sends its PendingIntent's intent to the app.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using AndroidDevice;
@@ -13,14 +15,54 @@ namespace Android.App
 
     public enum Importance { Foreground = 100, Background = 400 }
 
-    public enum PendingIntentFlags { OneShot = 0x40000000 }
+    [Flags]
+    public enum PendingIntentFlags { UpdateCurrent = 0x08000000, CancelCurrent = 0x10000000, OneShot = 0x40000000 }
 
+    /// <summary>
+    /// As on Android, asking again for a pending intent with the same request code, the same kind of intent
+    /// and flags gives the one made before, with its old extras, unless UpdateCurrent puts the new extras in
+    /// it or CancelCurrent makes a new one; a one-shot one is gone once sent.
+    /// </summary>
     public class PendingIntent : Java.Lang.Object
     {
-        internal Context Context;
-        internal Intent Intent;
+        static readonly List<PendingIntent> live = new List<PendingIntent>();
+        Context context;
+        Intent intent;
+        int requestCode;
+        PendingIntentFlags flags;
+
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
-            => new PendingIntent { Context = context, Intent = intent };
+        {
+            var kept = flags & ~(PendingIntentFlags.UpdateCurrent | PendingIntentFlags.CancelCurrent);
+            lock (live)
+            {
+                var made = live.FirstOrDefault(p => p.requestCode == requestCode && p.flags == kept && p.intent.Component == intent.Component && p.intent.Action == intent.Action);
+                if (made != null && !flags.HasFlag(PendingIntentFlags.CancelCurrent))
+                {
+                    if (flags.HasFlag(PendingIntentFlags.UpdateCurrent))
+                    {
+                        made.intent.Extras.Clear();
+                        foreach (var extra in intent.Extras) made.intent.Extras[extra.Key] = extra.Value;
+                    }
+                    return made;
+                }
+                live.Remove(made);
+                made = new PendingIntent { context = context, intent = intent, requestCode = requestCode, flags = kept };
+                live.Add(made);
+                return made;
+            }
+        }
+
+        /// <summary>Starts the activity of its intent; a cancelled one does nothing.</summary>
+        internal void Send()
+        {
+            lock (live)
+            {
+                if (!live.Contains(this)) return;
+                if (flags.HasFlag(PendingIntentFlags.OneShot)) live.Remove(this);
+            }
+            context.StartActivity(intent);
+        }
     }
 
     public class NotificationChannel : Java.Lang.Object
@@ -80,7 +122,7 @@ namespace Android.App
             public bool Answer(string text)
             {
                 if (N.AutoCancel) lock (Host.Notifications) Host.Notifications.Remove(this);
-                N.ContentIntent?.Context.StartActivity(N.ContentIntent.Intent);
+                N.ContentIntent?.Send();
                 return true;
             }
         }
