@@ -28,8 +28,13 @@ namespace TheBalancer.Droid.Renderer
 
         public Task<string> UseActionSheet(string title, Page p, string cancel, params string[] buttons)
         {
+            // A task still waiting for its answer gets the cancel text first: only a completed task
+            // can be disposed.
             if (tcs != null)
+            {
+                tcs.TrySetResult(strCancel);
                 tcs.Task.Dispose();
+            }
             if (dlg != null)
                 dlg = null;
 
@@ -38,7 +43,8 @@ namespace TheBalancer.Droid.Renderer
             strCancel = cancel;
             try
             {
-                // With no PrimaryActivity no dialog is shown and the returned task stays pending.
+                // With no PrimaryActivity no dialog is shown and the returned task completes with the
+                // cancel text.
                 if (MainActivity.PrimaryActivity != null)
                 {
                     CreateDialog(title, cancel, buttons);
@@ -46,12 +52,15 @@ namespace TheBalancer.Droid.Renderer
                     if (dlg != null)
                         dlg.Show();
                 }
+                else
+                    tcs.TrySetResult(cancel);
 
             }
             catch (Exception ex)
             {
-                // After an error the returned task is left pending as well.
+                // After an error the returned task completes with the cancel text as well.
                 p.DisplayAlert("Error", ex.Message, "OK");
+                tcs.TrySetResult(cancel);
             }
             return tcs.Task;
         }
