@@ -22,6 +22,9 @@ namespace TheBalancer.Droid
 
         {
             base.OnElementChanged(e);
+            // A renderer detached from its element has nothing to show.
+            if (e.NewElement == null)
+                return;
             LayoutInflater layoutInflater = (LayoutInflater)this.Context.GetSystemService(Context.LayoutInflaterService);
             RadioGroup view = new RadioGroup(this.Context);
             view.Orientation = Orientation.Horizontal;

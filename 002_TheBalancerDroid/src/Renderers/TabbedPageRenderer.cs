@@ -113,7 +113,7 @@ namespace TheBalancer.Droid.Renderers
             _bottomBar.Measure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(_bottomBar.ItemContainer.MeasuredHeight, MeasureSpecMode.Exactly));
             tabHeight = _bottomBar.ItemContainer.MeasuredHeight;
 
-            _bottomBar.Layout(0, b - tabHeight, width, b);
+            _bottomBar.Layout(0, height - tabHeight, width, height);
 
             float density = Android.Content.Res.Resources.System.DisplayMetrics.Density;
             var formWidth = width / density;
@@ -154,9 +154,10 @@ namespace TheBalancer.Droid.Renderers
 
         void ClearElement(masterPage element)
         {
-            if (_currentPage != null)
+            // Every page visited keeps its renderer and view here, hidden or shown.
+            foreach (Page page in element.Children)
             {
-                IVisualElementRenderer currentRenderer = Platform.GetRenderer(_currentPage);
+                IVisualElementRenderer currentRenderer = Platform.GetRenderer(page);
 
                 if (currentRenderer != null)
                 {
@@ -165,13 +166,13 @@ namespace TheBalancer.Droid.Renderers
                     currentRenderer.Dispose();
                     _currentPage = null;
                 }
+            }
 
-                if (_bottomBar != null)
-                {
-                    _bottomBar.RemoveFromParent();
-                    _bottomBar.Dispose();
-                    _bottomBar = null;
-                }
+            if (_bottomBar != null)
+            {
+                _bottomBar.RemoveFromParent();
+                _bottomBar.Dispose();
+                _bottomBar = null;
             }
         }
 
