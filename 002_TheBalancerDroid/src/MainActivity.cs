@@ -327,9 +327,11 @@ namespace TheBalancer.Droid
             try
             {
                 var fileDescriptor = ContentResolver.OpenFileDescriptor(uri, "r");
+                long statSize = fileDescriptor.StatSize;
+                fileDescriptor.Close();
                 // Integer division truncates, so a 6.9 MB file gives 6 and passes. 7,340,032 bytes
                 // gives 7 and is refused.
-                if (fileDescriptor.StatSize / 1024 / 1024 > 6)
+                if (statSize / 1024 / 1024 > 6)
                 {
                     // The message starts with "Failed to allocate" so the catch reports it as too
                     // large. Any other exception whose message contains that phrase takes the same
@@ -364,13 +366,22 @@ namespace TheBalancer.Droid
 
 
                 }
+                else
+                {
+                    // A file that does not decode to a picture gives no bitmap.
+                    Xamarin.Forms.MessagingCenter.Send<string>("Unable to load the image", "BigImageSize");
+                }
             }
             catch (Exception e)
             {
-                // Any other exception is swallowed and no message is sent.
+                // Any other exception is told with its own message.
                 if (e.Message.Contains("Failed to allocate"))
                 {
                     Xamarin.Forms.MessagingCenter.Send<string>("Image file is too large. Try another one.", "BigImageSize");
+                }
+                else
+                {
+                    Xamarin.Forms.MessagingCenter.Send<string>("Unable to load the image \n" + e.Message, "BigImageSize");
                 }
             }
         }

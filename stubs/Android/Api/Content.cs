@@ -56,6 +56,7 @@ namespace Android.OS
     {
         internal ParcelFileDescriptor(long statSize) { StatSize = statSize; }
         public long StatSize { get; }
+        public void Close() { }
     }
 }
 
