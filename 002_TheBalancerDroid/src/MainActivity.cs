@@ -150,9 +150,9 @@ namespace TheBalancer.Droid
 
 
             if (PackageManager.CheckPermission(Manifest.Permission.Camera, PackageName) != Permission.Granted
-                && PackageManager.CheckPermission(Manifest.Permission.WriteExternalStorage, PackageName) != Permission.Granted
-                && PackageManager.CheckPermission(Manifest.Permission.ReadInputState, PackageName) != Permission.Granted
-                && PackageManager.CheckPermission(Manifest.Permission.ReadExternalStorage, PackageName) != Permission.Granted
+                || PackageManager.CheckPermission(Manifest.Permission.WriteExternalStorage, PackageName) != Permission.Granted
+                || PackageManager.CheckPermission(Manifest.Permission.ReadInputState, PackageName) != Permission.Granted
+                || PackageManager.CheckPermission(Manifest.Permission.ReadExternalStorage, PackageName) != Permission.Granted
                 )
             {
                 //RequestPermissions takes an array of permissions, and a request code
@@ -181,7 +181,8 @@ namespace TheBalancer.Droid
 
         /// <summary>
         /// Code 0 expects the photo to already be saved in the pictures folder as the ImageIdToSave
-        /// value plus ".JPEG". Code 1 expects a content Uri in data.Data.
+        /// value plus ".JPEG". Code 1 expects a content Uri in data.Data. Code 1000 is the mail app
+        /// returning from a mail that EmailService started.
         /// </summary>
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
@@ -231,20 +232,28 @@ namespace TheBalancer.Droid
                         fullFileName = App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString();
 
                         // ExifInterface takes a file path, so the content Uri is first resolved to
-                        // one.
-                        Android.Media.ExifInterface ei = new Android.Media.ExifInterface(GetPathToImage(uri));
-                        int test = GetRotation(ei);
+                        // one. A picture without one is taken as it is, unturned.
+                        string imagePath = GetPathToImage(uri);
+                        int test = imagePath == null ? 0 : GetRotation(new Android.Media.ExifInterface(imagePath));
                         HandleBitmap(uri, test, fullFileName);
                     }
 
                 }
+            }
+            else if (requestCode == 1000)
+            {
+                // The mail app is done with the exported logs it was granted to read, so they are
+                // not kept.
+                var exported = Path.Combine(CacheDir.AbsolutePath, "NewDirectory");
+                if (Directory.Exists(exported))
+                    Directory.Delete(exported, true);
             }
         }
 
         /// <summary>
         /// Takes the text after the last colon of the first column as a MediaStore id, e.g.
         /// "image:42" gives "42". That id is used to look up the file path in the Data column.
-        /// Returns null when the second query yields no cursor.
+        /// Returns null when the second query yields no cursor or no row.
         /// </summary>
         private string GetPathToImage(Android.Net.Uri uri)
         {
@@ -260,13 +269,15 @@ namespace TheBalancer.Droid
             String CursorData = null;
 
             var whereId = MediaStore.Images.Media.InterfaceConsts.Id + " =? ";
-            using (var cs = this.ManagedQuery(MediaStore.Images.Media.ExternalContentUri, null, whereId, new string[] { path }, null))
+            using (var cs = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, null, whereId, new string[] { path }, null))
             {
                 if (cs != null)
                 {
                     int column_index = cs.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
-                    cs.MoveToFirst();
-                    CursorData = cs.GetString(column_index);
+                    // A picture the media store's images do not hold (from the downloads or a cloud
+                    // provider) finds no row.
+                    if (cs.MoveToFirst())
+                        CursorData = cs.GetString(column_index);
                 }
                 else
                     return CursorData;
@@ -316,9 +327,11 @@ namespace TheBalancer.Droid
             try
             {
                 var fileDescriptor = ContentResolver.OpenFileDescriptor(uri, "r");
+                long statSize = fileDescriptor.StatSize;
+                fileDescriptor.Close();
                 // Integer division truncates, so a 6.9 MB file gives 6 and passes. 7,340,032 bytes
                 // gives 7 and is refused.
-                if (fileDescriptor.StatSize / 1024 / 1024 > 6)
+                if (statSize / 1024 / 1024 > 6)
                 {
                     // The message starts with "Failed to allocate" so the catch reports it as too
                     // large. Any other exception whose message contains that phrase takes the same
@@ -353,13 +366,22 @@ namespace TheBalancer.Droid
 
 
                 }
+                else
+                {
+                    // A file that does not decode to a picture gives no bitmap.
+                    Xamarin.Forms.MessagingCenter.Send<string>("Unable to load the image", "BigImageSize");
+                }
             }
             catch (Exception e)
             {
-                // Any other exception is swallowed and no message is sent.
+                // Any other exception is told with its own message.
                 if (e.Message.Contains("Failed to allocate"))
                 {
                     Xamarin.Forms.MessagingCenter.Send<string>("Image file is too large. Try another one.", "BigImageSize");
+                }
+                else
+                {
+                    Xamarin.Forms.MessagingCenter.Send<string>("Unable to load the image \n" + e.Message, "BigImageSize");
                 }
             }
         }

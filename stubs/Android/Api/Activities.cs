@@ -34,14 +34,19 @@ namespace AndroidDevice
             switch (intent.Action)
             {
                 case MediaStore.ActionImageCapture:
+                    // The app's manifest names the camera permission, so Android lets it start the camera only while that is granted.
+                    if (caller.PackageManager.CheckPermission(Android.Manifest.Permission.Camera, caller.PackageName) != Android.Content.PM.Permission.Granted)
+                        throw new Java.Lang.SecurityException("Permission Denial: starting Intent { act=" + intent.Action + " } with revoked permission " + Android.Manifest.Permission.Camera);
                     var output = ContentResolver.FileOf((Android.Net.Uri)intent.Extras[MediaStore.ExtraOutput]);
                     Wait(caller, requestCode, intent, file => { File.Copy(file, output, true); return null; });
                     break;
                 case Intent.ActionGetContent:
-                    Wait(caller, requestCode, intent, file => new Intent { Data = MediaStore.Images.Media.Add(Path.GetFullPath(file)) });
+                    Wait(caller, requestCode, intent, file => new Intent { Data = ContentResolver.Document(Path.GetFullPath(file)) });
                     break;
                 case Intent.ActionSendMultiple:
                     MailApp.Send(intent);
+                    // The mail app is done: the caller gets its result (mail apps give none).
+                    if (caller != null) Host.Post(() => caller.OnActivityResult(requestCode, Result.Canceled, null));
                     break;
                 case Intent.ActionView:
                     Host.Report("opened: " + intent.Data);
