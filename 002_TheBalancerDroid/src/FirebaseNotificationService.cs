@@ -31,17 +31,15 @@ namespace TheBalancer.Droid
             string CampaignUrl = string.Empty;
             try
             {
-                // If any of the keys title, body, sound, badge or url is missing, the indexer
-                // throws. The catch then posts a notification built from whatever fields were read
-                // before the failure.
+                // A key the message lacks (title, body, sound, badge or url) leaves its field empty.
                 if (message.Data.Count > 0)
                 {
                     Log.Debug(TAG, "Message data payload: " + message.Data);
-                    Title = message.Data["title"].ToString();
-                    Body = message.Data["body"].ToString();
-                    Sound = message.Data["sound"].ToString();
-                    Badge = message.Data["badge"].ToString();
-                    CampaignUrl = message.Data["url"].ToString();
+                    Title = message.Data.TryGetValue("title", out var title) ? title : Title;
+                    Body = message.Data.TryGetValue("body", out var body) ? body : Body;
+                    Sound = message.Data.TryGetValue("sound", out var sound) ? sound : Sound;
+                    Badge = message.Data.TryGetValue("badge", out var badge) ? badge : Badge;
+                    CampaignUrl = message.Data.TryGetValue("url", out var url) ? url : CampaignUrl;
                 }
 
                 // Read on the receiving thread before posting to the main thread, so the choice

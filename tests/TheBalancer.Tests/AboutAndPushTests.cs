@@ -53,7 +53,7 @@ namespace TheBalancer.Tests
             Assert.Contains("notification 1: Away: See you soon", device.Do("push Away|See you soon|https://news.example/b"));
             Assert.Contains("Away\nSee you soon\n[1] View detail", device.Do("notification 1"));
 
-            // Closed, a message without its url key takes the service's "Closed" path: the start opens it.
+            // Closed (its process gone), a message takes the service's "Closed" path: the start opens it.
             device.Do("tap Back");
             Assert.Contains("(the app is closed)", device.Do("back"));
             Assert.Contains("notification 1: Shut: No url key", device.Do("push Shut|No url key"));

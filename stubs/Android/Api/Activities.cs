@@ -91,6 +91,8 @@ namespace AndroidDevice
         {
             lock (stack) stack.Remove(activity);
             activity.OnDestroy();
+            // Its last activity gone, the app's process ends: a service started later finds no Forms until Forms.Init runs again.
+            if (Top == null) Xamarin.Forms.Device.PlatformServices = null;
         }
     }
 }
