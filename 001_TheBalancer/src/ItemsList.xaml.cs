@@ -126,6 +126,8 @@ namespace TheBalancer
             // adding items to list
             this.lstItemList.ItemsSource
                   = new ObservableCollection<Grouping<string, Model.Items>>(grouped);
+            // A pull to refresh ends when the new items are there.
+            lstItemList.IsRefreshing = false;
 
         }
 
@@ -146,6 +148,8 @@ namespace TheBalancer
             // adding items to list
             this.lstItemList.ItemsSource
                   = new ObservableCollection<Grouping<string, Model.Items>>(grouped);
+            // A pull to refresh ends when the new items are there.
+            lstItemList.IsRefreshing = false;
 
         }
 
@@ -160,8 +164,6 @@ namespace TheBalancer
                 BindItemList(ItemCategory.Cat_Id, ItemSubCategory.Sub_Cat_Id);
             else
                 BindItemList();
-            // Ends the refresh spinner; the filtered reload may still be loading.
-            lstItemList.IsRefreshing = false;
         }
 
         private void txtSearchBar_TextChanged(object sender, TextChangedEventArgs e)
