@@ -81,15 +81,15 @@ namespace TheBalancer.Tests
         {
             using var device = new Device();
             device.Do("tap Balancer", "tap Log Blood Level", "type bloodLevelValue 6");
-            device.Sql("create trigger refuse before insert on blood_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("insert", "blood_log");
             Assert.Matches("Unable to save \n.*disk I/O error", device.Do("tap Save"));
             Assert.Contains("== New Log ==", device.Do("answer OK"));
-            device.Sql("drop trigger refuse");
+            device.Sql("drop trigger refuse_insert");
             device.Do("tap Save", "row 1", "type bloodLevelValue 7");
-            device.Sql("create trigger refuse before update on blood_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("update", "blood_log");
             Assert.Matches("Unable to save \n.*disk I/O error", device.Do("tap Save"));
             device.Do("answer OK");
-            device.Sql("create trigger refuse_delete before delete on blood_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("delete", "blood_log");
             device.Do("tap Delete Log Item");
             Assert.Matches("Unable to delete \n.*disk I/O error", device.Do("answer Continue"));
             Assert.Contains("== Edit Log ==", device.Do("answer OK"));

@@ -71,6 +71,10 @@ namespace TheBalancer.Tests
         /// <summary>Runs SQL on the device's database (values bound to ?1, ?2 …) and returns the first column of the first row.</summary>
         public object Sql(string sql, params object[] values) => SqlAt(Path.Combine(Folder, "personal", "fennolin.db3"), sql, values);
 
+        /// <summary>Makes the device's database refuse each such write ("insert", "update" or "delete") to the table, as a full disk would; trigger "refuse_" + write.</summary>
+        public void Refuse(string write, string table) =>
+            Sql("create trigger refuse_" + write + " before " + write + " on " + table + " begin select raise(abort, 'disk I/O error'); end");
+
         /// <summary>The same on the database file at path.</summary>
         public static object SqlAt(string path, string sql, params object[] values)
         {

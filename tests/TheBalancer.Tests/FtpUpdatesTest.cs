@@ -55,7 +55,7 @@ namespace TheBalancer.Tests
             using var ftp = new FtpServerFixture();
             using var device = new Device(ftp.Settings);
             Prompted(device);
-            device.Sql("create trigger refuse before update on items begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("update", "items");
             var result = device.Do("answer Download");
             Assert.Contains("Unable to update \n", result);
             Assert.Contains("disk I/O error", result);

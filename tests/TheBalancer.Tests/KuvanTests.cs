@@ -77,15 +77,15 @@ namespace TheBalancer.Tests
         {
             using var device = new Device();
             device.Do("tap Balancer", "tap Log Kuvan Intake", "type tabletsConsumedValue 2");
-            device.Sql("create trigger refuse before insert on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("insert", "kuvan_log");
             Assert.Matches("Unable to save \n.*disk I/O error", device.Do("tap Save"));
             Assert.Contains("== New Log ==", device.Do("answer OK"));
-            device.Sql("drop trigger refuse");
+            device.Sql("drop trigger refuse_insert");
             device.Do("tap Save", "row 1", "row 1", "type tabletsConsumedValue 3");
-            device.Sql("create trigger refuse before update on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("update", "kuvan_log");
             Assert.Matches("Unable to save \n.*disk I/O error", device.Do("tap Save"));
             device.Do("answer OK");
-            device.Sql("create trigger refuse_delete before delete on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("delete", "kuvan_log");
             device.Do("tap Delete Log Item");
             Assert.Matches("Unable to delete \n.*disk I/O error", device.Do("answer Continue"));
             Assert.Contains("== Edit Log ==", device.Do("answer OK"));

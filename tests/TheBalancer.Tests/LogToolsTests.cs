@@ -109,7 +109,7 @@ namespace TheBalancer.Tests
             using var device = new Device();
             device.Do("tap Balancer");
             Log(device, "Log Kuvan Intake", "tabletsConsumedValue", "2");
-            device.Sql("create trigger refuse before delete on kuvan_log begin select raise(abort, 'disk I/O error'); end");
+            device.Refuse("delete", "kuvan_log");
             device.Do("tap share_icon.png", "answer Delete Logs", "switch SwitchPharmaLogs on", "tap Go");
             Assert.Contains("== Delete ==", device.Do("answer Continue"));
             Assert.Equal("200.0", device.Stored("kuvan_log", "tabletsconsumed"));
