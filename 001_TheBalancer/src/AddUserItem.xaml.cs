@@ -311,7 +311,7 @@ namespace TheBalancer
             {
                 Text = "Save",
                 WidthRequest = 100,
-                BackgroundColor = Color.FromHex("#1a2857"),
+                BackgroundColor = Skin.navyBlue,
                 TextColor = Color.White
             };
             btnOk.Clicked += (s, e) =>
@@ -326,7 +326,7 @@ namespace TheBalancer
             {
                 Text = "Cancel",
                 WidthRequest = 100,
-                BackgroundColor = Color.FromHex("#1a2857"),
+                BackgroundColor = Skin.navyBlue,
                 TextColor = Color.White
             };
             btnCancel.Clicked += (s, e) =>

@@ -398,10 +398,10 @@ namespace TheBalancer
 						phe_per_recipe += rs_item.Amount_Phe * item.Amount_Gram;
 						// Items in category 14 count toward protein equivalents instead of
 						// protein. No item adds to both totals.
-						if (rs_item.Item_CatId != 14) {
+						if (rs_item.Item_CatId != AppLogic.MetabolicFormulaProducts_ItemCategory) {
 							pro_per_recipe += (rs_item.Protein_Amount * item.Amount_Gram);
 						}
-						if (rs_item.Item_CatId == 14) {
+						if (rs_item.Item_CatId == AppLogic.MetabolicFormulaProducts_ItemCategory) {
 							// Protein equivalents are kept as whole numbers: the decimal product is
 							// cut to an int by a numeric cast.
 							pro_equ_per_recipe += (int)(rs_item.Protein_Amount * item.Amount_Gram);

@@ -382,8 +382,8 @@ namespace TheBalancer
                         // Category 14 items count their protein as formula protein, not dietary
                         // protein, so exactly one of Protein or FormulaPE is non-zero for a meal
                         // component.
-                        log.Protein = Math.Round((logItem.Item_CatId != 14 ? logItem.Protein_Amount * consumed : 0), Calculations.roundTo);
-                        log.FormulaPE = Math.Round((logItem.Item_CatId == 14 ? logItem.Protein_Amount * consumed : 0), Calculations.roundTo);
+                        log.Protein = Math.Round((logItem.Item_CatId != AppLogic.MetabolicFormulaProducts_ItemCategory ? logItem.Protein_Amount * consumed : 0), Calculations.roundTo);
+                        log.FormulaPE = Math.Round((logItem.Item_CatId == AppLogic.MetabolicFormulaProducts_ItemCategory ? logItem.Protein_Amount * consumed : 0), Calculations.roundTo);
                         log.Phe = Math.Round((logItem.Amount_Phe * consumed), Calculations.roundTo);
                         log.AmountConsumed = Math.Round(consumed, Calculations.roundTo);
                         log.AmountConsumed_inGram = Math.Round(consumed, Calculations.roundTo);

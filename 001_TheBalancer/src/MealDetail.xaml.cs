@@ -98,12 +98,12 @@ namespace TheBalancer
 					var itemCal = pDA.IngAmount * pDA.Item_Cal_Amount;
 					// Protein from items in category 14 goes into Formula P.E. All other protein
 					// goes into Dietary Protein, so each gram is counted in only one of the two.
-					if (pDA.Item_Catid != 14) {
+					if (pDA.Item_Catid != AppLogic.MetabolicFormulaProducts_ItemCategory) {
 						var itemPro = pDA.IngAmount * pDA.Item_Protein_Amount;
 						totalPro += itemPro;
 					}
 
-					if(pDA.Item_Catid == 14){
+					if(pDA.Item_Catid == AppLogic.MetabolicFormulaProducts_ItemCategory){
 						var itemPro = pDA.IngAmount * pDA.Item_Protein_Amount;
 						totalProteinEqui+= itemPro;
 					}
