@@ -163,7 +163,7 @@ namespace TheBalancer
 				// "Gram or mL" is mapped to gram. Any other unit is lowercased and parsed without
 				// regard to case, and a unit that is not a MeasurementUnit name makes Enum.Parse
 				// throw.
-				MeasurementUnit units = (MeasurementUnit)Enum.Parse (typeof(MeasurementUnit), item.Unit.Equals ("Gram or mL") ? "gram" : item.Unit.ToLower ().ToString (), true);
+				MeasurementUnit units = (MeasurementUnit)Enum.Parse (typeof(MeasurementUnit), item.Unit.Equals ("Gram or mL") ? "gram" : item.Unit.ToLower (), true);
 
 				if (units == MeasurementUnit.gram) {
 					ingredientname = string.Format ("{0} g - {1}", item.Amount, itemname);
@@ -218,7 +218,7 @@ namespace TheBalancer
 					}
 				}
 
-				MeasurementUnit units = (MeasurementUnit)Enum.Parse (typeof(MeasurementUnit), item.Unit.Equals ("Gram or mL") ? "gram" : item.Unit.ToLower ().ToString (), true);
+				MeasurementUnit units = (MeasurementUnit)Enum.Parse (typeof(MeasurementUnit), item.Unit.Equals ("Gram or mL") ? "gram" : item.Unit.ToLower (), true);
 
 				if (units == MeasurementUnit.gram) {
 					// The amount is rounded to two places and formatted with 0.00#, so 2.5 shows

@@ -269,7 +269,7 @@ namespace TheBalancer
             // other labels are lowercased ("Ounce" to "ounce", "Serving" to "serving"). If a
             // segment is renamed, it must still parse case-insensitively to an enum member, or
             // Enum.Parse throws here, outside the try block.
-            MeasurementUnit selectedMeasurement = (MeasurementUnit)Enum.Parse(typeof(MeasurementUnit), SegControl.SelectedValue.Equals("Gram or mL") ? "gram" : SegControl.SelectedValue.ToLower().ToString(), true);
+            MeasurementUnit selectedMeasurement = (MeasurementUnit)Enum.Parse(typeof(MeasurementUnit), SegControl.SelectedValue.Equals("Gram or mL") ? "gram" : SegControl.SelectedValue.ToLower(), true);
 
             Dietary_Log log = new Dietary_Log()
             {
@@ -354,7 +354,7 @@ namespace TheBalancer
 
         private Dietary_Log Get_ItemLog(decimal consumed, int itemID)
         {
-            MeasurementUnit selectedMeasurement = (MeasurementUnit)Enum.Parse(typeof(MeasurementUnit), SegControl.SelectedValue.Equals("Gram or mL") ? "gram" : SegControl.SelectedValue.ToLower().ToString(), true);
+            MeasurementUnit selectedMeasurement = (MeasurementUnit)Enum.Parse(typeof(MeasurementUnit), SegControl.SelectedValue.Equals("Gram or mL") ? "gram" : SegControl.SelectedValue.ToLower(), true);
 
              
             Dietary_Log log = new Dietary_Log()

@@ -85,7 +85,7 @@ namespace TheBalancer
 						totalPheAll += pDA.Recipe_Phe_Per_Serving;
 						totalCALAll += pDA.Recipe_Calories_Per_Serving;
 						totalProAll += pDA.Recipe_Pro_Per_Serving;
-						totalProEqui += (decimal)pDA.Recipe_Pro_Equiv_Per_Serving;
+						totalProEqui += pDA.Recipe_Pro_Equiv_Per_Serving;
 						// "|" separates ingredient lines. Each line ends with one, so the list
 						// ends with a newline once it is converted.
 						ingredients += String.Format ("{0} g", Math.Round (pDA.IngAmount, 2))+ " - " + pDA.Recipe_Title + "|";

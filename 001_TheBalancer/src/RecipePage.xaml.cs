@@ -61,7 +61,7 @@ namespace TheBalancer
             Navigation.PushAsync(new RecipeDetail(recipes));
 
 			if (Device.RuntimePlatform == Device.iOS)            
-                (stackLayout1 as Layout).Padding = new Thickness(0, 0, 0, 65);   
+                stackLayout1.Padding = new Thickness(0, 0, 0, 65);   
         }
 
         void AddRecipeButton_Clicked(object sender, EventArgs e)

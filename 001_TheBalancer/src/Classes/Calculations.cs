@@ -58,11 +58,11 @@ namespace TheBalancer.Classes
             {
                 if (MeasurementUnit.gram == unit)
                 {
-                    val = Math.Round((decimal)recipe.Pro_Equivalents_Per_Serving / recipe.Serving_Size_Grams, roundTo);
+                    val = Math.Round(recipe.Pro_Equivalents_Per_Serving / recipe.Serving_Size_Grams, roundTo);
                 }
                 if (MeasurementUnit.ounce == unit)
                 {
-                    val = Math.Round(ConvertToOunce((decimal)recipe.Pro_Equivalents_Per_Serving, recipe), roundTo);
+                    val = Math.Round(ConvertToOunce(recipe.Pro_Equivalents_Per_Serving, recipe), roundTo);
                 }
 
             }
