@@ -142,8 +142,7 @@ namespace TheBalancer
             }
             catch (Exception exc)
             {
-                var message = exc.Message;
-                await DisplayAlert("Exception", "Unable to save \n" + message, "OK");
+                await DisplayAlert("Exception", "Unable to save \n" + exc.Message, "OK");
             }
         }
 
@@ -158,7 +157,6 @@ namespace TheBalancer
                 String hoursString = (LogDateTime.SelectedItem as ObservableCollection<Object>)[1].ToString();
                 String minsValue = (LogDateTime.SelectedItem as ObservableCollection<Object>)[2].ToString();
                 String amValue = (LogDateTime.SelectedItem as ObservableCollection<Object>)[3].ToString();
-                String strOutput;
                 // "Today" is replaced with the current date so that the label always starts with
                 // the 10-character "MM/dd/yyyy" date that the save path cuts off.
                 if (dateString.Equals("Today"))
@@ -172,8 +170,7 @@ namespace TheBalancer
                 }
 
                 // For example, "03/05/2024" with 9, 05 and PM gives "03/05/2024 9:05 PM".
-                strOutput = dateString + " " + hoursString + ":" + minsValue + " " + amValue;
-                this.lblLogDate.Text = strOutput;
+                this.lblLogDate.Text = dateString + " " + hoursString + ":" + minsValue + " " + amValue;
             }
             catch (Exception)
             {
@@ -184,8 +181,7 @@ namespace TheBalancer
 
         private async Task<List<Blood_Log>> GetAllBloodLogAsync()
         {
-            var logList = await bloodLogController.GetAllBloodLogAsync();
-            return logList;
+            return await bloodLogController.GetAllBloodLogAsync();
         }
 
         private void LogDateTime_Closed(object sender, EventArgs e)
@@ -217,8 +213,7 @@ namespace TheBalancer
             }
             catch (Exception exc)
             {
-                var messagne = exc.Message;
-                await DisplayAlert("Exception", "Unable to delete \n" + messagne, "OK");
+                await DisplayAlert("Exception", "Unable to delete \n" + exc.Message, "OK");
             }
         }
 

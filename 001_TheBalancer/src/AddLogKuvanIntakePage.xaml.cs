@@ -139,8 +139,7 @@ namespace TheBalancer
 					month = DateTime.Parse (month).ToString("MM/dd/yyyy");
 				}
 
-				string result = month + " " + hour + ":" + minute + " " + am_pm;
-				lblLogDate.Text = result;
+				lblLogDate.Text = month + " " + hour + ":" + minute + " " + am_pm;
 			}
 			catch (Exception)
 			{

@@ -115,8 +115,7 @@ namespace TheBalancer
 
 		private void bindDetails ()
 		{
-			var pic_category_name = recipecategorycontroller.GetRecipeCategoryName (Recipe.Recipe_id);
-			pkrRecipeCategory.SelectedItem = pic_category_name;
+			pkrRecipeCategory.SelectedItem = recipecategorycontroller.GetRecipeCategoryName (Recipe.Recipe_id);
 			txtRecipeName.Text = Recipe.Recipe_Name;
 			txtDirection.Text = Recipe.Directions;
 			txtServingSizeg.Text = Recipe.Serving_Size_Grams.ToString ();

@@ -133,10 +133,9 @@ namespace TheBalancer
 
         private void searchRecipes_SearchButtonPressed(object sender, EventArgs e)
         {
-            string data = searchRecipes.Text;
             // Passes the current mode and targets on, so a chosen search result is added to the
             // same meal or recipe.
-            Navigation.PushAsync(new RecipeSearch(RecipeCategory, Meal, FromAddMeals, Recipe, FromAddRecipes, false, data));
+            Navigation.PushAsync(new RecipeSearch(RecipeCategory, Meal, FromAddMeals, Recipe, FromAddRecipes, false, searchRecipes.Text));
         }
 
         

@@ -472,10 +472,8 @@ namespace TheBalancer
 
                 // Rebuilds the label in the same "MM/dd/yyyy hh:mm tt" shape that the constructors
                 // produce and that Save reads.
-                var selectedDateFormatted = $"{selectedDate} {selectedHour}:{selectedMin} {selectedAmPm}";
-
                 //Get Selected LogDate in text
-                lblLogDate.Text = selectedDateFormatted;
+                lblLogDate.Text = $"{selectedDate} {selectedHour}:{selectedMin} {selectedAmPm}";
 
             }
             catch (Exception)

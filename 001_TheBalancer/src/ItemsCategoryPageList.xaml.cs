@@ -50,12 +50,10 @@ namespace TheBalancer
 
         async void bindGrid()
         {
-            var itemsCategories = ItemsCategoriesList;
-
             // Load the ListView from a method
-            itemsCategories.ItemsSource = await itemsController.GetItemsCategoriesAsync();
+            ItemsCategoriesList.ItemsSource = await itemsController.GetItemsCategoriesAsync();
             // A pull to refresh ends when the new list is there.
-            itemsCategories.IsRefreshing = false;
+            ItemsCategoriesList.IsRefreshing = false;
 
         }
 

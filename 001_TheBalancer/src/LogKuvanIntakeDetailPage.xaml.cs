@@ -79,9 +79,7 @@ namespace TheBalancer
 
     private async void BindKuvanDetailList(string logForDate)
     {
-      List<Kuvan_Log> Temp_KuvanLogList = new List<Kuvan_Log>();
-
-      Temp_KuvanLogList = await kuvanLogController.GetKuvanLogDetailByDateAsync(logForDate);
+      List<Kuvan_Log> Temp_KuvanLogList = await kuvanLogController.GetKuvanLogDetailByDateAsync(logForDate);
 
       this.KuvanDetailList.ItemsSource = Temp_KuvanLogList;
 
@@ -103,8 +101,7 @@ namespace TheBalancer
 
       var selectedItem = e.Item as Kuvan_Log;
 
-      var detailPage = new AddLogKuvanIntakePage(selectedItem);
-      Navigation.PushAsync(detailPage);
+      Navigation.PushAsync(new AddLogKuvanIntakePage(selectedItem));
 
 
     }

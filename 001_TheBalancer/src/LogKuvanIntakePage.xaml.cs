@@ -31,13 +31,7 @@ namespace TheBalancer
         }
         async void bindGrid()
         {
-            List<Kuvan_Log>Temp_KuvanLogList;
-
-            var data_KuvanLog = await kuvanLogController.GetAllKuvanLogAsync();
-
-            Temp_KuvanLogList = data_KuvanLog;
-
-            KuvanLogList.ItemsSource = Temp_KuvanLogList;
+            KuvanLogList.ItemsSource = await kuvanLogController.GetAllKuvanLogAsync();
         }
 
         void KuvanLogList_ItemTapped(object sender, Xamarin.Forms.ItemTappedEventArgs e)

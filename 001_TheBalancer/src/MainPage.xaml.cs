@@ -39,9 +39,7 @@ namespace TheBalancer
 		// Event for Refresh Pulldown
 		async void lst_Refreshing(object sender, EventArgs e)
 		{
-			var lst = peopleList;
-			var result = await userController.GetAllDataAsync ();
-			lst.ItemsSource = result;
+			peopleList.ItemsSource = await userController.GetAllDataAsync ();
 			// Stops the pull-to-refresh spinner once the list has reloaded.
 			peopleList.IsRefreshing = false;
 		}

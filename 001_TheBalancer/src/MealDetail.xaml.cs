@@ -147,8 +147,7 @@ namespace TheBalancer
 					imagePath="meals_top_blur.jpg";
 				} else {
 					var documentsPath = AppLogic.GetFolderPath;
-					string path= (SelectedMeal.Meal_Image_Path.IsNullOrEmpty()) ? "meals_top_blur.jpg": System.IO.Path.Combine (documentsPath, SelectedMeal.Meal_Image_Path);
-					imagePath = path;
+					imagePath = (SelectedMeal.Meal_Image_Path.IsNullOrEmpty()) ? "meals_top_blur.jpg": System.IO.Path.Combine (documentsPath, SelectedMeal.Meal_Image_Path);
 
 				}
 

@@ -32,8 +32,7 @@ namespace TheBalancer
         /// </summary>
         async void bindGrid()
         {
-            List<Rating> Temp_RatingLogList = Temp_RatingLogList = await ratingController.GetAllLogsAsync();
-            RatingLogsList.ItemsSource = Temp_RatingLogList;
+            RatingLogsList.ItemsSource = await ratingController.GetAllLogsAsync();
         }
 
         void RatingLogsList_ItemTapped(object sender, ItemTappedEventArgs e)

@@ -209,8 +209,7 @@ namespace TheBalancer
         }
         async void btnDelete_Pressed(object sender, EventArgs e)
         {
-            var response = await AppLogic.DisplayActionSheet("Are you sue?\nYou are about to delete this log item.\nThis cannot be undone.", this, "Continue");
-            string result = response;
+            string result = await AppLogic.DisplayActionSheet("Are you sue?\nYou are about to delete this log item.\nThis cannot be undone.", this, "Continue");
             // The entry to delete is found by the date on the label, not by LogID, so a date
             // changed in the picker before deleting targets that date's entry.
             int logID = ratingController.GetLogIDByLogDate(lblLogDate.Text, App.CurrentUser.Id);

@@ -58,8 +58,7 @@ namespace TheBalancer
         {
             // The page is filled asynchronously after construction, so the list is empty until
             // this returns.
-            var GetResult = await recipeCategoriesController.GetAllDataAsync();
-            recipeCategoryList.ItemsSource = GetResult;
+            recipeCategoryList.ItemsSource = await recipeCategoriesController.GetAllDataAsync();
         }
 
 

@@ -42,9 +42,7 @@ namespace TheBalancer
         /// </summary>
         async void BindRecipeList(int RecipeCategoryID)
         {
-            List<Recipes> Temp_RecipeList = null;
-            Temp_RecipeList = await recipesController.GetRecipesByCategoryIdAsync(RecipeCategoryID);
-            RecipesList.ItemsSource = Temp_RecipeList;
+            RecipesList.ItemsSource = await recipesController.GetRecipesByCategoryIdAsync(RecipeCategoryID);
         }
 
         void RecipesList_Refreshing(object sender, EventArgs e)

@@ -196,9 +196,7 @@ namespace TheBalancer.Classes
         /// </summary>
         public static int Get_WellnessValue(Rating r)
         {
-            int val = 0;
-            val = (r.EnergyLevel_Morning + r.EnergyLevel_Afternoon + r.EnergyLevel_Night + r.Mood_Morning + r.Mood_Afternoon + r.Mood_Night + r.Concentration_Morning + r.Concentration_Afternoon + r.Concentration_Night + r.Patience_Morning + r.Patience_Afternoon + r.Patience_Night) * 100 / (4* 12);
-            return val;
+            return (r.EnergyLevel_Morning + r.EnergyLevel_Afternoon + r.EnergyLevel_Night + r.Mood_Morning + r.Mood_Afternoon + r.Mood_Night + r.Concentration_Morning + r.Concentration_Afternoon + r.Concentration_Night + r.Patience_Morning + r.Patience_Afternoon + r.Patience_Night) * 100 / (4* 12);
         }
         /// <summary>
         /// Sorts in place and returns the same list, so the caller's list is changed too.

@@ -38,8 +38,7 @@ namespace TheBalancer.Controller
 
         public async Task<List<Blood_Log>> GetAllBloodLogAsync()
         {
-                 var detail =  await dbConn.QueryAsync<Blood_Log>("select * from blood_log where userid =" + App.CurrentUser.Id);
-                return detail;
+                 return await dbConn.QueryAsync<Blood_Log>("select * from blood_log where userid =" + App.CurrentUser.Id);
         }
 
         public bool GetBloodLogExist(string logForDate)
@@ -73,7 +72,6 @@ namespace TheBalancer.Controller
 
         public string ExportBloodLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
-            string ExportData = string.Empty;
             string csvContent = string.Empty;
 
             string BloodLogText = "User,Date,Time,Blood Value (mg/dl),Blood Value (umole/l) \n";

@@ -34,15 +34,13 @@ namespace TheBalancer.Controller
         {
             // Produces one row per MM/dd/yyyy day with the tablets summed. Logid comes from an
             // arbitrary row of that day's group, so it cannot identify the whole day.
-            var detail = await dbConn.QueryAsync<Kuvan_Log>("select distinct substr(logfordate, 1, 2)||'/'||substr(logfordate, 4,2)||'/'||substr(logfordate, 7,4) as logfordate,logid,userid, sum(tabletsconsumed) as tabletsconsumed from kuvan_log where userid =" + App.CurrentUser.Id + " group by substr(logfordate, 1, 2) || '/' || substr(logfordate, 4, 2) || '/' || substr(logfordate, 7, 4)");
-            return detail;
+            return await dbConn.QueryAsync<Kuvan_Log>("select distinct substr(logfordate, 1, 2)||'/'||substr(logfordate, 4,2)||'/'||substr(logfordate, 7,4) as logfordate,logid,userid, sum(tabletsconsumed) as tabletsconsumed from kuvan_log where userid =" + App.CurrentUser.Id + " group by substr(logfordate, 1, 2) || '/' || substr(logfordate, 4, 2) || '/' || substr(logfordate, 7, 4)");
         }
 
         public async Task<List<Kuvan_Log>> GetKuvanLogDetailByDateAsync(string logDate)
         {
             // Returns every log of the day, time ignored, for the current user only.
-            var detail = await dbConn.QueryAsync<Kuvan_Log>(@"select * from kuvan_log where substr(logfordate, 1, 2)||'/'||substr(logfordate, 4,2)||'/'||substr(logfordate, 7,4) = ? and userid = " + App.CurrentUser.Id + "", logDate);
-            return detail;
+            return await dbConn.QueryAsync<Kuvan_Log>(@"select * from kuvan_log where substr(logfordate, 1, 2)||'/'||substr(logfordate, 4,2)||'/'||substr(logfordate, 7,4) = ? and userid = " + App.CurrentUser.Id + "", logDate);
         }
 
         public Kuvan_Log GetKuvanConsumedValueByDateAsync(string logDate)
@@ -64,7 +62,6 @@ namespace TheBalancer.Controller
 
         public string ExportKuvanLog(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
-            string exportData = string.Empty;
             string csvContent = string.Empty;
 
             string exportKLogHeader = "User,Date,Time,Kuvan (mg), # of Tablets \n";

@@ -11,9 +11,7 @@ namespace TheBalancer.Controller
     {
         public Task<List<Meals_Ingredients>> GetMealsIngredientsByMealIdAsync(int mealid)
         {
-            var result = dbConn.QueryAsync<Meals_Ingredients>("select * from meal_ingredients where mealid = ?", mealid);
-
-            return result;
+            return dbConn.QueryAsync<Meals_Ingredients>("select * from meal_ingredients where mealid = ?", mealid);
         }
 
         public void DeleteMealsIngredientsByMealIdAsync(int mealid)

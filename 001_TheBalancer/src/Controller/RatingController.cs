@@ -83,7 +83,6 @@ namespace TheBalancer.Controller
 
         public string ExportWellnessLogs(string DateFromString, string DateToString, bool OnlyCurrentUser)
         {
-            string strCSV = string.Empty;
             string strCSVHeader = "User, Date, Time, Wellness Value \n";
             string strCSVHalfBaked = string.Empty;
 
@@ -133,8 +132,7 @@ namespace TheBalancer.Controller
         {
             // Rows are grouped on the rebuilt date text, so each day gives one row for the current
             // user.
-            List<Rating> myList = await dbConn.QueryAsync<Rating>("select distinct substr(logDate, 1, 2)||'/'||substr(logDate, 4,2)||'/'||substr(logDate, 7,4) as logDate,id,user_id, wellness from rating where user_id =" + App.CurrentUser.Id + " group by substr(logDate, 1, 2) || '/' || substr(logDate, 4, 2) || '/' || substr(logDate, 7, 4)");
-            return myList;
+            return await dbConn.QueryAsync<Rating>("select distinct substr(logDate, 1, 2)||'/'||substr(logDate, 4,2)||'/'||substr(logDate, 7,4) as logDate,id,user_id, wellness from rating where user_id =" + App.CurrentUser.Id + " group by substr(logDate, 1, 2) || '/' || substr(logDate, 4, 2) || '/' || substr(logDate, 7, 4)");
         }
 
         public List<Graph> Graph(string DateFromString, string DateToString)

@@ -34,9 +34,7 @@ namespace TheBalancer.Controller
         /// </summary>
         public User Get_ActiveUser(int activeUserID)
         {
-            var user = GetAllUsers().FirstOrDefault(x => x.Id == activeUserID);
-
-            return user;
+            return GetAllUsers().FirstOrDefault(x => x.Id == activeUserID);
         }
 
         /*Description:
