@@ -126,20 +126,20 @@ namespace TheBalancer
 			{
 				// Column order in the picker is date, hour, minute, AM/PM; any read failure leaves
 				// the label unchanged because the catch swallows it.
-				string month = (LogDateTime.SelectedItem as ObservableCollection<Object>)[0].ToString();
+				string date = (LogDateTime.SelectedItem as ObservableCollection<Object>)[0].ToString();
 				string hour = (LogDateTime.SelectedItem as ObservableCollection<Object>)[1].ToString();
 				string minute = (LogDateTime.SelectedItem as ObservableCollection<Object>)[2].ToString();
 				string am_pm = (LogDateTime.SelectedItem as ObservableCollection<Object>)[3].ToString();
 
 				// The first column holds either the literal "Today" or a parseable date string,
 				// both normalised to MM/dd/yyyy.
-				if (month.Equals ("Today")) {
-					month = DateTime.Now.ToString ("MM/dd/yyyy");
+				if (date.Equals ("Today")) {
+					date = DateTime.Now.ToString ("MM/dd/yyyy");
 				} else {
-					month = DateTime.Parse (month).ToString("MM/dd/yyyy");
+					date = DateTime.Parse (date).ToString("MM/dd/yyyy");
 				}
 
-				lblLogDate.Text = month + " " + hour + ":" + minute + " " + am_pm;
+				lblLogDate.Text = date + " " + hour + ":" + minute + " " + am_pm;
 			}
 			catch (Exception)
 			{

@@ -469,13 +469,13 @@ namespace TheBalancer
             {
                 case "Continue":
                     var temp = (sender as CircleImage).Parent;
-                    var itemId = temp.FindByName<Label>("lblItemID");
-                    var recipeId = temp.FindByName<Label>("lblRecipeID");
+                    var itemIdLabel = temp.FindByName<Label>("lblItemID");
+                    var recipeIdLabel = temp.FindByName<Label>("lblRecipeID");
 
                     // The ids come from hidden labels bound to Itemid and Recipeid in the row
                     // template, so their text is always a number.
-                    int itemid = int.Parse(itemId.Text);
-                    int recipeid = int.Parse(recipeId.Text);
+                    int itemid = int.Parse(itemIdLabel.Text);
+                    int recipeid = int.Parse(recipeIdLabel.Text);
 
                     if (itemid > 0)
                     {

@@ -391,27 +391,27 @@ namespace TheBalancer
 				// Each ingredient is scaled by its gram amount. If both an item and a sub-recipe
 				// are found, the item wins, because of the else branch.
 				foreach (var item in AppLogic.Current_RecipesIngredientsList) {
-					var rs_item = itemscontoller.GetItemByItemId (item.Itemid);
-					var re_item = recipecontroller.GetRecipeByRecipeId (item.Recipe_RecipeId);
-					if (rs_item != null) {
-						phe_per_recipe += rs_item.Amount_Phe * item.Amount_Gram;
+					var ingredientItem = itemscontoller.GetItemByItemId (item.Itemid);
+					var ingredientRecipe = recipecontroller.GetRecipeByRecipeId (item.Recipe_RecipeId);
+					if (ingredientItem != null) {
+						phe_per_recipe += ingredientItem.Amount_Phe * item.Amount_Gram;
 						// Items in category 14 count toward protein equivalents instead of
 						// protein. No item adds to both totals.
-						if (rs_item.Item_CatId != AppLogic.MetabolicFormulaProducts_ItemCategory) {
-							pro_per_recipe += (rs_item.Protein_Amount * item.Amount_Gram);
+						if (ingredientItem.Item_CatId != AppLogic.MetabolicFormulaProducts_ItemCategory) {
+							pro_per_recipe += (ingredientItem.Protein_Amount * item.Amount_Gram);
 						}
-						if (rs_item.Item_CatId == AppLogic.MetabolicFormulaProducts_ItemCategory) {
+						if (ingredientItem.Item_CatId == AppLogic.MetabolicFormulaProducts_ItemCategory) {
 							// Protein equivalents are kept as whole numbers: the decimal product is
 							// cut to an int by a numeric cast.
-							pro_equ_per_recipe += (int)(rs_item.Protein_Amount * item.Amount_Gram);
+							pro_equ_per_recipe += (int)(ingredientItem.Protein_Amount * item.Amount_Gram);
 						}
-						cal_per_recipe += (rs_item.Cal_Amount * item.Amount_Gram);
+						cal_per_recipe += (ingredientItem.Cal_Amount * item.Amount_Gram);
 					} else
-					if (re_item != null) {
-						phe_per_recipe += re_item.Phe_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram;
-						pro_per_recipe += re_item.Pro_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram;
-						pro_equ_per_recipe += (int)(re_item.Pro_Equivalents_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram);
-						cal_per_recipe += (re_item.Calories_Per_Serving / re_item.Serving_Size_Grams * item.Amount_Gram);
+					if (ingredientRecipe != null) {
+						phe_per_recipe += ingredientRecipe.Phe_Per_Serving / ingredientRecipe.Serving_Size_Grams * item.Amount_Gram;
+						pro_per_recipe += ingredientRecipe.Pro_Per_Serving / ingredientRecipe.Serving_Size_Grams * item.Amount_Gram;
+						pro_equ_per_recipe += (int)(ingredientRecipe.Pro_Equivalents_Per_Serving / ingredientRecipe.Serving_Size_Grams * item.Amount_Gram);
+						cal_per_recipe += (ingredientRecipe.Calories_Per_Serving / ingredientRecipe.Serving_Size_Grams * item.Amount_Gram);
 					}
 				}
 
@@ -526,13 +526,13 @@ namespace TheBalancer
 				if (itemId > 0) {
 					// Only the first row with a matching id is removed. If no row matches, Remove
 					// gets null and the list is left as it was.
-					var i1 = AppLogic.Current_RecipesIngredientsList.FirstOrDefault (o => o.Itemid == itemId);
-					AppLogic.Current_RecipesIngredientsList.Remove (i1);
+					var itemIngredient = AppLogic.Current_RecipesIngredientsList.FirstOrDefault (o => o.Itemid == itemId);
+					AppLogic.Current_RecipesIngredientsList.Remove (itemIngredient);
 				} 
 
 				if (recipe_recipeId > 0) {
-					var i2 = AppLogic.Current_RecipesIngredientsList.FirstOrDefault (o => o.Recipe_RecipeId == recipe_recipeId);
-					AppLogic.Current_RecipesIngredientsList.Remove (i2);
+					var recipeIngredient = AppLogic.Current_RecipesIngredientsList.FirstOrDefault (o => o.Recipe_RecipeId == recipe_recipeId);
+					AppLogic.Current_RecipesIngredientsList.Remove (recipeIngredient);
 				}
 
 				BindRecipesIngredientsListFromCache ();

@@ -52,16 +52,16 @@ namespace TheBalancer
         private void ExportLog(object sender, EventArgs e)
         {
             // The flag passed is true when the switch is off, so true means current user only and
-            // false means all users; the expression equals !IsToggled.
-            string dietaryLogDetail = dietaryLogController.ExportLogDetail(this.lblFromDate.Text, this.lblToDate.Text, (SwitchExportForAllUsers.IsToggled ? 0 : 1) != 0);
-            string dietaryLogSummary = dietaryLogController.ExportLogSummary(this.lblFromDate.Text, this.lblToDate.Text, (SwitchExportForAllUsers.IsToggled ? 0 : 1) != 0);
-            string wellnessLogs = ratingController.ExportWellnessLogs(this.lblFromDate.Text, this.lblToDate.Text, (SwitchExportForAllUsers.IsToggled ? 0 : 1) != 0);
-            string bloodLogs = bloodLogController.ExportBloodLog(this.lblFromDate.Text, this.lblToDate.Text, (SwitchExportForAllUsers.IsToggled ? 0 : 1) != 0);
-            string pharmaLogs = kuvanLogController.ExportKuvanLog(this.lblFromDate.Text, this.lblToDate.Text, (SwitchExportForAllUsers.IsToggled ? 0 : 1) != 0);
+            // false means all users.
+            string dietaryLogDetail = dietaryLogController.ExportLogDetail(this.lblFromDate.Text, this.lblToDate.Text, !SwitchExportForAllUsers.IsToggled);
+            string dietaryLogSummary = dietaryLogController.ExportLogSummary(this.lblFromDate.Text, this.lblToDate.Text, !SwitchExportForAllUsers.IsToggled);
+            string wellnessLogs = ratingController.ExportWellnessLogs(this.lblFromDate.Text, this.lblToDate.Text, !SwitchExportForAllUsers.IsToggled);
+            string bloodLogs = bloodLogController.ExportBloodLog(this.lblFromDate.Text, this.lblToDate.Text, !SwitchExportForAllUsers.IsToggled);
+            string pharmaLogs = kuvanLogController.ExportKuvanLog(this.lblFromDate.Text, this.lblToDate.Text, !SwitchExportForAllUsers.IsToggled);
 
             
             string emailText = "Thank you for using Metabolic Balancer for PKU by Northwind Nutrition. Your export is attached, please open in Microsoft® Excel® (spreadsheet software). Note if you see ###### in a column, try resizing the column.";
-            List<string> notused = new List<string>();
+            List<string> recipients = new List<string>();
             Dictionary<string, string> csvFiles = new Dictionary<string, string>();
             // Keys are the attachment names without extension; the name list given to CreateEmail
             // adds ".csv" and sets a different order, so both must list the same five names.
@@ -75,7 +75,7 @@ namespace TheBalancer
 
             // The recipient list is empty and the cc argument is null, so the user fills in
             // addresses in the mail composer.
-            email.CreateEmail(notused, null, "Metabolic Balancer for PKU Export",
+            email.CreateEmail(recipients, null, "Metabolic Balancer for PKU Export",
                 "", emailText, new List<string>() { "MB_DietaryLogSummary.csv", "MB_BloodLogs.csv", "MB_DietaryLogDetail.csv", "MB_WellnessLogs.csv",
                     "MB_PharmaLogs.csv" }, csvFiles);
         }

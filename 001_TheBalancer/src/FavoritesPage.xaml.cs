@@ -109,14 +109,14 @@ namespace TheBalancer
             // by name, and GroupBy keeps the first-seen order of the keys, so the headers appear
             // in that fixed sequence.
             FavoritesList = favorites;
-            var f = FavoritesList.OrderBy(Favorite => Favorite.FavoriteGroupOrder)
+            var groups = FavoritesList.OrderBy(Favorite => Favorite.FavoriteGroupOrder)
                                     .ThenBy(Favorite => Favorite.FavoriteName)
                                     .GroupBy(Favorite => Favorite.FavoriteGroup)
                                     .Select(FavoriteGroup => new Grouping<string, Favorites>(FavoriteGroup.Key.Equals("@^[0 - 9 *#+]+$") ? "#" : FavoriteGroup.Key, FavoriteGroup));
 
             // A new collection is assigned each time so the "No Result" label, bound to
             // ItemsSource.Count, is re-evaluated.
-            favoriteList.ItemsSource = new ObservableCollection<Grouping<string, Favorites>>(f);
+            favoriteList.ItemsSource = new ObservableCollection<Grouping<string, Favorites>>(groups);
         }
 
         void favoriteList_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -180,25 +180,25 @@ namespace TheBalancer
             // FavoritesList, without a database call.
             if (String.IsNullOrEmpty(e.NewTextValue))
             {
-                var f = FavoritesList.OrderBy(Favorite => Favorite.FavoriteGroupOrder)
+                var groups = FavoritesList.OrderBy(Favorite => Favorite.FavoriteGroupOrder)
                                         .ThenBy(Favorite => Favorite.FavoriteName)
                                         .GroupBy(Favorite => Favorite.FavoriteGroup)
                                         .Select(FavoriteGroup => new Grouping<string, Favorites>(FavoriteGroup.Key.Equals("@^[0 - 9 *#+]+$") ? "#" : FavoriteGroup.Key, FavoriteGroup));
 
-                favoriteList.ItemsSource = new ObservableCollection<Grouping<string, Favorites>>(f);
+                favoriteList.ItemsSource = new ObservableCollection<Grouping<string, Favorites>>(groups);
             }
             else
             {
                 // Matching is a case-insensitive substring test on name or brand; BrandName is set
                 // to "" for recipes and meals so the ToLower call does not meet a null there.
-                var f = FavoritesList.Where(Favorite => Favorite.FavoriteName.ToLower().Contains(e.NewTextValue.ToLower()) ||
+                var groups = FavoritesList.Where(Favorite => Favorite.FavoriteName.ToLower().Contains(e.NewTextValue.ToLower()) ||
                                                         Favorite.BrandName.ToLower().Contains(e.NewTextValue.ToLower()))
                                         .OrderBy(Favorite => Favorite.FavoriteGroupOrder)
                                         .ThenBy(Favorite => Favorite.FavoriteName)
                                         .GroupBy(Favorite => Favorite.FavoriteGroup)
                                         .Select(itemGroup => new Grouping<string, Favorites>(itemGroup.Key, itemGroup));
                 
-                favoriteList.ItemsSource = new ObservableCollection<Grouping<string, Favorites>>(f);
+                favoriteList.ItemsSource = new ObservableCollection<Grouping<string, Favorites>>(groups);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace TheBalancer
         KuvanLogController kuvanController;
         RatingController ratingController;
 
-        TheBalancer.Model.User u;
+        TheBalancer.Model.User currentUser;
         
         public GraphView(string FromDate, string ToDate)
         {
@@ -26,7 +26,7 @@ namespace TheBalancer
             kuvanController = new KuvanLogController();
             ratingController = new RatingController();
 
-            u = App.CurrentUser;
+            currentUser = App.CurrentUser;
 
             InitializeComponent();
 
@@ -42,7 +42,7 @@ namespace TheBalancer
             ShowGraph(ratingController.Graph(FromDate, ToDate), "Wellness", Color.FromHex("70F330"));
 
             //plot only calories if target is configured
-            if (u.CalorieTarget > 0)
+            if (currentUser.CalorieTarget > 0)
             {
                 // The keys "cal", "formula_pe" and "protein" select which dietary value the one
                 // controller returns.
@@ -50,19 +50,19 @@ namespace TheBalancer
             }
 
             //plot only kuvan if target is configured
-            if (u.Kuvan_Intake > 0)
+            if (currentUser.Kuvan_Intake > 0)
             {
                 ShowGraph(kuvanController.Graph(FromDate, ToDate), "Kuvan", Color.White);
             }
 
             //plot only pe if target is configured
-            if (u.PE_Intake > 0)
+            if (currentUser.PE_Intake > 0)
             {
                 ShowGraph(dietaryController.Graph(FromDate, ToDate, "formula_pe"), "Protein Equivalent", Color.FromHex("EA3A22"));
             }
 
             //plot only protein if target is configured
-            if (u.Protein_Intake > 0)
+            if (currentUser.Protein_Intake > 0)
             {
                 ShowGraph(dietaryController.Graph(FromDate, ToDate, "protein"), "Dietary Protein", Color.FromHex("1B41F9"));
             }
@@ -74,7 +74,7 @@ namespace TheBalancer
 
             // This runs on every appearance, including each return from a page pushed from here. A
             // single target at zero is enough to show it, even when other plots are drawn.
-            if (u.CalorieTarget == 0 || u.Kuvan_Intake == 0 || u.PE_Intake == 0 || u.Protein_Intake == 0)
+            if (currentUser.CalorieTarget == 0 || currentUser.Kuvan_Intake == 0 || currentUser.PE_Intake == 0 || currentUser.Protein_Intake == 0)
             {
                 DisplayAlert("", "One or more plots cannot be drawn because the prescribed values for this user are not set up. Please go to the user screen to configure these values.", "OK");
             }

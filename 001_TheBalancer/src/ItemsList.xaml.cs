@@ -32,12 +32,12 @@ namespace TheBalancer
         Recipes Recipe = new Recipes();
         Meals Meal = new Meals();
         // From Add Recipe check
-        bool FromAddRecipe = new bool();
+        bool FromAddRecipe;
         /// <summary>
         /// Only one of these mode flags is set, by whichever constructor is used.
         /// </summary>
-        bool FromAddMeal = new bool();
-        bool FromLogFoodIntake = new bool();
+        bool FromAddMeal;
+        bool FromLogFoodIntake;
 
         /// <summary>
         /// Set only by the recipe and meal constructors; null otherwise.

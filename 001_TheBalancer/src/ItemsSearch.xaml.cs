@@ -71,11 +71,11 @@ namespace TheBalancer
 
         private void lstItemList_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var lines = e.Item as Items;
+            var item = e.Item as Items;
 
             if (FromFoodIntakeLog)
             {
-                Navigation.PushAsync(new ItemDetail(lines));
+                Navigation.PushAsync(new ItemDetail(item));
                 if (Device.RuntimePlatform == Device.iOS)
                 {
                     // Adds bottom padding on iOS only, and only on the food intake log path.
@@ -85,15 +85,15 @@ namespace TheBalancer
             else if (FromAddRecipe)
             {
                 // Opens the ingredient page without animation and passes the recipe being built.
-                Navigation.PushAsync(new AddUserRecipeIngredients(lines, Recipe), false);
+                Navigation.PushAsync(new AddUserRecipeIngredients(item, Recipe), false);
             }
             else if (FromAddMeal)
             {
-                Navigation.PushAsync(new AddUserMealIngredients(lines, Meal), false);
+                Navigation.PushAsync(new AddUserMealIngredients(item, Meal), false);
             }
             else
             {
-                Navigation.PushAsync(new ItemDetail(lines));
+                Navigation.PushAsync(new ItemDetail(item));
             }
         }
 

@@ -79,20 +79,20 @@ namespace TheBalancer
 
         private void ItemsSubCategoriesList_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var ItemSelected = e.Item as Item_SubCategories;
+            var selectedSubCategory = e.Item as Item_SubCategories;
             // Meals is checked before recipes, but each constructor sets at most one of the three
             // flags, so only one branch can apply.
             if (FromAddMeals)
             {
-                this.Navigation.PushAsync(new ItemsList(Meal, FromAddMeals, ItemCategorty, ItemSelected));
+                this.Navigation.PushAsync(new ItemsList(Meal, FromAddMeals, ItemCategorty, selectedSubCategory));
             }
             else if (FromAddRecipes)
             {
-                this.Navigation.PushAsync(new ItemsList(Recipe, FromAddRecipes, ItemCategorty, ItemSelected));
+                this.Navigation.PushAsync(new ItemsList(Recipe, FromAddRecipes, ItemCategorty, selectedSubCategory));
             }
             else
             {
-                this.Navigation.PushAsync(new ItemsPage(ItemCategorty, ItemSelected,FromFoodIntakeLog));
+                this.Navigation.PushAsync(new ItemsPage(ItemCategorty, selectedSubCategory,FromFoodIntakeLog));
             }
 			// On iOS a 65-unit bottom padding is set after any tap; it stays on later visits to
 			// this page.

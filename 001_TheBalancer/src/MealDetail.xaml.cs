@@ -66,10 +66,10 @@ namespace TheBalancer
 		{
 			
 			lst_MealData = await mealsDataController.GetMealDataByMealIdAsync (mealId);
-			decimal totalPheAll = 0;
-			decimal totalCALAll = 0;
-			decimal totalProAll = 0;
-			decimal totalProEqui = 0;
+			decimal totalRecipePhe = 0;
+			decimal totalRecipeCAL = 0;
+			decimal totalRecipePro = 0;
+			decimal totalRecipeProEqui = 0;
 			decimal totalPhe = 0;
 			decimal totalCAL = 0;
 			decimal totalPro = 0;
@@ -78,48 +78,48 @@ namespace TheBalancer
 			string ingredients="";
 
 			if (lst_MealData != null) {
-				foreach (Meal_Data pDA in lst_MealData) {
+				foreach (Meal_Data mealData in lst_MealData) {
 					// Rows with ItemId 0 are whole recipes. Their values are already per serving,
 					// so they are added as they are and not multiplied by IngAmount.
-					if (pDA.ItemId == 0) {
-						totalPheAll += pDA.Recipe_Phe_Per_Serving;
-						totalCALAll += pDA.Recipe_Calories_Per_Serving;
-						totalProAll += pDA.Recipe_Pro_Per_Serving;
-						totalProEqui += pDA.Recipe_Pro_Equiv_Per_Serving;
+					if (mealData.ItemId == 0) {
+						totalRecipePhe += mealData.Recipe_Phe_Per_Serving;
+						totalRecipeCAL += mealData.Recipe_Calories_Per_Serving;
+						totalRecipePro += mealData.Recipe_Pro_Per_Serving;
+						totalRecipeProEqui += mealData.Recipe_Pro_Equiv_Per_Serving;
 						// "|" separates ingredient lines. Each line ends with one, so the list
 						// ends with a newline once it is converted.
-						ingredients += String.Format ("{0} g", Math.Round (pDA.IngAmount, 2))+ " - " + pDA.Recipe_Title + "|";
+						ingredients += String.Format ("{0} g", Math.Round (mealData.IngAmount, 2))+ " - " + mealData.Recipe_Title + "|";
 						continue;
 					}
 
 					// Item values are per gram, so each is scaled by the amount used. For example,
 					// 150 g at 0.2 mg Phe per gram adds 30 mg.
-					var itemPhe = pDA.IngAmount * pDA.Item_AmountPhe;
-					var itemCal = pDA.IngAmount * pDA.Item_Cal_Amount;
+					var itemPhe = mealData.IngAmount * mealData.Item_AmountPhe;
+					var itemCal = mealData.IngAmount * mealData.Item_Cal_Amount;
 					// Protein from items in category 14 goes into Formula P.E. All other protein
 					// goes into Dietary Protein, so each gram is counted in only one of the two.
-					if (pDA.Item_Catid != AppLogic.MetabolicFormulaProducts_ItemCategory) {
-						var itemPro = pDA.IngAmount * pDA.Item_Protein_Amount;
+					if (mealData.Item_Catid != AppLogic.MetabolicFormulaProducts_ItemCategory) {
+						var itemPro = mealData.IngAmount * mealData.Item_Protein_Amount;
 						totalPro += itemPro;
 					}
 
-					if(pDA.Item_Catid == AppLogic.MetabolicFormulaProducts_ItemCategory){
-						var itemPro = pDA.IngAmount * pDA.Item_Protein_Amount;
+					if(mealData.Item_Catid == AppLogic.MetabolicFormulaProducts_ItemCategory){
+						var itemPro = mealData.IngAmount * mealData.Item_Protein_Amount;
 						totalProteinEqui+= itemPro;
 					}
 
 					totalPhe += itemPhe;
 					totalCAL += itemCal;
 
-					ingredients += String.Format ("{0} g", Math.Round (pDA.IngAmount, 2)) + " - " + pDA.Item_Name + "|";
+					ingredients += String.Format ("{0} g", Math.Round (mealData.IngAmount, 2)) + " - " + mealData.Item_Name + "|";
 				}
 			}
 			// The item total and the recipe total are each rounded to one decimal place before
 			// they are added. For example, 12.34 + 5.26 becomes 12.3 + 5.3, which shows as 17.6.
-			lblPhe.Text = String.Format ("{0:0.0#} mg", (Math.Round (totalPhe, 1) + Math.Round (totalPheAll, 1)).ToString());
-			lblCalories.Text = String.Format ("{0:0.0#} k cal", (Math.Round (totalCAL, 1) + Math.Round (totalCALAll, 1)).ToString());
-			lblDietaryProtein.Text = String.Format ("{0:0.0#} g", (Math.Round (totalPro, 1) + Math.Round (totalProAll, 1)).ToString());
-			lblFormulaPE.Text = String.Format ("{0:0.0#} g", (Math.Round (totalProteinEqui, 1) + Math.Round (totalProEqui, 1)).ToString());
+			lblPhe.Text = String.Format ("{0:0.0#} mg", (Math.Round (totalPhe, 1) + Math.Round (totalRecipePhe, 1)).ToString());
+			lblCalories.Text = String.Format ("{0:0.0#} k cal", (Math.Round (totalCAL, 1) + Math.Round (totalRecipeCAL, 1)).ToString());
+			lblDietaryProtein.Text = String.Format ("{0:0.0#} g", (Math.Round (totalPro, 1) + Math.Round (totalRecipePro, 1)).ToString());
+			lblFormulaPE.Text = String.Format ("{0:0.0#} g", (Math.Round (totalProteinEqui, 1) + Math.Round (totalRecipeProEqui, 1)).ToString());
 			// An ingredient or recipe name that contains "|" is also split onto a new line here.
 			lblIngredients.Text=ingredients.Replace("|", "\n");
 		}

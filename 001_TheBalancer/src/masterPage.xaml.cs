@@ -5,13 +5,13 @@ namespace TheBalancer {
 		public masterPage() {
 			this.InitializeComponent();
 
-			var oneUp = new Xamarin.Forms.NavigationPage (new homePage()) {
+			var homeTab = new Xamarin.Forms.NavigationPage (new homePage()) {
 				BarTextColor = Xamarin.Forms.Color.White,
 				BarBackgroundColor = TheBalancer.Classes.Skin.lightBlue,
 				Title = "Home",
 				Icon = "tabs/home.png"
 			};
-			Children.Add (oneUp);
+			Children.Add (homeTab);
 
 			AboutPage aboutPage = new AboutPage {
 				Title = "About",

@@ -43,13 +43,13 @@ namespace TheBalancer
 
         private void loadUsers()
         {
-            int currentLogin = App.CurrentUser.Id;
+            int currentUserId = App.CurrentUser.Id;
             List<User> people = userController.GetAllUsers();
             var tempPeople = new List<TempUsers>();
 
             foreach (var person in people)
             {
-                tempPeople.Add(new TempUsers { Id = person.Id, Name = person.Name, Status = person.Id == currentLogin ? "(Logged In)" : string.Empty, Online = person.Id == currentLogin ? "True" : "False" });
+                tempPeople.Add(new TempUsers { Id = person.Id, Name = person.Name, Status = person.Id == currentUserId ? "(Logged In)" : string.Empty, Online = person.Id == currentUserId ? "True" : "False" });
             }
 
             usersList.ItemsSource = tempPeople;

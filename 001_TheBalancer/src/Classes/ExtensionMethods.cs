@@ -13,14 +13,14 @@ namespace TheBalancer.Classes
         /// </summary>
         public static decimal ToDecimal(this string value)
         {
-            Decimal voltage = 0;
-            Decimal.TryParse(value, out voltage);
-            return voltage;
+            Decimal parsed = 0;
+            Decimal.TryParse(value, out parsed);
+            return parsed;
         }
         public static bool IsNumeric(this string value)
         {
-            Decimal voltage = 0;
-            return Decimal.TryParse(value, out voltage);
+            Decimal parsed = 0;
+            return Decimal.TryParse(value, out parsed);
         }
 
         /// <summary>

@@ -141,18 +141,18 @@ namespace TheBalancer.Controller
                 DateTime DateFrom = DateFromString.ConvertToDate();
                 DateTime DateTo = DateToString.ConvertToDate();
                 string UserCondition = " and userid=" + App.CurrentUser.Id;
-                string OrderBy = " group by substr(logfordate,1,10)  ";
-                string OrderBy2 = " order by logid desc ";
+                string GroupBy = " group by substr(logfordate,1,10)  ";
+                string OrderBy = " order by logid desc ";
 
                 if (DateFrom != DateTime.MinValue && DateTo != DateTime.MinValue)
                 {
                     // One point per day with that day's readings summed in mg/dl (umole/l ÷ 60, as the
-                    // export converts). OrderBy2 sorts by logid,
+                    // export converts). OrderBy sorts by logid,
                     // and SortAscending then puts the points in order.
                     string sql = @"select substr(logfordate,1,10) as LogDate, SUM(case bloodlevelunit when 'mole' then bloodlevel / 60 else bloodlevel end) as Val from blood_log Where " +
                    " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))>='" + DateFrom.ToString("yyyy-MM-dd") + "' and " +
                      " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))<='" + DateTo.ToString("yyyy-MM-dd") + "' " +
-                       UserCondition + OrderBy + OrderBy2;
+                       UserCondition + GroupBy + OrderBy;
 
                     SelectedList = dbConn.QueryAsync<Graph>(sql).Result;
                     SelectedList = SelectedList.SortAscending();

@@ -124,17 +124,17 @@ namespace TheBalancer.Controller
                 DateTime DateFrom = DateFromString.ConvertToDate();
                 DateTime DateTo = DateToString.ConvertToDate();
                 string UserCondition = " and userid=" + App.CurrentUser.Id;
-                string OrderBy = " group by substr(logfordate,1,10)  ";
-                string OrderBy2 = " order by logid desc ";
+                string GroupBy = " group by substr(logfordate,1,10)  ";
+                string OrderBy = " order by logid desc ";
 
                 if (DateFrom != DateTime.MinValue && DateTo != DateTime.MinValue)
                 {
-                    // Tablets are summed per day. OrderBy2 sorts by logid, and the list is
+                    // Tablets are summed per day. OrderBy sorts by logid, and the list is
                     // re-sorted after the query.
                     string sql = @"select substr(logfordate,1,10) as LogDate, SUM(tabletsconsumed) as Val from kuvan_log Where " +
                    " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))>='" + DateFrom.ToString("yyyy-MM-dd") + "' and " +
                      " DATE(substr(logfordate, 7, 4) || '-' ||substr(logfordate, 1, 2)|| '-' || substr(logfordate, 4, 2))<='" + DateTo.ToString("yyyy-MM-dd") + "' " +
-                       UserCondition + OrderBy + OrderBy2;
+                       UserCondition + GroupBy + OrderBy;
                     SelectedList = dbConn.QueryAsync<Graph>(sql).Result;
                     SelectedList = SelectedList.SortAscending();
                     // Each daily sum becomes a percentage of the user's Kuvan_Intake. For example,
