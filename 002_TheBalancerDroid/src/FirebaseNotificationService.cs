@@ -119,8 +119,7 @@ namespace TheBalancer.Droid
                 }
                 else       //external intent, open when app isn't in focus
                 {
-                    Intent intent1 = new Intent();
-                    intent1 = new Intent(this, typeof(MainActivity));
+                    Intent intent1 = new Intent(this, typeof(MainActivity));
                     // These extra keys must match the ones read in MainActivity.OnNewIntent,
                     // including the "campignurl" spelling.
                     intent1.PutExtra("calledfrom", AppWasClosed ? "notificationClosed" : "notificationBackground");
@@ -142,7 +141,7 @@ namespace TheBalancer.Droid
                     // Below API 26 there are no channels, so the compat builder is used. From API
                     // 26 on, the builder must name the channel created in
                     // MainActivity.CreateNotificationChannel.
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 26)
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.O)
                     {
                         var pendingIntent1 = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
                         var notificationBuilder1 = new NotificationCompat.Builder(this)

@@ -70,7 +70,7 @@ namespace TheBalancer.Droid
             global::Xamarin.Forms.Forms.Init(this, bundle);
 
             // This task is not awaited, so the Forms app may load before _current is set.
-            var task = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 _current = this;
                 ImageCircleRenderer.Init();
@@ -122,7 +122,7 @@ namespace TheBalancer.Droid
 
         void CreateNotificationChannel()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 26)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 // Notification channels are new in API 26 (and not a part of the
                 // support library). There is no need to create a notification

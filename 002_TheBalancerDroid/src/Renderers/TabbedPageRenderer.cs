@@ -185,7 +185,7 @@ namespace TheBalancer.Droid.Renderers
 
             PopulateBottomBarItems(bar, pageIntents);
 
-            bar.ItemContainer.SetBackgroundColor(Color.Rgb(26, 40, 87));
+            bar.ItemContainer.SetBackgroundColor(Skin.navyBlue.ToAndroid());
             bar.SetActiveTabColor(Element.BarTextColor.ToAndroid());
 
             return bar;

@@ -151,7 +151,7 @@ namespace TheBalancer.Droid.Services
                         foreach (string filename in lstFiles)
                         {
                             byte[] fileResults = downloadFile(filename);
-                            string[] itemInformation = SplitCSV(Encoding.UTF8.GetString(fileResults).Split('\n').ToArray()[1]);
+                            string[] itemInformation = SplitCSV(Encoding.UTF8.GetString(fileResults).Split('\n')[1]);
                             string itemName = RemoveSpecialChars(itemInformation[3]);
                     
                             TheBalancer.Model.Items item = ItemsController.GetItemByNameAsync(itemName);
