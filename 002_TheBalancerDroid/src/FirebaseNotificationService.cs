@@ -119,16 +119,16 @@ namespace TheBalancer.Droid
                 }
                 else       //external intent, open when app isn't in focus
                 {
-                    Intent intent1 = new Intent(this, typeof(MainActivity));
+                    Intent intent = new Intent(this, typeof(MainActivity));
                     // These extra keys must match the ones read in MainActivity.OnNewIntent,
                     // including the "campignurl" spelling.
-                    intent1.PutExtra("calledfrom", AppWasClosed ? "notificationClosed" : "notificationBackground");
-                    intent1.PutExtra("title", title);
-                    intent1.PutExtra("body", body);
-                    intent1.PutExtra("campignurl", campaignurl);
+                    intent.PutExtra("calledfrom", AppWasClosed ? "notificationClosed" : "notificationBackground");
+                    intent.PutExtra("title", title);
+                    intent.PutExtra("body", body);
+                    intent.PutExtra("campignurl", campaignurl);
                     // SingleTop lets a running MainActivity receive the intent through OnNewIntent
                     // instead of starting a new instance.
-                    intent1.AddFlags(ActivityFlags.SingleTop);
+                    intent.AddFlags(ActivityFlags.SingleTop);
 
 
                     AppLogic.ApplicationCalledFrom = AppWasClosed ? "Closed" : "Background";
@@ -143,22 +143,22 @@ namespace TheBalancer.Droid
                     // MainActivity.CreateNotificationChannel.
                     if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.O)
                     {
-                        var pendingIntent1 = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
-                        var notificationBuilder1 = new NotificationCompat.Builder(this)
+                        var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
+                        var notificationBuilder = new NotificationCompat.Builder(this)
                                 .SetSmallIcon(Resource.Drawable.ic_stat_FennolinLogo)
                                 .SetLargeIcon(BitmapFactory.DecodeResource(this.ApplicationContext.Resources, Resource.Drawable.ic_stat_FennolinLogo))
                                 .SetContentTitle(title)
                                 .SetContentText(body)
-                                .SetContentIntent(pendingIntent1)
+                                .SetContentIntent(pendingIntent)
                                 .SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification))
                                 .SetAutoCancel(true);
                         // Notification id 0 is fixed, so each new message replaces the previous
                         // notification.
-                        Android.App.NotificationManager.FromContext(this).Notify(0, notificationBuilder1.Build());
+                        Android.App.NotificationManager.FromContext(this).Notify(0, notificationBuilder.Build());
                     }
                     else
                     {
-                        var pendingIntent = PendingIntent.GetActivity(this, 0, intent1, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
+                        var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
                         var notificationBuilder = new Notification.Builder(this, MainActivity.CHANNEL_ID)
                                 .SetSmallIcon(Resource.Drawable.ic_stat_FennolinLogo)
                                 .SetLargeIcon(BitmapFactory.DecodeResource(this.ApplicationContext.Resources, Resource.Drawable.ic_stat_FennolinLogo))

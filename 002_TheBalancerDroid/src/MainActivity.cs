@@ -200,18 +200,18 @@ namespace TheBalancer.Droid
                         if (App.ImageIdToSave != null)
                         {
 
-                            Java.IO.File mediaStorageDir1 = ActivityContext.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
-                            var filePath = Path.Combine(mediaStorageDir1.AbsolutePath, App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString());
+                            Java.IO.File mediaStorageDir = ActivityContext.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
+                            var filePath = Path.Combine(mediaStorageDir.AbsolutePath, App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString());
                             if (File.Exists(filePath))
                             {
 
 
 
-                                Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(mediaStorageDir1, App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString()));
+                                Android.Net.Uri contentUri = Android.Net.Uri.FromFile(new Java.IO.File(mediaStorageDir, App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString()));
                                 Android.Media.ExifInterface ei = new Android.Media.ExifInterface(filePath);
-                                int test = GetRotation(ei);
+                                int rotation = GetRotation(ei);
                                 var ImageNameStr = App.ImageIdToSave + "." + FileFormatEnum.JPEG.ToString();
-                                HandleBitmap(contentUri, test, ImageNameStr);
+                                HandleBitmap(contentUri, rotation, ImageNameStr);
 
                             }
 
@@ -234,8 +234,8 @@ namespace TheBalancer.Droid
                         // ExifInterface takes a file path, so the content Uri is first resolved to
                         // one. A picture without one is taken as it is, unturned.
                         string imagePath = GetPathToImage(uri);
-                        int test = imagePath == null ? 0 : GetRotation(new Android.Media.ExifInterface(imagePath));
-                        HandleBitmap(uri, test, fullFileName);
+                        int rotation = imagePath == null ? 0 : GetRotation(new Android.Media.ExifInterface(imagePath));
+                        HandleBitmap(uri, rotation, fullFileName);
                     }
 
                 }
@@ -257,19 +257,19 @@ namespace TheBalancer.Droid
         /// </summary>
         private string GetPathToImage(Android.Net.Uri uri)
         {
-            string path = "";
+            string mediaId = "";
 
             using (var cursor = ContentResolver.Query(uri, null, null, null, null))
             {
                 cursor.MoveToFirst();
                 String document_id = cursor.GetString(0);
-                path = document_id.Substring(document_id.LastIndexOf(":") + 1);
+                mediaId = document_id.Substring(document_id.LastIndexOf(":") + 1);
             }
 
             String CursorData = null;
 
             var whereId = MediaStore.Images.Media.InterfaceConsts.Id + " =? ";
-            using (var cs = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, null, whereId, new string[] { path }, null))
+            using (var cs = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, null, whereId, new string[] { mediaId }, null))
             {
                 if (cs != null)
                 {
@@ -396,16 +396,16 @@ namespace TheBalancer.Droid
             // App.ImageIdToSave for the next image. Errors are only logged.
             try
             {
-                Java.IO.File mediaStorageDir1 = ActivityContext.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
-                var filePath = Path.Combine(mediaStorageDir1.AbsolutePath, imageName);
+                Java.IO.File mediaStorageDir = ActivityContext.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
+                var filePath = Path.Combine(mediaStorageDir.AbsolutePath, imageName);
                 if (File.Exists(filePath))
                     File.Delete(filePath);
                 // CreateNew throws if the file already exists, which is why it is deleted first.
-                using (var out2 = new System.IO.FileStream(filePath, FileMode.CreateNew))
+                using (var fileStream = new System.IO.FileStream(filePath, FileMode.CreateNew))
                 {
-                    source.Compress(Bitmap.CompressFormat.Jpeg, 50, out2);
+                    source.Compress(Bitmap.CompressFormat.Jpeg, 50, fileStream);
 
-                    out2.Close();
+                    fileStream.Close();
                 }
                 CurrentImage = null;
                 App.ImageIdToSave = string.Empty;

@@ -37,8 +37,8 @@ namespace TheBalancer.Droid
                 {
                     int id = rbGroup.CheckedRadioButtonId;
                     View radioButton = rbGroup.FindViewById(id);
-                    int radioId = rbGroup.IndexOfChild(radioButton);
-                    var btn = (RadioButton)rbGroup.GetChildAt(radioId);
+                    int radioIndex = rbGroup.IndexOfChild(radioButton);
+                    var btn = (RadioButton)rbGroup.GetChildAt(radioIndex);
                     string selection = btn.Text;
 
                     // Matching is by text, so children with identical text are all shown checked.

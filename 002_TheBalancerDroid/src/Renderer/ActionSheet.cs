@@ -82,7 +82,7 @@ namespace TheBalancer.Droid.Renderer
                 lv.ItemClick += lv_ItemClick;
             }
             builder.SetView(dialog);
-            builder.SetNegativeButton(cancel, OnItemSelect);
+            builder.SetNegativeButton(cancel, OnCancelClick);
             // Back and outside taps cannot close the dialog, so only a list item or the cancel
             // button completes the task.
             builder.SetCancelable(false);
@@ -105,7 +105,7 @@ namespace TheBalancer.Droid.Renderer
                 }
             }
         }
-        private void OnItemSelect(object sender, DialogClickEventArgs e)
+        private void OnCancelClick(object sender, DialogClickEventArgs e)
         {
             tcs.TrySetResult(strCancel);
             dlg.Dismiss();

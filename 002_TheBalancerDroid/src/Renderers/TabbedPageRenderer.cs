@@ -176,14 +176,14 @@ namespace TheBalancer.Droid.Renderers
             }
         }
 
-        BottomBar CreateBottomBar(System.Collections.Generic.IEnumerable<Page> pageIntents)
+        BottomBar CreateBottomBar(System.Collections.Generic.IEnumerable<Page> pages)
         {
             BottomBar bar = new BottomBar(Context);
             bar.SetOnTabClickListener(this);
             bar.UseFixedMode();
             bar.NoTabletGoodness();
 
-            PopulateBottomBarItems(bar, pageIntents);
+            PopulateBottomBarItems(bar, pages);
 
             bar.ItemContainer.SetBackgroundColor(Skin.navyBlue.ToAndroid());
             bar.SetActiveTabColor(Element.BarTextColor.ToAndroid());

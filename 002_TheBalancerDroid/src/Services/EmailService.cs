@@ -71,16 +71,16 @@ namespace TheBalancer.Droid.Services
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            var sdCardPath = Path.Combine(path, "Item.csv");
-                            sdCardPath = sdCardPath.Replace("Item", "Item_" + filename);
+                            var csvPath = Path.Combine(path, "Item.csv");
+                            csvPath = csvPath.Replace("Item", "Item_" + filename);
                             // Removes the file because we will overwrite it. Not sure if this is even necessary
-                            if (File.Exists(sdCardPath))
+                            if (File.Exists(csvPath))
                             {
-                                File.Delete(sdCardPath);
+                                File.Delete(csvPath);
                             }
 
-                            File.WriteAllText(sdCardPath, csvData["ItemCSV"]);
-                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
+                            File.WriteAllText(csvPath, csvData["ItemCSV"]);
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(csvPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_DietaryLogDetail.csv"))
@@ -91,15 +91,15 @@ namespace TheBalancer.Droid.Services
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            var sdCardPath = Path.Combine(path, "MB_DietaryLogDetail.csv");
+                            var csvPath = Path.Combine(path, "MB_DietaryLogDetail.csv");
                             // Removes the file because we will overwrite it. Not sure if this is even necessary
-                            if (File.Exists(sdCardPath))
+                            if (File.Exists(csvPath))
                             {
-                                File.Delete(sdCardPath);
+                                File.Delete(csvPath);
                             }
 
-                            File.WriteAllText(sdCardPath, csvData["MB_DietaryLogDetail"]);
-                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
+                            File.WriteAllText(csvPath, csvData["MB_DietaryLogDetail"]);
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(csvPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_DietaryLogSummary.csv"))
@@ -110,15 +110,15 @@ namespace TheBalancer.Droid.Services
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            var sdCardPath = Path.Combine(path, "MB_DietaryLogSummary.csv");
+                            var csvPath = Path.Combine(path, "MB_DietaryLogSummary.csv");
                             // Removes the file because we will overwrite it. Not sure if this is even necessary
-                            if (File.Exists(sdCardPath))
+                            if (File.Exists(csvPath))
                             {
-                                File.Delete(sdCardPath);
+                                File.Delete(csvPath);
                             }
 
-                            File.WriteAllText(sdCardPath, csvData["MB_DietaryLogSummary"]);
-                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
+                            File.WriteAllText(csvPath, csvData["MB_DietaryLogSummary"]);
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(csvPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_WellnessLogs.csv"))
@@ -129,15 +129,15 @@ namespace TheBalancer.Droid.Services
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            var sdCardPath = Path.Combine(path, "MB_WellnessLogs.csv");
+                            var csvPath = Path.Combine(path, "MB_WellnessLogs.csv");
                             // Removes the file because we will overwrite it. Not sure if this is even necessary
-                            if (File.Exists(sdCardPath))
+                            if (File.Exists(csvPath))
                             {
-                                File.Delete(sdCardPath);
+                                File.Delete(csvPath);
                             }
 
-                            File.WriteAllText(sdCardPath, csvData["MB_WellnessLogs"]);
-                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
+                            File.WriteAllText(csvPath, csvData["MB_WellnessLogs"]);
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(csvPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_BloodLogs.csv"))
@@ -148,15 +148,15 @@ namespace TheBalancer.Droid.Services
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            var sdCardPath = Path.Combine(path, "MB_BloodLogs.csv");
+                            var csvPath = Path.Combine(path, "MB_BloodLogs.csv");
                             // Removes the file because we will overwrite it. Not sure if this is even necessary
-                            if (File.Exists(sdCardPath))
+                            if (File.Exists(csvPath))
                             {
-                                File.Delete(sdCardPath);
+                                File.Delete(csvPath);
                             }
 
-                            File.WriteAllText(sdCardPath, csvData["MB_BloodLogs"]);
-                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
+                            File.WriteAllText(csvPath, csvData["MB_BloodLogs"]);
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(csvPath));
                             uris.Add(uri);
                         }
                         else if (attachment.Equals("MB_PharmaLogs.csv"))
@@ -167,15 +167,15 @@ namespace TheBalancer.Droid.Services
                             {
                                 Directory.CreateDirectory(path);
                             }
-                            var sdCardPath = Path.Combine(path, "MB_PharmaLogs.csv");
+                            var csvPath = Path.Combine(path, "MB_PharmaLogs.csv");
                             // Removes the file because we will overwrite it. Not sure if this is even necessary
-                            if (File.Exists(sdCardPath))
+                            if (File.Exists(csvPath))
                             {
-                                File.Delete(sdCardPath);
+                                File.Delete(csvPath);
                             }
 
-                            File.WriteAllText(sdCardPath, csvData["MB_PharmaLogs"]);
-                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(sdCardPath));
+                            File.WriteAllText(csvPath, csvData["MB_PharmaLogs"]);
+                            Android.Net.Uri uri = FileProvider.GetUriForFile(global::Xamarin.Forms.Forms.Context, "com.fennolin.MetabolicBalancer.fileprovider", new Java.IO.File(csvPath));
                             uris.Add(uri);
                         }
                         else if(App.SelectedRecipeMealUserId > 0)

@@ -66,8 +66,8 @@ namespace TheBalancer.Droid.Services
                     else if (file_name.Contains("Item") || file_name.Contains(".csv")) 
                     {
                         DateTime dtFileDate = Convert.ToDateTime(file_name.Replace("Item_", "").Replace(".csv", "").Replace("_", ":"), CultureInfo.InvariantCulture);
-                        DateTime dtLoginDate = Convert.ToDateTime(last_udpated_date, CultureInfo.InvariantCulture);
-                        if(dtFileDate > dtLoginDate)
+                        DateTime dtLastUpdateDate = Convert.ToDateTime(last_udpated_date, CultureInfo.InvariantCulture);
+                        if(dtFileDate > dtLastUpdateDate)
                         {
                             lstUpdatedRecords.Add(file_name);
                         }
