@@ -220,8 +220,6 @@ namespace TheBalancer.Controls
 
             DateTime CurrentTime = DateTime.Now;
 
-            CurrentTime.ToString("dd/MM/yyyy HH:mm:ss");
-
            
             if (Day.IsNullOrEmpty())
                 items.Add("Today");
